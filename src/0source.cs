@@ -6,7 +6,7 @@ namespace bsaips
 {
 	public partial class Form1 : Form
 	{
-		public class Scintillating_source : Source
+		public partial class Scintillating_source : Source
 		{
 			#region конструктор и свойства-получатели
 			internal Scintillating_source(string general_file_name_in, double[] input_array_rectangle, int point_center_rectangle_cutting_record, int point_center_rectangle_full_record, DateTime retangle_center_datetime_msk_in) : base(general_file_name_in, input_array_rectangle, point_center_rectangle_cutting_record, point_center_rectangle_full_record, retangle_center_datetime_msk_in) { }

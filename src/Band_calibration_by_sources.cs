@@ -38,7 +38,7 @@ namespace bsaips
                 }
 
                 string[] correction_file;
-                Servis.Reading_of_files(Settings.way_to_exe_file_directory + "\\" + name_of_correction_file, out correction_file, out input_is_correct, out mistake_information);
+                Servis.Reading_of_files(Settings.way_to_exe_file_directory + Path.DirectorySeparatorChar + name_of_correction_file, out correction_file, out input_is_correct, out mistake_information);
                 if (!input_is_correct)
                 {
                     return;
@@ -158,7 +158,7 @@ namespace bsaips
 
 
                 string[] correction_file;
-                Servis.Reading_of_files(Settings.way_to_exe_file_directory + "\\" + name_of_correction_file, out correction_file, out input_is_correct, out mistake_information);
+                Servis.Reading_of_files(Settings.way_to_exe_file_directory + Path.DirectorySeparatorChar + name_of_correction_file, out correction_file, out input_is_correct, out mistake_information);
                 if (!input_is_correct)
                 {
                     mistake_information = "Ошибка чтения поправок: " + mistake_information;
@@ -185,7 +185,7 @@ namespace bsaips
                     catch { }
                 }
 
-                StreamWriter sw = new StreamWriter(Settings.way_to_exe_file_directory + "\\correction_result.txt");
+                StreamWriter sw = new StreamWriter(Settings.way_to_exe_file_directory + Path.DirectorySeparatorChar + "correction_result.txt");
                 sw.WriteLine(first_line);
 
                 // Записываем результат
@@ -217,7 +217,7 @@ namespace bsaips
                 string mistake_info;
 
                 string[] paths_calibration_list_by_bands;
-                Servis.Reading_of_files(Settings.way_to_exe_file_directory + "\\Calibration_list_by_bands.txt", out paths_calibration_list_by_bands, out input_is_correct, out mistake_info);
+                Servis.Reading_of_files(Settings.way_to_exe_file_directory + Path.DirectorySeparatorChar + "Calibration_list_by_bands.txt", out paths_calibration_list_by_bands, out input_is_correct, out mistake_info);
                 if (!input_is_correct)
                 {
                     log.Add("При попытке прочитать файл Calibration_list_by_bands.txt произошла ошибка:");
@@ -379,7 +379,7 @@ namespace bsaips
                 }
 
                 string[] file_with_calibration_sources;
-                Servis.Reading_of_files(Settings.way_to_exe_file_directory + "\\Calibration_list.txt", out file_with_calibration_sources, out input_is_correct, out mistake_info);
+                Servis.Reading_of_files(Settings.way_to_exe_file_directory + Path.DirectorySeparatorChar + "Calibration_list.txt", out file_with_calibration_sources, out input_is_correct, out mistake_info);
                 if (!input_is_correct)
                 {
                     log.Add("Не удалось прочитать файл Calibration_list.txt");
@@ -456,7 +456,7 @@ namespace bsaips
                 }
 
                 StreamWriter sw = null;
-                string path_to_write = Settings.way_to_exe_file_directory + "\\Calibration_list_by_bands.txt";
+                string path_to_write = Settings.way_to_exe_file_directory + Path.DirectorySeparatorChar + "Calibration_list_by_bands.txt";
 
                 try
                 {

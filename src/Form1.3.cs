@@ -92,7 +92,7 @@ namespace bsaips
                 SW.WriteLine("The right acsention: ");
 
                 int h, m;
-                double s;
+                int s;
                 Astrometry.Coordinate_reduction(source.A_from_catalogues_sec, out h, out m, out s);
                 SW.WriteLine("From the file 'sources.txt': "
                     + h.ToString("d2") + " " + m.ToString("d2") + " " + s.ToString("d2"));
@@ -310,7 +310,7 @@ namespace bsaips
                     //Считывает только источники для общего набора полос
                     if(calibration_source_print)
                         Source_print_static(Source.General_or_add_band_set.general_band_set,
-                            scin, way_to_pictures_directory + "\\" +
+                            scin, way_to_pictures_directory + Path.DirectorySeparatorChar +
                             scin.Name_B1950 + "_" + Servis.Date_for_print(observation_date) + ".txt",
                             scin.Name_B1950);
 

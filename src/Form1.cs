@@ -25,7 +25,7 @@ namespace bsaips
             else BSA_parameters.Reading_of_beam_declinations_BSA3(out ok, out log_string);
 
             List<string> sources_for_prove = new List<string>();
-            DirectoryInfo events_directory = new DirectoryInfo(Directory.GetCurrentDirectory() + @"\События");
+            DirectoryInfo events_directory = new DirectoryInfo(Directory.GetCurrentDirectory() + Path.DirectorySeparatorChar + "События");
             if (!events_directory.Exists)
             {
                 there_are_problems = true;
@@ -115,8 +115,8 @@ namespace bsaips
                         break;
                     }
 
-                    string pref = @"E:\2011_new\";
-                    if (begin_date.Year == 2012) pref = @"E:\2012\";
+                    string pref = @"E:\2011_new" + Path.DirectorySeparatorChar;
+                    if (begin_date.Year == 2012) pref = @"E:\2012" + Path.DirectorySeparatorChar;
 
                     Fluer[] fluers = new Fluer[fluer_reports.Count];
                     for (int i = 0; i < fluers.Length; i++)
@@ -140,13 +140,13 @@ namespace bsaips
                     changes.Add(date_for_save_dirrectory + ":");
                     changes.Add("");
 
-                    string source_pictures_address = @"C:\pictures_for_maps\" + date_for_save_dirrectory;
-                    string velosity_address = @"C:\velocities\№" + event_number + @"\" + date_for_dirrectory.Day.ToString("d2") + "-" + begin_date.Day.ToString("d2") + month_name + @" " + begin_date.Year.ToString();
+                    string source_pictures_address = @"C:\pictures_for_maps" + Path.DirectorySeparatorChar + date_for_save_dirrectory;
+                    string velosity_address = @"C:\velocities" + Path.DirectorySeparatorChar + "№" + event_number + Path.DirectorySeparatorChar + date_for_dirrectory.Day.ToString("d2") + "-" + begin_date.Day.ToString("d2") + month_name + @" " + begin_date.Year.ToString();
                     const double lon = 8;
                     const double lon_min = 0;
                     const double lon_s = 0;
                     //--------------------------------------------------чтение и обработка данных по источникам -----------------------------------------------------------------//
-                    string sources_file_address = Directory.GetCurrentDirectory() + @"\sources 2011-2012\sources_" + begin_date.Month.ToString("d2") + "_" + begin_date.Year + ".txt";
+                    string sources_file_address = Directory.GetCurrentDirectory() + Path.DirectorySeparatorChar + "sources 2011-2012" + Path.DirectorySeparatorChar + "sources_" + begin_date.Month.ToString("d2") + "_" + begin_date.Year + ".txt";
                     string[] all_sources_of_current_data;
                     Servis.Reading_of_files(sources_file_address, out all_sources_of_current_data, out ok, out log_string);
                     if (!ok)
@@ -164,7 +164,7 @@ namespace bsaips
                     double sun_r_t_day2_sec = 0;
                     double sun_s_t_day2_sec = 0;
 
-                    string sunset_sunrise_of_current_data_file_address = Directory.GetCurrentDirectory() + @"\Sun 2011-2012\Sun_" + begin_date.Month.ToString("d2") + "_" + begin_date.Year + ".txt";
+                    string sunset_sunrise_of_current_data_file_address = Directory.GetCurrentDirectory() + Path.DirectorySeparatorChar + "Sun 2011-2012" + Path.DirectorySeparatorChar + "Sun_" + begin_date.Month.ToString("d2") + "_" + begin_date.Year + ".txt";
                     string[] sunset_sunrise_of_all_data;
                     Servis.Reading_of_files(sunset_sunrise_of_current_data_file_address, out sunset_sunrise_of_all_data, out ok, out log_string);
                     if (!ok)
@@ -231,7 +231,7 @@ namespace bsaips
                         break;
                     }
                     //---------------------------- Чтение информации об изменениях индексов мерцаий --------------------------------------------------------------------------------//
-                    string changes_of_CSI_file_address = @"C:\Source_pictures2\" + month_name + " " + begin_date.Year.ToString() + @"\Исходные данные для человека (медианный фильтр 1.5 с)\comfortable_" + begin_date.Day.ToString("d2") + " " + begin_date.Month.ToString("d2")
+                    string changes_of_CSI_file_address = @"C:\Source_pictures2" + Path.DirectorySeparatorChar + month_name + " " + begin_date.Year.ToString() + Path.DirectorySeparatorChar + "Исходные данные для человека (медианный фильтр 1.5 с)" + Path.DirectorySeparatorChar + "comfortable_" + begin_date.Day.ToString("d2") + " " + begin_date.Month.ToString("d2")
                         + " " + (begin_date.Year - 2000).ToString("d2") + ".txt";
                     string[] changes_of_scint_index_text;
                     Servis.Reading_of_files(changes_of_CSI_file_address, out changes_of_scint_index_text, out ok, out log_string);
@@ -246,7 +246,7 @@ namespace bsaips
                     //---------------------------- Чтение скважения лучей обсерватории--------------------------------------------------------------------------------//
                     string month_number = begin_date.Month.ToString("d2")[0].ToString() + "." + begin_date.Month.ToString("d2")[1].ToString();
                     string curve_file_address = "surve" + begin_date.Day.ToString("d2") + month_number + (begin_date.Year - 2000).ToString();
-                    Current_day current_day = new Current_day(pref + month_name + @"\" + curve_file_address);
+                    Current_day current_day = new Current_day(pref + month_name + Path.DirectorySeparatorChar + curve_file_address);
                     if (!ok)
                     {
                         there_are_problems = true;
@@ -270,7 +270,7 @@ namespace bsaips
                     current_day.real_beam_declinations = BSA_parameters.Ideal_beam_declinations_BSA2;
                     List<Source_characteristics> source_characteristics = new List<Source_characteristics>();
                     string name_of_SC_clas_direcory = "Явные";
-                    DirectoryInfo SC_class_directory = new DirectoryInfo(source_pictures_address + @"\" + name_of_SC_clas_direcory);
+                    DirectoryInfo SC_class_directory = new DirectoryInfo(source_pictures_address + Path.DirectorySeparatorChar + name_of_SC_clas_direcory);
 
                     DirectoryInfo[] di = null;
                     if (SC_class_directory.Exists)
@@ -281,7 +281,7 @@ namespace bsaips
                     }
 
                     name_of_SC_clas_direcory = "Из сомнительных в явные";
-                    SC_class_directory = new DirectoryInfo(source_pictures_address + @"\" + name_of_SC_clas_direcory);
+                    SC_class_directory = new DirectoryInfo(source_pictures_address + Path.DirectorySeparatorChar + name_of_SC_clas_direcory);
                     if (SC_class_directory.Exists)
                     {
                         di = SC_class_directory.GetDirectories();
@@ -290,7 +290,7 @@ namespace bsaips
                     }
 
                     name_of_SC_clas_direcory = "Из искаженных в явные";
-                    SC_class_directory = new DirectoryInfo(source_pictures_address + @"\Перерисованные искаженные\" + name_of_SC_clas_direcory);
+                    SC_class_directory = new DirectoryInfo(source_pictures_address + Path.DirectorySeparatorChar + "Перерисованные искаженные" + Path.DirectorySeparatorChar + name_of_SC_clas_direcory);
                     if (SC_class_directory.Exists)
                     {
                         di = SC_class_directory.GetDirectories();
@@ -300,7 +300,7 @@ namespace bsaips
 
                     name_of_SC_clas_direcory = "Выделенные программой";
 
-                    SC_class_directory = new DirectoryInfo(source_pictures_address + @"\" + name_of_SC_clas_direcory + @"\Истинно");
+                    SC_class_directory = new DirectoryInfo(source_pictures_address + Path.DirectorySeparatorChar + name_of_SC_clas_direcory + Path.DirectorySeparatorChar + "Истинно");
                     if (SC_class_directory.Exists)
                     {
                         di = SC_class_directory.GetDirectories();
@@ -320,7 +320,7 @@ namespace bsaips
                     }
 
                     name_of_SC_clas_direcory = "Явные";
-                    SC_class_directory = new DirectoryInfo(source_pictures_address + @"\С короткими помехами -перерисованные\" + name_of_SC_clas_direcory);
+                    SC_class_directory = new DirectoryInfo(source_pictures_address + Path.DirectorySeparatorChar + "С короткими помехами -перерисованные" + Path.DirectorySeparatorChar + name_of_SC_clas_direcory);
                     if (SC_class_directory.Exists)
                     {
                         di = SC_class_directory.GetDirectories();
@@ -329,7 +329,7 @@ namespace bsaips
                     };
 
                     name_of_SC_clas_direcory = "Из сомнительных в явные";
-                    SC_class_directory = new DirectoryInfo(source_pictures_address + @"\С короткими помехами -перерисованные\" + name_of_SC_clas_direcory);
+                    SC_class_directory = new DirectoryInfo(source_pictures_address + Path.DirectorySeparatorChar + "С короткими помехами -перерисованные" + Path.DirectorySeparatorChar + name_of_SC_clas_direcory);
                     if (SC_class_directory.Exists)
                     {
                         di = SC_class_directory.GetDirectories();
@@ -500,7 +500,7 @@ namespace bsaips
                             all_velosity_of_outrunning_sources.Add(velosity);
                             all_outrunning_time.Add(ss);
                             // ----------расчет спектра мощности----------//
-                            string beck = @"\Кульминировавшие до падения Dst - спектры\";
+                            string beck = Path.DirectorySeparatorChar + "Кульминировавшие до падения Dst - спектры" + Path.DirectorySeparatorChar;
 
                             Scintillating_source scint_sourece = new Scintillating_source(current_day, sw.A_h * 3600 + sw.A_m * 60 + sw.A_s, sw.D_degrees * 3600 + sw.D_min * 60 + sw.D_s, 1950, Source.Svertka_regime.none, false);
                             if (!scint_sourece.Source_is_cutted_from_general_band_set)
@@ -527,14 +527,14 @@ namespace bsaips
                             }
 
                             string picture_name = sw.Name + "_" + date_for_time.Day.ToString("d2") + "_" + date_for_time.Month.ToString("d2") + "_" + (date_for_time.Year - 2000).ToString("d2") + ".JPG";
-                            string spectrum_output_directory_clone = pref_for_source_pictures_address2 + beck + @"\" + sw.Name + "_spectrum";
+                            string spectrum_output_directory_clone = pref_for_source_pictures_address2 + beck + Path.DirectorySeparatorChar + sw.Name + "_spectrum";
 
-                            string signal_directorty_clone = pref_for_source_pictures_address2 + @"\Кульминировавшие до падения Dst - исходный сигнал";
+                            string signal_directorty_clone = pref_for_source_pictures_address2 + Path.DirectorySeparatorChar + "Кульминировавшие до падения Dst - исходный сигнал";
 
                             Directory.CreateDirectory(spectrum_output_directory_clone);
                             Directory.CreateDirectory(signal_directorty_clone);
                             //------------- вывод данных о сигнале источника -----//
-                            StreamWriter signal_output = new StreamWriter(signal_directorty_clone + "\\" + sw.Name + "_" + date_for_time.Day.ToString("d2") + "_" + date_for_time.Month.ToString("d2") + "_" + (date_for_time.Year - 2000).ToString("d2") + "_signal.txt");
+                            StreamWriter signal_output = new StreamWriter(signal_directorty_clone + Path.DirectorySeparatorChar + sw.Name + "_" + date_for_time.Day.ToString("d2") + "_" + date_for_time.Month.ToString("d2") + "_" + (date_for_time.Year - 2000).ToString("d2") + "_signal.txt");
                             signal_output.WriteLine(sw.Name + "    " + sw.Coordinates_for_print);
                             signal_output.WriteLine("Исходный файл: " + current_day.file_name);
                             signal_output.Write("Применялась ли свертка: ");
@@ -561,9 +561,9 @@ namespace bsaips
                             //----------------------------------------------------//
                             string choose_class_name = ii.characteristics;
                             if (choose_class_name == "Выделенные программой")
-                                choose_class_name += @"\Истинно";
+                                choose_class_name += Path.DirectorySeparatorChar + "Истинно";
 
-                            StreamWriter spectrum_output = new StreamWriter(spectrum_output_directory_clone + @"\spectrum_" + sw.Name + "_" + date_for_time.Day.ToString("d2") + "_" + date_for_time.Month.ToString("d2") + "_" + date_for_time.Year + ".txt");
+                            StreamWriter spectrum_output = new StreamWriter(spectrum_output_directory_clone + Path.DirectorySeparatorChar + "spectrum_" + sw.Name + "_" + date_for_time.Day.ToString("d2") + "_" + date_for_time.Month.ToString("d2") + "_" + date_for_time.Year + ".txt");
                             double[] power_spectrum = scint_sourece.Power_spectrum_in_general_band_set_clone;
                             double p_i = 0.1;
                             for (int i = 0; i < power_spectrum.Length; i++)
@@ -616,7 +616,7 @@ namespace bsaips
                                 log.Add("");
                             }
 
-                            bm_s.Save(spectrum_output_directory_clone + "\\" + picture_name);
+                            bm_s.Save(spectrum_output_directory_clone + Path.DirectorySeparatorChar + picture_name);
                             //----------- подготовка к формировании таблицы для вывода в отчет ------------------//
                         }
 
@@ -716,8 +716,8 @@ namespace bsaips
                         string[] opa = outrunning_sources.ToArray();
                         Array.Sort(opa);
                         //----------- определение средней скорости мерцаний --------------------//
-                        Directory.CreateDirectory(velosity_address + "\\Кульминировавшие до падения Dst");
-                        sw3 = new StreamWriter(velosity_address + "\\Кульминировавшие до падения Dst\\Кульминировавшие до падения Dst.txt");
+                        Directory.CreateDirectory(velosity_address + Path.DirectorySeparatorChar + "Кульминировавшие до падения Dst");
+                        sw3 = new StreamWriter(velosity_address + Path.DirectorySeparatorChar + "Кульминировавшие до падения Dst" + Path.DirectorySeparatorChar + "Кульминировавшие до падения Dst.txt");
 
                         foreach (string item in info_for_all_folder)
                         {
@@ -868,8 +868,8 @@ namespace bsaips
                     if (lagging_sources.Count != 0)
                     {
                         string[] zzz = lagging_sources.ToArray();
-                        Directory.CreateDirectory(velosity_address + "\\Кульминировавшие после падения Dst");
-                        sw3 = new StreamWriter(velosity_address + "\\Кульминировавшие после падения Dst\\Кульминировавшие после падения Dst.txt");
+                        Directory.CreateDirectory(velosity_address + Path.DirectorySeparatorChar + "Кульминировавшие после падения Dst");
+                        sw3 = new StreamWriter(velosity_address + Path.DirectorySeparatorChar + "Кульминировавшие после падения Dst" + Path.DirectorySeparatorChar + "Кульминировавшие после падения Dst.txt");
                         foreach (string item in info_for_all_folder)
                         {
                             sw3.WriteLine(item);
@@ -891,14 +891,14 @@ namespace bsaips
                             choosed_sources_names.Add(begin_date.ToLongDateString() + " найдено " + lagging_sources.Count + " явно замерцавших источников, но все они кульминировали после достижения минимума Dst-индексом.");
                     }
                     //------------- вывод в файлы -------------//
-                    sw3 = new StreamWriter(velosity_address + @"\Отчет.txt");
+                    sw3 = new StreamWriter(velosity_address + Path.DirectorySeparatorChar + "Отчет.txt");
                     foreach (string item in choosed_sources_names)
                     {
                         sw3.WriteLine(item);
                     }
                     sw3.Close();
 
-                    sw3 = new StreamWriter(velosity_address + @"\choosed_sources.txt");
+                    sw3 = new StreamWriter(velosity_address + Path.DirectorySeparatorChar + "choosed_sources.txt");
                     string[] ggg = choosed_sources_string.ToArray();
                     Array.Sort(ggg);
 
@@ -908,7 +908,7 @@ namespace bsaips
                     }
                     sw3.Close();
 
-                    sw3 = new StreamWriter(velosity_address + @"\csint_indexes_ration.txt");
+                    sw3 = new StreamWriter(velosity_address + Path.DirectorySeparatorChar + "csint_indexes_ration.txt");
                     string axaxax = "Имя                     координаты 2011г. элонг_гр.      m/m_вч_спектр       m/m_вч_3с       m/m_вч_класс         m-m_вч_спектр             m-m_вч_3с             m-m_вч_класс";
                     sw3.WriteLine(axaxax);
                     string[] hhh = choosed_csint_string.ToArray();
@@ -921,7 +921,7 @@ namespace bsaips
 
                     if (choosed_outrunning_sources_string.Count != 0)
                     {
-                        sw3 = new StreamWriter(velosity_address + @"\Кульминировавшие до падения Dst\csint_indexes_ration_for_outrunning.txt");
+                        sw3 = new StreamWriter(velosity_address + Path.DirectorySeparatorChar + "Кульминировавшие до падения Dst" + Path.DirectorySeparatorChar + "csint_indexes_ration_for_outrunning.txt");
                         sw3.WriteLine(axaxax);
                         string[] fhf = choosed_outrunning_sources_string.ToArray();
                         Array.Sort(fhf);
@@ -933,7 +933,7 @@ namespace bsaips
                     }
                     if (lagging_sources.Count != 0)
                     {
-                        sw3 = new StreamWriter(velosity_address + @"\Кульминировавшие после падения Dst\csint_indexes_ration_for_lagging.txt");
+                        sw3 = new StreamWriter(velosity_address + Path.DirectorySeparatorChar + "Кульминировавшие после падения Dst" + Path.DirectorySeparatorChar + "csint_indexes_ration_for_lagging.txt");
                         sw3.WriteLine(axaxax);
                         string[] fhf2 = choosed_lagging_sources_string.ToArray();
                         Array.Sort(fhf2);
@@ -946,7 +946,7 @@ namespace bsaips
 
                         string[] vgg = for_proove_lagging.ToArray();
                         Array.Sort(vgg);
-                        sw3 = new StreamWriter(velosity_address + @"\Кульминировавшие после падения Dst\Объяснительные от опоздавших.txt");
+                        sw3 = new StreamWriter(velosity_address + Path.DirectorySeparatorChar + "Кульминировавшие после падения Dst" + Path.DirectorySeparatorChar + "Объяснительные от опоздавших.txt");
                         foreach (string item in vgg)
                         {
                             sw3.WriteLine(item);

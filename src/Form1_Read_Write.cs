@@ -761,7 +761,7 @@ namespace bsaips
                     else
                     {
                         string[] Date_str_array;
-                        Servis.Reading_of_files(Settings.way_to_exe_file_directory + "\\dates.txt", out Date_str_array, out success, out error_text);
+                        Servis.Reading_of_files(Settings.way_to_exe_file_directory + Path.DirectorySeparatorChar + "dates.txt", out Date_str_array, out success, out error_text);
 
                         if (!success)
                         {
@@ -877,7 +877,7 @@ namespace bsaips
             if(CME_tracing_radioButton.Checked || 
             Cutting_and_processing_sourse_radioButton.Checked && (Elongation_checkBox.Checked || Velocity_by_break_frequency_checkBox.Checked) )
             {
-                DirectoryInfo di=new DirectoryInfo(Settings.way_to_exe_file_directory+"\\Sun");
+                DirectoryInfo di=new DirectoryInfo(Settings.way_to_exe_file_directory+Path.DirectorySeparatorChar+"Sun");
 
                 if (!di.Exists)
                 {	
@@ -1086,7 +1086,7 @@ namespace bsaips
                         else
                         {
                             string[] arg;
-                            Servis.Reading_of_files(Settings.way_to_exe_file_directory + "\\Rectangles.txt", out arg, out success, out error_text);
+                            Servis.Reading_of_files(Settings.way_to_exe_file_directory + Path.DirectorySeparatorChar + "Rectangles.txt", out arg, out success, out error_text);
                             string error2 = "An error occurred while trying to read the Rectangles.txt file.";
                             if (!success)
                             {
@@ -1202,7 +1202,7 @@ namespace bsaips
                 {
                     string[] source_str;
 
-                    Servis.Reading_of_files(Settings.way_to_exe_file_directory + "\\sources.txt", out source_str, out success, out error_text);
+                    Servis.Reading_of_files(Settings.way_to_exe_file_directory + Path.DirectorySeparatorChar + "sources.txt", out source_str, out success, out error_text);
                     if (!success)
                     {
                         MessageBox.Show("The sources.txt file containing the list of sources to be processed was not found. Make sure that the file has the correct name and is in the same directory as the executable file of the program.");
@@ -1544,9 +1544,9 @@ namespace bsaips
                                             if (Settings.directory_per_month)
                                             {
                                                 string month = Astrometry.Months[source.observation_datetime_msk.Month];
-                                                way_to_calibration_result += "\\" + month + "_" + source.observation_datetime_msk.Year;
+                                                way_to_calibration_result += Path.DirectorySeparatorChar + month + "_" + source.observation_datetime_msk.Year;
                                             }
-                                            way_to_calibration_result += "\\Calibration_by_rectangle\\" + Servis.Date_for_print(source.observation_datetime_msk);
+                                            way_to_calibration_result += Path.DirectorySeparatorChar + "Calibration_by_rectangle" + Path.DirectorySeparatorChar + Servis.Date_for_print(source.observation_datetime_msk);
 
                                             if (!Directory.Exists(way_to_calibration_result))
                                                 Directory.CreateDirectory(way_to_calibration_result);
@@ -1568,9 +1568,9 @@ namespace bsaips
                                             if (Settings.directory_per_month)
                                             {
                                                 string month = Astrometry.Months[source.observation_datetime_msk.Month];
-                                                way_to_calibration_result += "\\" + month + "_" + source.observation_datetime_msk.Year;
+                                                way_to_calibration_result += Path.DirectorySeparatorChar + month + "_" + source.observation_datetime_msk.Year;
                                             }
-                                            way_to_calibration_result += "\\Calibration_by_sources\\" + Servis.Date_for_print(source.observation_datetime_msk);
+                                            way_to_calibration_result += Path.DirectorySeparatorChar + "Calibration_by_sources" + Path.DirectorySeparatorChar + Servis.Date_for_print(source.observation_datetime_msk);
 
                                             if (!Directory.Exists(way_to_calibration_result))
                                                 Directory.CreateDirectory(way_to_calibration_result);
@@ -1640,7 +1640,7 @@ namespace bsaips
 
                                 if (Manual_file_selector_radioButton.Checked)
                                 {
-                                    way_to_file_name = way_to_file + "\\" + Current_day.File_name_from_date(d);
+                                    way_to_file_name = way_to_file + Path.DirectorySeparatorChar + Current_day.File_name_from_date(d);
                                     bool found = false;
                                     foreach (string s in Settings.way_to_initial_file_mass)
                                         if (s == way_to_file_name)
@@ -1666,7 +1666,7 @@ namespace bsaips
                                     if (!success)
                                         MessageBox.Show("Failed to generate path for the selected template: " + error_text);
 
-                                    way_to_file_name += "\\" + Current_day.File_name_from_date(d);
+                                    way_to_file_name += Path.DirectorySeparatorChar + Current_day.File_name_from_date(d);
                                 }                                
 
                                 day = new Current_day(way_to_file_name);               
@@ -1767,10 +1767,10 @@ namespace bsaips
                                             }
 
                                             bool found = false;
-                                            file1 = way_to_file_name + "\\" + file1;
-                                            file2 = way_to_file_name + "\\" + file2;
-                                            file3 = way_to_file_name + "\\" + file3;
-                                            file4 = way_to_file_name + "\\" + file4;
+                                            file1 = way_to_file_name + Path.DirectorySeparatorChar + file1;
+                                            file2 = way_to_file_name + Path.DirectorySeparatorChar + file2;
+                                            file3 = way_to_file_name + Path.DirectorySeparatorChar + file3;
+                                            file4 = way_to_file_name + Path.DirectorySeparatorChar + file4;
 
 
                                             foreach (string ss in Settings.way_to_initial_file_mass)
@@ -1917,9 +1917,9 @@ namespace bsaips
                                         if (Settings.directory_per_month)
                                         {
                                             string month = Astrometry.Months[source.observation_datetime_msk.Month];
-                                            way_to_calibration_result += "\\" + month + "_" + source.observation_datetime_msk.Year;
+                                            way_to_calibration_result += Path.DirectorySeparatorChar + month + "_" + source.observation_datetime_msk.Year;
                                         }
-                                        way_to_calibration_result += "\\Calibration_by_rectangle\\" + Servis.Date_for_print(source.observation_datetime_msk);
+                                        way_to_calibration_result += Path.DirectorySeparatorChar + "Calibration_by_rectangle" + Path.DirectorySeparatorChar + Servis.Date_for_print(source.observation_datetime_msk);
 
                                         if (!Directory.Exists(way_to_calibration_result))
                                         Directory.CreateDirectory(way_to_calibration_result);
@@ -1941,9 +1941,9 @@ namespace bsaips
                                         if (Settings.directory_per_month)
                                         {
                                             string month = Astrometry.Months[source.observation_datetime_msk.Month];
-                                            way_to_calibration_result += "\\" + month + "_" + source.observation_datetime_msk.Year;
+                                            way_to_calibration_result += Path.DirectorySeparatorChar + month + "_" + source.observation_datetime_msk.Year;
                                         }
-                                        way_to_calibration_result += "\\Calibration_by_sources\\" + Servis.Date_for_print(source.observation_datetime_msk);
+                                        way_to_calibration_result += Path.DirectorySeparatorChar + "Calibration_by_sources" + Path.DirectorySeparatorChar + Servis.Date_for_print(source.observation_datetime_msk);
 
                                         if (!Directory.Exists(way_to_calibration_result))
                                             Directory.CreateDirectory(way_to_calibration_result);
@@ -2067,7 +2067,7 @@ namespace bsaips
                     }
                 }
 
-                string way_to_error_info=Settings.way_to_result_directory+"\\out_file.txt";
+                string way_to_error_info=Settings.way_to_result_directory+Path.DirectorySeparatorChar+"out_file.txt";
 
                 File.Delete(way_to_error_info); //удаление старого файла, если такой был
 
@@ -2084,7 +2084,7 @@ namespace bsaips
 
                 SW.Close();
 
-                way_to_error_info = Settings.way_to_result_directory + "\\error_file.txt";
+                way_to_error_info = Settings.way_to_result_directory + Path.DirectorySeparatorChar + "error_file.txt";
 
                 File.Delete(way_to_error_info); //удаление старого файла, если такой был
 
@@ -2115,6 +2115,16 @@ namespace bsaips
                     Scint_indexes_for_ejection_tracing_3(SS, out success, out List_of_log_messages);
             }
 
+            if (CME_velocity_radioButton.Checked)
+            {
+                MNK_velocity(out There_are_problems);
+                if (There_are_problems)
+                    List_of_log_messages.Add("При построении прямых скорости от элонгации возникли проблемы.");
+                Arrival_predicition_1au_min_sin_e_on_V(out There_are_problems);
+                if (There_are_problems)
+                    List_of_log_messages.Add("При прогнозе прихода на 1 а.е. возникли проблемы.");
+            }
+
             #region Другие действия над источниками
             if(Others_radioButton.Checked)
             {
@@ -2123,7 +2133,7 @@ namespace bsaips
                 //////////
 
                 string[] args;
-                Servis.Reading_of_files(Settings.way_to_exe_file_directory+"\\sources.txt",out args,out success,out error_text);
+                Servis.Reading_of_files(Settings.way_to_exe_file_directory+Path.DirectorySeparatorChar+"sources.txt",out args,out success,out error_text);
 
                 if(!success)
                 {						
@@ -2156,7 +2166,7 @@ namespace bsaips
                 if(Others_elongation_count_checkBox.Checked)
                     Form1.Astrometry.Elongation_source_collection(Sources_from_file,Settings.coordinate_year,
                     Settings.first_observation_date,Settings.last_observation_date,
-                    Settings.way_to_exe_file_directory+"\\Sun",Settings.way_to_result_directory,out Some_problems_processed2,out error);
+                    Settings.way_to_exe_file_directory+Path.DirectorySeparatorChar+"Sun",Settings.way_to_result_directory,out Some_problems_processed2,out error);
 
                 if(error.Count>0)
                 {
@@ -2259,7 +2269,7 @@ namespace bsaips
                             }
 
                             StreamWriter SW=null;
-                            string filename=Settings.way_to_result_directory+"\\"+Servis.Date_for_print(d)+".txt";
+                            string filename=Settings.way_to_result_directory+Path.DirectorySeparatorChar+Servis.Date_for_print(d)+".txt";
                             try
                             {	
                                 File.Delete(filename);
@@ -2354,7 +2364,7 @@ namespace bsaips
                             }
 
                             StreamWriter SW=null;
-                            string filename=Settings.way_to_result_directory+"\\"+so.Name+".txt";
+                            string filename=Settings.way_to_result_directory+Path.DirectorySeparatorChar+so.Name+".txt";
                             try
                             {
                                 File.Delete(filename);

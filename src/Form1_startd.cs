@@ -24,7 +24,7 @@ namespace bsaips
             
             string file_name = source_name + "_" + Servis.Date_for_print(source.observation_datetime_msk);
             Bitmap picture = picturer.Draw_Source_Picture(Scintillating_source.DrawPicture.Picture_height_regime.from_signal, Source.General_or_add_band_set.general_band_set, file_name, true, false, false, false, null, null, source.observation_datetime_msk, source, null, Scintillating_source.DrawPicture.Scint_index_in_picture.none,  out there_are_problems, out log);
-            string way_to_picture = way_to_directory + @"\" + file_name + ".jpg";
+            string way_to_picture = way_to_directory + Path.DirectorySeparatorChar + file_name + ".jpg";
             File.Delete(way_to_picture);
             picture.Save(way_to_picture, ImageFormat.Jpeg);
         }
@@ -61,7 +61,7 @@ namespace bsaips
                     }
                     
                     FileInfo fileinfo = new FileInfo(source.general_file_way);
-                    string file_path = fileinfo.DirectoryName + @"\" + file_name;
+                    string file_path = fileinfo.DirectoryName + Path.DirectorySeparatorChar + file_name;
                     if (!File.Exists(file_path))
                         continue;
 
@@ -87,7 +87,7 @@ namespace bsaips
                 return;
             }
 
-            string way_to_file = way_to_directory + @"\" + "Rectangle_calibration_" + name + "_" + Servis.Date_for_print(source.observation_datetime_msk) + ".txt";
+            string way_to_file = way_to_directory + Path.DirectorySeparatorChar + "Rectangle_calibration_" + name + "_" + Servis.Date_for_print(source.observation_datetime_msk) + ".txt";
             StreamWriter writer = null;
             try
             {
@@ -106,8 +106,8 @@ namespace bsaips
             List<Scintillating_source> input_sources = new List<Scintillating_source>();
             
             bool use_only_one_beam;
-            Source.Rectangle_workpiece use_workpiece = null;
-            Source.Rectangle_workpiece not_use_workpiece = null;
+            Source.Rectangle_workpiece use_workpiece;
+            Source.Rectangle_workpiece not_use_workpiece;
             bool calibration_mistake;
             List<string> calibration_log;
             string working_rectangle_string = "";
@@ -305,7 +305,7 @@ namespace bsaips
                 {
                     for (int source_i = 0; source_i < scintillating_sources_in_hour.Count; source_i++)
                     {
-                        string write_directory = Settings.way_to_result_directory + @"\" + "Finded_rectangles";
+                        string write_directory = Settings.way_to_result_directory + Path.DirectorySeparatorChar + "Finded_rectangles";
 
                         if (!Directory.Exists(write_directory))
                             Directory.CreateDirectory(write_directory);
@@ -481,7 +481,7 @@ namespace bsaips
                 }
             }
             StreamWriter writer = null;
-            string path_string = Settings.way_to_exe_file_directory + @"\" + "Rectangles.txt";
+            string path_string = Settings.way_to_exe_file_directory + Path.DirectorySeparatorChar + "Rectangles.txt";
             try
             {
                 File.Delete(path_string);

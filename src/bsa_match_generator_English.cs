@@ -717,7 +717,7 @@ namespace bsaips
                 continue;
                }
             // stream for writing down results
-            StreamWriter sw = new StreamWriter(way_to_result_directory + "\\" + zer + "_elongations.txt");
+            StreamWriter sw = new StreamWriter(way_to_result_directory + Path.DirectorySeparatorChar + zer + "_elongations.txt");
 
             // cycle on dates
             for (DateTime dat_time = begin_date; dat_time <= end_date; dat_time=dat_time.AddDays (1))

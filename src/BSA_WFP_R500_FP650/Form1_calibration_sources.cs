@@ -56,7 +56,7 @@ namespace bsaips {
                         }
                     }
                 }
-                string way_to_report = way_to_directory + @"\Source_calibration_" + source_name + "_" + Servis.Date_for_print(source.observation_datetime_msk) + ".txt";
+                string way_to_report = way_to_directory + Path.DirectorySeparatorChar + "Source_calibration_" + source_name + "_" + Servis.Date_for_print(source.observation_datetime_msk) + ".txt";
                 StreamWriter writer = null;
                 try {
                     File.Delete(way_to_report);

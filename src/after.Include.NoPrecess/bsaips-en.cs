@@ -299,7 +299,7 @@ namespace bsaips
 
                 const string path_for_velocities = @"C:\velocities";
 
-                DirectoryInfo dir_sun = new DirectoryInfo(Directory.GetCurrentDirectory().ToString() + @"\Sun 2011-2012");
+                DirectoryInfo dir_sun = new DirectoryInfo(Directory.GetCurrentDirectory().ToString() + Path.DirectorySeparatorChar + "Sun 2011-2012");
                 if (!dir_sun.Exists)
                 {
                     there_are_problems = true;
@@ -317,7 +317,7 @@ namespace bsaips
                         DirectoryInfo[] array_of_month = year_directory.GetDirectories();
                         foreach (DirectoryInfo month_directory in array_of_month)
                         {
-                            string path_Directory = month_directory.FullName + @"\Кульминировавшие до падения Dst";
+                            string path_Directory = month_directory.FullName + Path.DirectorySeparatorChar + "Кульминировавшие до падения Dst";
                             DirectoryInfo subdir = new DirectoryInfo(path_Directory);
                             if (!subdir.Exists) continue;
                             FileInfo[] Files = year_directory.GetFiles();
@@ -353,7 +353,7 @@ namespace bsaips
                             }
 
                             DateTime pict_date = new DateTime(year, month, day);
-                            string full_name_sources = year_directory.FullName + @"\" + file_with_sources;
+                            string full_name_sources = year_directory.FullName + Path.DirectorySeparatorChar + file_with_sources;
                             bool boolean;
                             string string_temp;
                             List<string> Files_were_not_read;
@@ -382,7 +382,7 @@ namespace bsaips
                                 continue;
                             }
                             string[] superpose = null;
-                            Servis.Reading_of_files(path_Directory + @"\Кульминировавшие до падения Dst.txt", out superpose, 
+                            Servis.Reading_of_files(path_Directory + Path.DirectorySeparatorChar + "Кульминировавшие до падения Dst.txt", out superpose, 
                                 out boolean, out string_temp);
 
                             if (!boolean)
@@ -527,7 +527,7 @@ namespace bsaips
 
                             }
 
-                            my_bitmap.Save(path_Directory + @"\" + pict_date.ToLongDateString() + @"_elong_to_80_degrees.JPG", System.Drawing.Imaging.ImageFormat.Jpeg);
+                            my_bitmap.Save(path_Directory + Path.DirectorySeparatorChar + pict_date.ToLongDateString() + @"_elong_to_80_degrees.JPG", System.Drawing.Imaging.ImageFormat.Jpeg);
 
 
 

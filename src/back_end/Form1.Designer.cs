@@ -6,27 +6,6 @@ namespace bsaips
 {
     partial class Form1
     {
-        private System.Windows.Forms.RadioButton RK16_radioButton;
-        private System.Windows.Forms.RadioButton CME_tracing_radioButton;
-        private System.Windows.Forms.RadioButton cutting_from_alpha_and_delta_radioButton;
-        public System.Windows.Forms.RadioButton cutting_from_ready_array_radioButton;
-        private System.Windows.Forms.RadioButton cutting_from_culmination_point_and_beam_number_radioButton;
-        private System.Windows.Forms.Button cutting_from_ready_array_help_button;
-        private System.Windows.Forms.Button source_list_format_help_button;
-        private System.Windows.Forms.Label year_description_label;
-        private System.Windows.Forms.TextBox coordinate_year_textBox;
-        private System.Windows.Forms.Label coordinate_description_label;
-        private System.Windows.Forms.CheckBox Size_and_turbulence_index_checkBox;
-        private System.Windows.Forms.GroupBox Size_and_turbulence_index_groupBox;
-        private System.Windows.Forms.Label Angle_size_or_turbulence_label;
-        private System.Windows.Forms.RadioButton Angle_size_radioButton;
-        private System.Windows.Forms.GroupBox Data_selector_groupBox;
-        private System.Windows.Forms.CheckBox source_name_checkBox;
-        private System.Windows.Forms.RadioButton Manual_file_selector_radioButton;
-        private System.Windows.Forms.ListBox Band_number_listBox;
-        private System.Windows.Forms.Label Band_number_label;
-        internal System.Windows.Forms.RadioButton Standart_way_radioButton;
-        private System.Windows.Forms.ListBox Angle_size_or_turbulence_parameter_listBox;
         //Постороение прямых
         private void MNK_velocity(out bool there_are_problems)
         {
@@ -44,11 +23,11 @@ namespace bsaips
                 foreach (DirectoryInfo inputDir in inputDirs)
                 {
                     //Runs
-                    string inputPath = inputDir.FullName + "\\outrunning";
+                    string inputPath = inputDir.FullName + Path.DirectorySeparatorChar + "outrunning";
                     DirectoryInfo inDirInf = new DirectoryInfo(inputPath);
                     if (!inDirInf.Exists) continue;
                     string[] str;
-                    Servis.Reading_of_files(inputPath + "\\velocities_outrunning.txt", out str, out ok, out error);
+                    Servis.Reading_of_files(inputPath + Path.DirectorySeparatorChar + "velocities_outrunning.txt", out str, out ok, out error);
                     if (!ok)
                     {
                         log.Add(error);
@@ -131,7 +110,7 @@ namespace bsaips
                         outFile.Add("");
                     }
                     //Выводим результаты
-                    System.IO.StreamWriter sw = new System.IO.StreamWriter(inputPath + "\\Прямые и пересечения.txt");
+                    System.IO.StreamWriter sw = new System.IO.StreamWriter(inputPath + Path.DirectorySeparatorChar + "Прямые и пересечения.txt");
                     foreach (string tstr in outFile) sw.WriteLine(tstr);
                     sw.Close();
                 }
@@ -509,6 +488,64 @@ namespace bsaips
                 if (CME_tracing_radioButton.Checked)
                     cutting_from_culmination_point_and_beam_number_radioButton.Enabled = true;
             }
+        }
+
+        private void Short_data_radiobutton_CheckedChanged(object sender, EventArgs e)
+        {
+            if (Short_data_radiobutton.Checked)
+            {
+                BSA_parameters.choosed_data_type = BSA_parameters.Date_type.short_data;
+                Band_number_label.Enabled = true;
+                Band_number_listBox.Enabled = true;
+            }
+        }
+
+        private void Long_data_radioButton_CheckedChanged(object sender, EventArgs e)
+        {
+            if (Long_data_radioButton.Checked)
+            {
+                BSA_parameters.choosed_data_type = BSA_parameters.Date_type.long_data;
+                Band_number_label.Enabled = true;
+                Band_number_listBox.Enabled = true;
+            }
+        }
+
+        // Выбор файлов наблюдений для ручного выбора файлов
+        private void File_selector_button_Click(object sender, EventArgs e)
+        {
+            System.Windows.Forms.OpenFileDialog dialog = new System.Windows.Forms.OpenFileDialog();
+            dialog.Multiselect = true;
+            dialog.InitialDirectory = Settings.initial_directory_for_data_file_open_file_dialog;
+            if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                Settings.way_to_initial_file_mass = dialog.FileNames;
+        }
+
+        // Выбор папки результатов
+        private void Way_to_result_directory_button_Click(object sender, EventArgs e)
+        {
+            System.Windows.Forms.FolderBrowserDialog dialog = new System.Windows.Forms.FolderBrowserDialog();
+            if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                Settings.way_to_result_directory = dialog.SelectedPath;
+        }
+
+        // Выбор папки с теоретическими спектрами
+        private void Theoretical_spectra_button_Click(object sender, EventArgs e)
+        {
+            System.Windows.Forms.FolderBrowserDialog dialog = new System.Windows.Forms.FolderBrowserDialog();
+            if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            {
+                Settings.way_to_theoretical_spectra_directory = dialog.SelectedPath;
+                if (Size_and_turbulence_index_checkBox.Checked)
+                    Angle_size_or_turbulence_parameter_listBox_Load();
+            }
+        }
+
+        // Выбор файла произвольного теоретического спектра
+        private void Any_theoretical_spectr_button_Click(object sender, EventArgs e)
+        {
+            System.Windows.Forms.OpenFileDialog dialog = new System.Windows.Forms.OpenFileDialog();
+            if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                Settings.way_to_curved_theoretical_spectr_file = dialog.FileName;
         }
 
 

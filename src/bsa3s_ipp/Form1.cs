@@ -397,8 +397,8 @@ namespace bsaips
                 List<string> existing_ways = new List<string>();
                 foreach (string previous_way in previous_ways)
                     foreach (string variant in variants)
-                        if (Directory.Exists(previous_way + "\\" + variant))
-                            existing_ways.Add(previous_way + "\\" + variant);
+                        if (Directory.Exists(previous_way + Path.DirectorySeparatorChar + variant))
+                            existing_ways.Add(previous_way + Path.DirectorySeparatorChar + variant);
 
                 return existing_ways;
             }
@@ -412,7 +412,7 @@ namespace bsaips
                 input_is_correct = true;
                 mistake_information = "";
 
-                string[] parts = standart_way.Split(new string[] { "\\" }, StringSplitOptions.RemoveEmptyEntries);
+                string[] parts = standart_way.Split(new char[] { Path.DirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries);
 
                 //неизменная часть пути до первого шаблона
                 Regex star_match = new Regex("\\*");
@@ -420,7 +420,7 @@ namespace bsaips
                 int part_index = 0;
                 while (part_index < parts.Length && !star_match.IsMatch(parts[part_index]))
                 {
-                    fixed_way += parts[part_index] + "\\";
+                    fixed_way += parts[part_index] + Path.DirectorySeparatorChar;
                     part_index++;
                 }
 

@@ -310,7 +310,7 @@ namespace bsaips {
                 int from = 0; int till = 0;
                 string mistake_information_loc;
                 string[] lines;
-                Servis.Reading_of_files(Settings.way_to_exe_file_directory + "\\declination_and_bands", out lines, out input_is_correct, out mistake_information_loc);
+                Servis.Reading_of_files(Settings.way_to_exe_file_directory + System.IO.Path.DirectorySeparatorChar + "declination_and_bands", out lines, out input_is_correct, out mistake_information_loc);
 
                 if (!input_is_correct) {
                     log.Add("При попытке прочитать файл " + Settings.way_to_exe_file_directory + "\\declination_and_bands произошла ошибка:");

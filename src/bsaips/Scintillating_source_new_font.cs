@@ -104,7 +104,7 @@ namespace bsaips
                     String dop_text;
                     if (size_or_turbulence_parameter_count == Size_or_turbulence_parameter_count.size_count) dop_text = "n=";
                     else dop_text = "theta=";
-                    String way_to_theoretical_spectra = Settings.way_to_theoretical_spectra_directory + "\\" + dop_text + text;
+                    String way_to_theoretical_spectra = Settings.way_to_theoretical_spectra_directory + Path.DirectorySeparatorChar + dop_text + text;
 
                     // is there the necessary directory?
                     if (!Directory.Exists(way_to_theoretical_spectra))

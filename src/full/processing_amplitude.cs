@@ -41,7 +41,7 @@ namespace bsaips
                 if (svertka_regime != Svertka_regime.none)
                     reserve_for_smoothed = (int)Math.Round(1.5 * this.purely_source_lenght_point / 2.0);
                 else
-                    reserve_for_smoothed = (int)Math.Round(this.lenght_reserve_for_final_cutting_sec / this.sec_in_one_point);
+                    reserve_for_smoothed = (int)Math.Round(lenght_reserve_for_final_cutting_sec / this.sec_in_one_point);
                 /// Запас точек для довулирования! (т.е. запас как ради медиан фильтра. так и ради свертки)
  
                 int number_of_added_points = this.purely_source_lenght_point / 2 + reserve_for_smoothed;
@@ -171,7 +171,7 @@ namespace bsaips
                     }
 
                     if (left_file == null)
-                        left_file = new Current_hour(general_directory + "\\" + left_file_name);
+                        left_file = new Current_hour(general_directory + Path.DirectorySeparatorChar + left_file_name);
 
                     if (left_file.input_is_correct == false)
                     {
@@ -187,7 +187,7 @@ namespace bsaips
                             else
                             {
                                 if (need_way != general_directory)
-                                    left_file = new Current_hour(need_way + "\\" + left_file_name);
+                                    left_file = new Current_hour(need_way + Path.DirectorySeparatorChar + left_file_name);
                             }
                         }
 
@@ -213,7 +213,7 @@ namespace bsaips
                     if (left_file.input_is_correct == true)
                     {
                         sec_difference = Math.Abs(general_hour.sec_in_one_point - left_file.sec_in_one_point);
-                        if (sec_difference / Math.Min(general_hour.sec_in_one_point, left_file.sec_in_one_point) > this.multiplier_allowable_differ_within_sec_in_one_point_for_current_and_additional_hour_sec)
+                        if (sec_difference / Math.Min(general_hour.sec_in_one_point, left_file.sec_in_one_point) > multiplier_allowable_differ_within_sec_in_one_point_for_current_and_additional_hour_sec)
                             sec_in_one_point_is_compatible = false;
 
                         List<int> active_modul_numbers = left_file.Modul_numbers_clone().ToList();
@@ -235,7 +235,7 @@ namespace bsaips
 
                     if (left_file.input_is_correct == false || sec_in_one_point_is_compatible == false || absent_modul_numbers.Count > 0 || band_quantity_is_same == false)
                     {
-                        if (addition_at_left_disp * this.sec_in_one_point > this.allowable_deficit_of_reserve_sec)
+                        if (addition_at_left_disp * this.sec_in_one_point > allowable_deficit_of_reserve_sec)
                         {
                             this.there_are_problems_in_general_band_set = true;
                             this.source_is_on_the_edge_in_general_band_set = true;
@@ -400,7 +400,7 @@ namespace bsaips
 
 
                         if (right_file == null)
-                            right_file = new Current_hour(general_directory + "\\" + right_file_name);
+                            right_file = new Current_hour(general_directory + Path.DirectorySeparatorChar + right_file_name);
 
                         if (right_file.input_is_correct == false)
                         {
@@ -416,7 +416,7 @@ namespace bsaips
                                 else
                                 {
                                     if (need_way != general_directory)
-                                        right_file = new Current_hour(need_way + "\\" + right_file_name);
+                                        right_file = new Current_hour(need_way + Path.DirectorySeparatorChar + right_file_name);
                                 }
                             }
                             if (right_file.input_is_correct == false)
@@ -442,7 +442,7 @@ namespace bsaips
                     if (right_file.input_is_correct == true)
                     {
                         sec_difference = Math.Abs(general_hour.sec_in_one_point - right_file.sec_in_one_point);
-                        if (sec_difference / Math.Min(general_hour.sec_in_one_point, right_file.sec_in_one_point) > this.multiplier_allowable_differ_within_sec_in_one_point_for_current_and_additional_hour_sec)
+                        if (sec_difference / Math.Min(general_hour.sec_in_one_point, right_file.sec_in_one_point) > multiplier_allowable_differ_within_sec_in_one_point_for_current_and_additional_hour_sec)
                             sec_in_one_point_is_compatible = false;
 
                         List<int> active_modul_numbers = right_file.Modul_numbers_clone().ToList();
@@ -464,7 +464,7 @@ namespace bsaips
 
                     if (right_file.input_is_correct == false || sec_in_one_point_is_compatible == false || absent_modul_numbers.Count > 0 || band_quantity_is_same == false)
                     {
-                        if (addition_at_right_disp * this.sec_in_one_point > this.allowable_deficit_of_reserve_sec)
+                        if (addition_at_right_disp * this.sec_in_one_point > allowable_deficit_of_reserve_sec)
                         {
                             this.there_are_problems_in_general_band_set = true;
                             this.source_is_on_the_edge_in_general_band_set = true;
@@ -644,7 +644,7 @@ namespace bsaips
                     }
 
                     int amount_of_points_needed_for_resverguny_in_cycle_regime = (int)( 2 * Math.Round(30 / this.sec_in_one_point));
-                    int amount_of_points_needed_for_theoretical_resverguny = (int)Math.Round(this.lenght_source_coefficient_sec / (Math.Cos(delta_current_year_rad) * this.sec_in_one_point));
+                    int amount_of_points_needed_for_theoretical_resverguny = (int)Math.Round(lenght_source_coefficient_sec / (Math.Cos(delta_current_year_rad) * this.sec_in_one_point));
 
                     double[] prepared = null;
                     
@@ -659,7 +659,7 @@ namespace bsaips
                             log.Add(description);
                         }
                         amount_of_points_needed_for_resverguny_in_cycle_regime = (int)(2 * Math.Round(30.0));
-                        amount_of_points_needed_for_theoretical_resverguny = (int)Math.Round(this.lenght_source_coefficient_sec / (Math.Cos(delta_current_year_rad) * 1));
+                        amount_of_points_needed_for_theoretical_resverguny = (int)Math.Round(lenght_source_coefficient_sec / (Math.Cos(delta_current_year_rad) * 1));
                     }
 
                     if (svertka_regime == Svertka_regime.scintillations)
@@ -697,7 +697,7 @@ namespace bsaips
 
                                  
 
-                    number_of_added_points = (int)(this.purely_source_lenght_point / 2 + this.lenght_reserve_for_final_cutting_sec / this.sec_in_one_point);
+                    number_of_added_points = (int)(this.purely_source_lenght_point / 2 + lenght_reserve_for_final_cutting_sec / this.sec_in_one_point);
 
 
                     int more = 0;
@@ -733,7 +733,7 @@ namespace bsaips
 
                 Astrometry.Star_Time(begin_of_observation, out a0, out delta0, out Star_Time_sec);
 
-                double corrected_Star_Time_sec = a0 * this.max_distance_from_nearest_beam_that_source_might_be_obderved_sec + delta0 * this.lenght_reserve_for_final_cutting_sec + Star_Time_sec;
+                double corrected_Star_Time_sec = a0 * max_distance_from_nearest_beam_that_source_might_be_obderved_sec + delta0 * lenght_reserve_for_final_cutting_sec + Star_Time_sec;
 
                 Astrometry.Coordinates_from_apparent_culmination_moment(culmination_moment_number_in_full_record, this.sec_in_one_point, general_hour.begin_of_observation_DateTime.Year, Settings.coordinate_year, delta_current_year_sec, corrected_Star_Time_sec, out a_from_observation_sec, out d_from_observation_sec, out is_correct, out description);
 
@@ -800,7 +800,7 @@ namespace bsaips
 
 
                         int amount_of_points_needed_for_resverguny_in_cycle_regime = (int)( 2 * Math.Round(30 / this.sec_in_one_point));
-                        int amount_of_points_needed_for_theoretical_resverguny = (int)Math.Round(this.lenght_source_coefficient_sec / (Math.Cos(delta_current_year_rad) * this.sec_in_one_point));
+                        int amount_of_points_needed_for_theoretical_resverguny = (int)Math.Round(lenght_source_coefficient_sec / (Math.Cos(delta_current_year_rad) * this.sec_in_one_point));
 
                         double[] prepared = null;
 
@@ -815,7 +815,7 @@ namespace bsaips
                                 log.Add(description);
                             }
                             amount_of_points_needed_for_resverguny_in_cycle_regime = (int)(2 * Math.Round(30.0));
-                            amount_of_points_needed_for_theoretical_resverguny = (int)Math.Round(this.lenght_source_coefficient_sec / (Math.Cos(delta_current_year_rad) * 1));
+                            amount_of_points_needed_for_theoretical_resverguny = (int)Math.Round(lenght_source_coefficient_sec / (Math.Cos(delta_current_year_rad) * 1));
                         }
 
                         if (svertka_regime == Svertka_regime.scintillations)
@@ -853,7 +853,7 @@ namespace bsaips
 
 
 
-                        number_of_added_points = (int)(this.purely_source_lenght_point / 2 + this.lenght_reserve_for_final_cutting_sec / this.sec_in_one_point);
+                        number_of_added_points = (int)(this.purely_source_lenght_point / 2 + lenght_reserve_for_final_cutting_sec / this.sec_in_one_point);
 
 
                         int more = 0;
@@ -894,7 +894,7 @@ namespace bsaips
 
                     Astrometry.Star_Time(begin_of_observation, out a00, out delta00, out Star_Time_sec0);
 
-                    double corrected_Star_Time_sec0 = a00 * this.max_distance_from_nearest_beam_that_source_might_be_obderved_sec + delta00 * this.lenght_reserve_for_final_cutting_sec + Star_Time_sec0;
+                    double corrected_Star_Time_sec0 = a00 * max_distance_from_nearest_beam_that_source_might_be_obderved_sec + delta00 * lenght_reserve_for_final_cutting_sec + Star_Time_sec0;
 
                     Astrometry.Coordinates_from_apparent_culmination_moment(culmination_moment_number_in_full_record, this.sec_in_one_point, general_hour.begin_of_observation_DateTime.Year, Settings.coordinate_year, delta_current_year_sec, corrected_Star_Time_sec0, out a_from_observation_in_add_band_set_sec, out d_from_observation_in_add_band_set_sec, out is_correct, out description);
 

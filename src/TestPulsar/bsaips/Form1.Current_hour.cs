@@ -10,6 +10,7 @@ namespace bsaips
             // в данном классе - файл с записями  регистратора Pentek
             internal readonly BSA_parameters.Date_type date_type;
 
+            internal enum File_name_type { none, short_date_new_format, long_date_new_format, short_date_old_format, long_date_old_format }
             internal readonly File_name_type file_name_type;
 
 
@@ -40,7 +41,7 @@ namespace bsaips
                 File_name_type file_name_type = File_name_type.none;
                 if (way == null || way == "") { return File_name_type.none; }
 
-                string[] delimiters = { "\\" };
+                string[] delimiters = { System.IO.Path.DirectorySeparatorChar.ToString() };
                 string[] words = way.Split(delimiters, StringSplitOptions.None);
                 string str = words[words.Length-1]; // Имя файла без пути
 

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-namespace Big_and_useful_program_Windows_6
+namespace bsaips
 {
     public partial class Form1 : Form
     {

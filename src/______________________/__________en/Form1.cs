@@ -469,7 +469,7 @@ namespace bsaips
             string whole_mounth_file_way = "";
             if (Settings.directory_per_month)
                 whole_mounth_file_way = Astrometry.Months[source.observation_datetime_msk.Month]
-                     + "_" + source.observation_datetime_msk.Year + @"\";
+                     + "_" + source.observation_datetime_msk.Year + Path.DirectorySeparatorChar;
             //************************************************************
             string file_condition_ways = whole_mounth_file_way + "normal";
             // It is all that we can do in the case of error. No matter what error was.
@@ -482,11 +482,11 @@ namespace bsaips
             string exact_way_to_directory;
             if (this.Picture_of_source_checkBox.Checked)
             {
-                exact_way_to_directory = way_to_picture_file_directory + @"\" + file_condition_ways;
+                exact_way_to_directory = way_to_picture_file_directory + Path.DirectorySeparatorChar + file_condition_ways;
                 if (general_or_add_band_set == Source.General_or_add_band_set.add_band_set)
-                    exact_way_to_directory += @"\add_beam";
+                    exact_way_to_directory += Path.DirectorySeparatorChar + "add_beam";
                 if (!Directory.Exists(exact_way_to_directory)) Directory.CreateDirectory(exact_way_to_directory);
-                exact_way_to_directory += @"\" + global_file_name_for_out_files + ".jpg";
+                exact_way_to_directory += Path.DirectorySeparatorChar + global_file_name_for_out_files + ".jpg";
                 Source_drowing(general_or_add_band_set, source, exact_way_to_directory,
                     name, out there_are_problems, out subLog);
                 log.AddRange(subLog);// Never mind success
@@ -496,12 +496,12 @@ namespace bsaips
             // Before computation, create a directory for signals with names of sources
             if (this.Writing_of_source_checkBox.Checked)
             {
-                exact_way_to_directory = way_to_txt_file_directory + @"\" + file_condition_ways;
+                exact_way_to_directory = way_to_txt_file_directory + Path.DirectorySeparatorChar + file_condition_ways;
 
                 if (general_or_add_band_set == Source.General_or_add_band_set.add_band_set)
-                    exact_way_to_directory += @"\add_beam";
+                    exact_way_to_directory += Path.DirectorySeparatorChar + "add_beam";
                 if (!Directory.Exists(exact_way_to_directory)) Directory.CreateDirectory(exact_way_to_directory);
-                exact_way_to_directory += @"\" + global_file_name_for_out_files + "_signal.txt";
+                exact_way_to_directory += Path.DirectorySeparatorChar + global_file_name_for_out_files + "_signal.txt";
                 Source_print(general_or_add_band_set, source, exact_way_to_directory, name);
             }
 
@@ -516,11 +516,11 @@ namespace bsaips
                     power_spectrum_to_print = source.Power_spectrum_in_general_band_set_clone;
                 else
                     power_spectrum_to_print = source.Power_spectrum_in_add_band_set_clone;
-                exact_way_to_directory = way_to_txt_file_directory + @"\" + file_condition_ways;
+                exact_way_to_directory = way_to_txt_file_directory + Path.DirectorySeparatorChar + file_condition_ways;
                 if (!Directory.Exists(exact_way_to_directory)) Directory.CreateDirectory(exact_way_to_directory);
 
                 string f;
-                exact_way_to_directory += @"\" + global_file_name_for_out_files + "_spectrum.txt";
+                exact_way_to_directory += Path.DirectorySeparatorChar + global_file_name_for_out_files + "_spectrum.txt";
 
 
                 f = exact_way_to_directory;
@@ -541,9 +541,9 @@ namespace bsaips
             // Compulation into the file though successfulness
             if (this.Theoretical_spectrum_to_file_checkBox.Checked & predicted_spectr_was_read_successfully)
             {
-                exact_way_to_directory = way_to_txt_file_directory + @"\" + file_condition_ways;
+                exact_way_to_directory = way_to_txt_file_directory + Path.DirectorySeparatorChar + file_condition_ways;
                 if (!Directory.Exists(exact_way_to_directory)) Directory.CreateDirectory(exact_way_to_directory);
-                exact_way_to_directory += @"\" + global_file_name_for_out_files + "theoretical_spectrum.txt";
+                exact_way_to_directory += Path.DirectorySeparatorChar + global_file_name_for_out_files + "theoretical_spectrum.txt";
                 string f;
                 f = exact_way_to_directory;
                 File.Delete(f);
@@ -805,7 +805,7 @@ if (this.Scint_index_from_power_spectrum_in_picture_radioButton.Checked)
                 log.Insert(0, "При рисовании ступеньки, вырезанной из файла " +
                     rectangle.general_file_name + " с центром в точке " +
                     rectangle.Culmination_number_in_full_record + " произошла ошибка: ");
-            string way = way_to_directory + @"\" + little_test + ".jpg";
+            string way = way_to_directory + Path.DirectorySeparatorChar + little_test + ".jpg";
             File.Delete(way);
             pic.Save(way, System.Drawing.Imaging.ImageFormat.Jpeg);
         }

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using alglib;
 using System.Windows.Forms;
 
-using View_data = bsaips.Form1.Accounting.View_data;
 
 namespace bsaips
 {

@@ -6,7 +6,6 @@ using System.Windows.Forms;                                 //Содержит �
 using System.Linq;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using alglib_bsaips;
 
 namespace bsaips
     //алгоритм обработки БСА 3/1 вынесен в отдельное пространство имен, чтобы не путаться в лишних методах,
@@ -19,6 +18,11 @@ namespace bsaips
         {
             internal const double max_distance_from_nearest_beam_that_source_might_be_obderved_sec = 3600;
             internal const double lenght_source_coefficient_sec = 425;
+            internal const double lenght_reserve_for_final_cutting_sec = 60; // запас записи при вырезании; усреднение на вершине источника, с
+            internal const double allowable_deficit_of_reserve_sec = 10; // допустимая нехватка запаса у края записи, с
+            internal const double multiplier_allowable_differ_within_sec_in_one_point_for_current_and_additional_hour_sec = 0.01; // допустимое различие секунд в точке соседних часов (1%)
+            internal const double max_distance_source_to_rectangle_to_calibration_sec = 18000; // ступенька для калибровки не дальше 5 часов от источника
+            protected const double interval_for_rectancle_average_sec = 1.5; // показатель степени в коэффициенте асимметрии (m3 / m2^1.5)
             //расстояние, на котором игнорируются результаты склеивания (3600 сек),
             // определяется как превышение при одной из кульминаций склеенного источника над ее средним положением на одну полуширину диаграммы
 
@@ -27,6 +31,12 @@ namespace bsaips
 
             internal readonly DateTime observation_datetime_msk;
             private string left_file_name;
+            internal string general_file_name; // имя файла наблюдений (без пути)
+            internal string general_file_way; // полный путь к файлу наблюдений
+            internal readonly BSA_parameters.Date_type date_type;
+            internal bool svertka_was_applied;
+            internal bool median_filter_was_applied;
+            protected bool source_is_glued;
 
             protected bool there_is_add_band_set;
 
@@ -41,11 +51,13 @@ namespace bsaips
             protected List<BSA_parameters.BSA3_band> general_band_set; //polarizationonaly band in given moment
             //sum of this lists is polarizationonaly band
             protected List<BSA_parameters.BSA3_band> general_band_set_sum_as_set;
+            protected List<BSA_parameters.BSA3_band> add_band_set;
             protected string general_band_set_inscription;
             protected string add_band_set_inscription;
 
             //1)points coordinate in this lists:
             protected int culmination_moment_number_in_full_record;
+            protected int culmination_moment_number_from_a;
             protected int culmination_number_in_cutting_record;  //определяется, как суммарный сдвиг начала в регистраторе и начала в луче
 
             protected int left_zero_number_in_cutting_record;
@@ -118,6 +130,7 @@ namespace bsaips
 
             protected List<string> log = new List<string>();
             protected bool attention_flux_ADC_in_general_band_set_less_sigma_in_culmination_point;
+            protected bool attention_flux_ADC_in_add_band_set_less_sigma_in_culmination_point;
 
             internal Source(Current_day current_day, int beam_number, int apparent_culmination_point, bool there_are_problems_on_input, List<string> log_input)
             {

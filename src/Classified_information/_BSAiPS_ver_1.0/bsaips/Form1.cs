@@ -13,7 +13,7 @@ namespace bsaips
             log = new List<string>();
             bool flag1;
             List<string> errors1;
-            string path = Settings.way_to_exe_file_directory + "\\sources_for_CME_tracing";
+            string path = Settings.way_to_exe_file_directory + Path.DirectorySeparatorChar + "sources_for_CME_tracing";
             if (!Directory.Exists(path))
             {
                 MessageBox.Show("In the same directory as the executable program file, there should be a folder sources_for_CME_tracing, containing lists of sources for tracking CME");
@@ -73,7 +73,7 @@ namespace bsaips
                     string moth_name1 = month;
                     if (dateTime.Day == 1 && dateTime != Form1.Settings.first_observation_date && !flag2)
                         moth_name1 = moth_name;
-                    string str = Form1.Settings.way_to_result_directory + "\\" + moth_name1 + " " + dateTime.Year + "\\Об источниках";
+                    string str = Form1.Settings.way_to_result_directory + Path.DirectorySeparatorChar + moth_name1 + " " + dateTime.Year + Path.DirectorySeparatorChar + "Об источниках";
                     if (Form1.BSA_parameters.choosed_data_type == Form1.BSA_parameters.Date_type.RK16)
                     {
                         path1 = Form1.BSA_parameters.Way_from_standart_way(Form1.Settings.standart_way, new double?(), dateTime, out flag1, out error_message);
@@ -86,14 +86,14 @@ namespace bsaips
                         }
                     }
                     int year = dateTime.Year;
-                    string directory = Form1.Settings.way_to_result_directory + "\\" + month + " " + year;
+                    string directory = Form1.Settings.way_to_result_directory + Path.DirectorySeparatorChar + month + " " + year;
                     if (!Directory.Exists(directory))
                         Directory.CreateDirectory(directory);
-                    string path2 = directory + "\\";
+                    string path2 = directory + Path.DirectorySeparatorChar;
                     string str1 = (year - 2000).ToString("d2");
                     if (dateTime == Form1.Settings.first_observation_date || dateTime.Day == 1 & flag2)
                     {
-                        Form1.Servis.Reading_of_files(path + "\\sources_" + dateTime.Month.ToString("d2") + "_" + year + ".txt", out string[] source_lines, out flag1, out error_message);
+                        Form1.Servis.Reading_of_files(path + Path.DirectorySeparatorChar + "sources_" + dateTime.Month.ToString("d2") + "_" + year + ".txt", out string[] source_lines, out flag1, out error_message);
                         if (!flag1)
                         {
                             log.Add(error_message);
@@ -111,7 +111,7 @@ namespace bsaips
                         string str3 = str2.Insert(1, ".");
                         int day = dateTime.Day;
                         string str4 = "surve" + day.ToString("d2") + str3 + str1;
-                        string path3 = path1 + "\\" + str4;
+                        string path3 = path1 + Path.DirectorySeparatorChar + str4;
                         current_day = new Form1.Current_day(path3);
                         if (!current_day.Day_is_successfully_read)
                         {
@@ -219,7 +219,7 @@ namespace bsaips
                             string str12 = name;
                             if (!this.source_name_checkBox.Checked)
                                 str12 = scintillating_source1.Name_B1950;
-                            string path4 = str + "\\" + str12;
+                            string path4 = str + Path.DirectorySeparatorChar + str12;
                             if (!Directory.Exists(path4))
                                 Directory.CreateDirectory(path4);
                             str11 = str12;
@@ -404,10 +404,10 @@ namespace bsaips
                     {
                         for (int index1 = 0; index1 < aboutSourceList.Count; ++index1)
                         {
-                            string path3 = str + "\\" + aboutSourceList[index1].name;
+                            string path3 = str + Path.DirectorySeparatorChar + aboutSourceList[index1].name;
                             if (!Directory.Exists(path3))
                                 Directory.CreateDirectory(path3);
-                            StreamWriter streamWriter = new StreamWriter(path3 + "\\" + aboutSourceList[index1].name + " " + moth_name1 + " " + dateTime.Year + ".txt");
+                            StreamWriter streamWriter = new StreamWriter(path3 + Path.DirectorySeparatorChar + aboutSourceList[index1].name + " " + moth_name1 + " " + dateTime.Year + ".txt");
                             foreach (string str22 in aboutSourceList[index1].information)
                                 streamWriter.WriteLine(str22);
                             streamWriter.Close();

@@ -40,7 +40,7 @@ namespace bsaips
                     //Теперь мы будем входить сюда только тогда, когда формат пути не соответствует требуемому
                     //Теперь мы знаем, что текущий формат пути не final
                     #region формируем имя файла
-                    String[] way_elements = way.Split(new String[] { @"\" }, StringSplitOptions.None);
+                    String[] way_elements = way.Split(new char[] { Path.DirectorySeparatorChar }, StringSplitOptions.None);
                     String name = way_elements[way_elements.Length - 1];
                     Boolean new_in = (current_type == File_name_type.short_date_new_format) || (current_type == File_name_type.long_date_new_format);
                     Boolean old = (final_type == File_name_type.long_date_old_format) || (final_type == File_name_type.short_date_old_format);
@@ -58,7 +58,7 @@ namespace bsaips
                     String final_way = "";
                     for (int i = 0; i < way_elements.Length - 1; i++)
                     {
-                        final_way = final_way + way_elements[i] + @"\";
+                        final_way = final_way + way_elements[i] + Path.DirectorySeparatorChar;
                     }
                     final_way = final_way + final_name;
                     #endregion

@@ -48,22 +48,22 @@ namespace bsaips
                     Font font_2 = new Font("Times New Roman", 12);
                     Pen pen_2 = new Pen(Color.Red);
                     //Создание папки для картинок, показывающих положение зон в луче и высчитанных в них СКО (до и после фильтрации)
-                    string Sigma_zone_pictures = Directory.GetCurrentDirectory() + "\\Sigma_zone_pictures";
+                    string Sigma_zone_pictures = Directory.GetCurrentDirectory() + Path.DirectorySeparatorChar + "Sigma_zone_pictures";
                     //на всякий случай
                     if (!Directory.Exists(Sigma_zone_pictures)) Directory.CreateDirectory(Sigma_zone_pictures);
-                    Sigma_zone_pictures += "\\";
+                    Sigma_zone_pictures += Path.DirectorySeparatorChar;
                     //Создание папки для записи в файлы исходного сигнала
-                    string Initial_signal_by_intervals = Directory.GetCurrentDirectory() + "\\Initial_signal_by_intervals";
+                    string Initial_signal_by_intervals = Directory.GetCurrentDirectory() + Path.DirectorySeparatorChar + "Initial_signal_by_intervals";
                     if (!Directory.Exists(Initial_signal_by_intervals)) Directory.CreateDirectory(Initial_signal_by_intervals);
-                    Initial_signal_by_intervals += "\\";
+                    Initial_signal_by_intervals += Path.DirectorySeparatorChar;
                     //Создание папки для записи в файлы средних квадратичных отклонений в отведенных по зонам интервалах (значения сигма после фильтрации)
-                    string Sigma_in_intervals = Directory.GetCurrentDirectory() + "\\Sigma_in_intervals";
+                    string Sigma_in_intervals = Directory.GetCurrentDirectory() + Path.DirectorySeparatorChar + "Sigma_in_intervals";
                     if (!Directory.Exists(Sigma_in_intervals)) Directory.CreateDirectory(Sigma_in_intervals);
-                    Sigma_in_intervals += "\\";
+                    Sigma_in_intervals += Path.DirectorySeparatorChar;
                     //Создание папки для записи в файлы сигнала, отдаваемого на обработку
-                    string Processed_signal_before_convolution = Directory.GetCurrentDirectory() + "\\Processed_signal_before_convolution";
+                    string Processed_signal_before_convolution = Directory.GetCurrentDirectory() + Path.DirectorySeparatorChar + "Processed_signal_before_convolution";
                     if (!Directory.Exists(Processed_signal_before_convolution)) Directory.CreateDirectory(Processed_signal_before_convolution);
-                    Processed_signal_before_convolution += "\\";
+                    Processed_signal_before_convolution += Path.DirectorySeparatorChar;
 
                     //Вычисляем локальную дисперсию
                     double[] window_func_for_local_dispersion_in_VS_SA__method = new double[coefficient_of_final_averaging_by_VS_SA_sec];
@@ -124,15 +124,15 @@ namespace bsaips
                         //для картинок - по СКО до и после фильтрации
                         string Sigma_zone_pictures_beam = Sigma_zone_pictures + "beam_" + j.ToString("d2");
                         if (!Directory.Exists(Sigma_zone_pictures_beam)) Directory.CreateDirectory(Sigma_zone_pictures_beam);
-                        Sigma_zone_pictures_beam += "\\";
+                        Sigma_zone_pictures_beam += Path.DirectorySeparatorChar;
                         //для txt-файлов с исходным сигналом
                         string Initial_signal_by_intervals_beam = Initial_signal_by_intervals + "beam_" + j.ToString("d2");
                         if (!Directory.Exists(Initial_signal_by_intervals_beam)) Directory.CreateDirectory(Initial_signal_by_intervals_beam);
-                        Initial_signal_by_intervals_beam += "\\";
+                        Initial_signal_by_intervals_beam += Path.DirectorySeparatorChar;
                         //для txt-файлов с СКО в зонах
                         string Sigma_txt_in_intervals_beam = Sigma_in_intervals + "beam_" + j.ToString("d2");
                         if (!Directory.Exists(Sigma_txt_in_intervals_beam)) Directory.CreateDirectory(Sigma_txt_in_intervals_beam);
-                        Sigma_txt_in_intervals_beam += "\\";
+                        Sigma_txt_in_intervals_beam += Path.DirectorySeparatorChar;
                         
                         //записываем в переменную количество возможных зон с шириной 3,(6) часа
                         double zone_quantity_double = current_beam.Length * Hz_for_spectrum_moving_averaging;
@@ -498,14 +498,14 @@ namespace bsaips
                     //Создание папок и записи файлов в них по сохранению (а) массивов R в лучах по зонам (если нет пустых зон
                     //в режиме), а также (б) картинок и файлов с визуализацией результатов
                     string current_directory = Directory.GetCurrentDirectory();
-                    string for_text_file = current_directory + "\\R_files";
+                    string for_text_file = current_directory + Path.DirectorySeparatorChar + "R_files";
                     Directory.CreateDirectory(for_text_file);
                     for (int o = first_beam_number; o <= last_beam_number; o++)
                     {
                         for (int p = 1; p < R_by_beams_and_zones[o - first_beam_number].Count - 1; p++)
                         {
                             order_of_magnitude_for_zones = (int)Math.Ceiling(Math.Log10(R_by_beams_and_zones[o - first_beam_number].Count));
-                            StreamWriter write = new StreamWriter(for_text_file + "\\beam_" + o.ToString("d2") + "_zone_" + p.ToString("d"
+                            StreamWriter write = new StreamWriter(for_text_file + Path.DirectorySeparatorChar + "beam_" + o.ToString("d2") + "_zone_" + p.ToString("d"
                                 + order_of_magnitude_for_zones) + ".txt");
                             foreach (double q in R_by_beams_and_zones[o - first_beam_number][p - 1])
                                 write.WriteLine(q);
@@ -514,7 +514,7 @@ namespace bsaips
                     }
                     
 
-                    string Zone_R_pictures = current_directory + "\\Zone_R_pictures";
+                    string Zone_R_pictures = current_directory + Path.DirectorySeparatorChar + "Zone_R_pictures";
                     Directory.CreateDirectory(Zone_R_pictures);
 
                     //Разделение лучей на порции по 2000 точек каждый и одной нулевой зоны (масштаб - на один луч 400 пикселов длины холста (линейка - 8,(3)) и 100 пикселов высоты, матрица
@@ -570,7 +570,7 @@ namespace bsaips
                                 int long_of_line_for_beam = beam_width * z;
                                 graf_2.DrawLine(pen_1, plus_along_the_axis_of_abscissas + long_of_line_for_beam, 0, plus_along_the_axis_of_abscissas + long_of_line_for_beam, y_screen);
                             }
-                            string path_for_save = Zone_R_pictures + "\\beam_" + o + "_zone_from_" + (first_zone_per_picture + 1) + "_to_" + (last_zone_per_picture + 1) + ".bmp_today";
+                            string path_for_save = Zone_R_pictures + Path.DirectorySeparatorChar + "beam_" + o + "_zone_from_" + (first_zone_per_picture + 1) + "_to_" + (last_zone_per_picture + 1) + ".bmp_today";
                             bitmap_1.Save(path_for_save);
                         }
                     }
@@ -581,7 +581,7 @@ namespace bsaips
                 List<string> log = new List<string>();
                 StreamWriter write_log = new StreamWriter("log.txt");
 
-                string path = "E:\\data\\2011\\September\\surve090.911";
+                string path = "E:\\data" + Path.DirectorySeparatorChar + "2011" + Path.DirectorySeparatorChar + "September" + Path.DirectorySeparatorChar + "surve090.911";
                 Current_day day = new Current_day(path);
                 if (!day.Day_is_successfully_read)
                 {
@@ -649,9 +649,9 @@ namespace bsaips
                     double max = averaged.Max();
                     double min = averaged.Min();
                     draw.Draw_Sourse(image, graf, pen, font_1, width, height, max, min, averaged, scint.Classic_scint_index_in_general_band_set.ToString(), scint.Scint_index_from_partial_fragment_in_general_band_set.ToString("f5"));
-                    string Source_pictures = Directory.GetCurrentDirectory() + "\\source_pictures";
+                    string Source_pictures = Directory.GetCurrentDirectory() + Path.DirectorySeparatorChar + "source_pictures";
                     if (!Directory.Exists(Source_pictures)) Directory.CreateDirectory(Source_pictures);
-                    Source_pictures += "\\";
+                    Source_pictures += Path.DirectorySeparatorChar;
                     image.Save(Source_pictures + scint.Name_B1950 + "_" + day.Day.ToString("d2") + "_" + day.Month.ToString("d2") + "_" + day.Year + ".JPG", System.Drawing.Imaging.ImageFormat.Jpeg);
                 }
                 StreamWriter catalog = new StreamWriter("catalogue.txt");

@@ -21,6 +21,7 @@ namespace bsaips
             internal const int max_declination_sec = 152167;
 
             internal const int beam_quantity_RK16 = 16;
+            internal const int beam_quantity = beam_quantity_RK16; // лучей в суточном файле РК16
             internal const double sec_in_one_point_RK16 = 0.1;
 
             internal const double sec_in_one_point_typical_0_1s = 0.0999424;
@@ -144,7 +145,7 @@ namespace bsaips
 
                 string[] lines;
 
-                Servis.Reading_of_files(Settings.way_to_exe_file_directory + @"\ideal_beam_declinations_BSA2.txt",
+                Servis.Reading_of_files(Settings.way_to_exe_file_directory + Path.DirectorySeparatorChar + "ideal_beam_declinations_BSA2.txt",
                     out lines, out input_is_correct, out mistake_information);
 
                 if (!input_is_correct) return;
@@ -249,7 +250,7 @@ namespace bsaips
                 bands_sorted_by_order = new BSA3_band[full_band_quantity];//массив отсортирован по 1)регистратору, 2)модулю, 3)лучу, 4)полосе
                 bands_sorted_by_order.Initialize();
 
-                Servis.Reading_of_files(Settings.way_to_exe_file_directory + @"\" + txt_name, out lines,
+                Servis.Reading_of_files(Settings.way_to_exe_file_directory + Path.DirectorySeparatorChar + txt_name, out lines,
                     out input_is_correct, out mistake_information);
 
                 if (!input_is_correct) return; //(ошибок совместимости с параметрами здесь не содержится, так как не рассматриваем позиции регистратора, модуля, луча)
@@ -362,7 +363,7 @@ namespace bsaips
 
             internal static void Print_beams()
             {
-                StreamWriter sw = new StreamWriter("C:\\Debug_new\\debug.txt");
+                StreamWriter sw = new StreamWriter("C:\\Debug_new" + Path.DirectorySeparatorChar + "debug.txt");
                 int done = 0;
                 for (int i = 0; i < bands_sorted_by_order.Length; i++)
                 {
@@ -385,7 +386,7 @@ namespace bsaips
 
             internal static void Print_beams_by_decl()
             {
-                StreamWriter sw = new StreamWriter("C:\\Debug_new\\debug.txt");
+                StreamWriter sw = new StreamWriter("C:\\Debug_new" + Path.DirectorySeparatorChar + "debug.txt");
                 for (int i = 0; i < bands_sorted_by_declination.Length; i++)
                 {
                     string line = "";
