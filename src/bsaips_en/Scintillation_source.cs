@@ -82,7 +82,7 @@ namespace bsaips
 
             public const int lenght_of_signal_fragment_for_power_spectrum_count_point_for_0_1s = 2048; //фрагмент сигнала с данными, по которому считается спектр мощности равен 2048 точкам
             public const int lenght_of_signal_fragment_for_power_spectrum_count_point_for_0_01s = 16384; //фрагмент сигнала с данными, по которому считается спектр мощности равен 16384 точкам
-            internal readonly int point_quantity_in_power_spectrum; //число точек в усредненном спектре
+            internal readonly int point_quantity_in_power_spectrum = point_quantity_in_power_spectrum_standart; //число точек в усредненном спектре
             public const int point_quantity_in_power_spectrum_standart = 256; //по умолчанию в усредненном спектре 256 точек
             readonly int point_quantity_for_averaging_power_spectrum; //сколько точек спектра, которые мы рассчитали, нужно объединить, чтобы получить заданное число точек
             readonly int moving_averaging_power_spectrum_point_quantity; //размер окна для скользящего или простого усреднения спектра мощности в точках
@@ -254,6 +254,7 @@ namespace bsaips
                 lenght_of_signal_fragment_for_power_spectrum_count_point = lenght_of_signal_fragment_for_power_spectrum_count_point_for_0_01s; //поумолчанию 16384 точек для 3 байтных данных
                 if (date_type == BSA_parameters.Date_type.short_data) //если же для двухбайтовых данных, то 2048 точек
                     lenght_of_signal_fragment_for_power_spectrum_count_point = lenght_of_signal_fragment_for_power_spectrum_count_point_for_0_1s;
+                point_quantity_for_averaging_power_spectrum = lenght_of_signal_fragment_for_power_spectrum_count_point / (2 * point_quantity_in_power_spectrum);
 
 
 
@@ -309,6 +310,7 @@ namespace bsaips
 
                 //1. число точек по данным наблюдений в спектре мощности - для односекундных регистраций 16с - 2048 точек, для десятисекундных 164с - 16384 точки
                 lenght_of_signal_fragment_for_power_spectrum_count_point = lenght_of_signal_fragment_for_power_spectrum_count_point_for_0_1s; //поумолчанию 2048 точек для 2 байтных данных и каталога
+                point_quantity_for_averaging_power_spectrum = lenght_of_signal_fragment_for_power_spectrum_count_point / (2 * point_quantity_in_power_spectrum);
 
 
                 //2. ИЗМЕРЕНИЕ В ГЕРЦАХ
@@ -362,6 +364,7 @@ namespace bsaips
 
                 //1. число точек по данным наблюдений в спектре мощности - для односекундных регистраций 16с - 2048 точек, для десятисекундных 164с - 16384 точки
                 lenght_of_signal_fragment_for_power_spectrum_count_point = lenght_of_signal_fragment_for_power_spectrum_count_point_for_0_1s; //поумолчанию 2048 точек для 2 байтных данных и каталога
+                point_quantity_for_averaging_power_spectrum = lenght_of_signal_fragment_for_power_spectrum_count_point / (2 * point_quantity_in_power_spectrum);
 
 
                 //2. ИЗМЕРЕНИЕ В ГЕРЦАХ
@@ -415,6 +418,7 @@ namespace bsaips
 
                 //1. число точек по данным наблюдений в спектре мощности - для односекундных регистраций 16с - 2048 точек, для десятисекундных 164с - 16384 точки
                 lenght_of_signal_fragment_for_power_spectrum_count_point = lenght_of_signal_fragment_for_power_spectrum_count_point_for_0_1s; //поумолчанию 2048 точек для 2 байтных данных и каталога
+                point_quantity_for_averaging_power_spectrum = lenght_of_signal_fragment_for_power_spectrum_count_point / (2 * point_quantity_in_power_spectrum);
 
 
                 //2. ИЗМЕРЕНИЕ В ГЕРЦАХ
@@ -468,6 +472,7 @@ namespace bsaips
 
                 //1. число точек по данным наблюдений в спектре мощности - для односекундных регистраций 16с - 2048 точек, для десятисекундных 164с - 16384 точки
                 lenght_of_signal_fragment_for_power_spectrum_count_point = lenght_of_signal_fragment_for_power_spectrum_count_point_for_0_1s; //поумолчанию 2048 точек для 2 байтных данных и каталога
+                point_quantity_for_averaging_power_spectrum = lenght_of_signal_fragment_for_power_spectrum_count_point / (2 * point_quantity_in_power_spectrum);
 
 
                 //2. ИЗМЕРЕНИЕ В ГЕРЦАХ

@@ -336,6 +336,7 @@ namespace bsaips
 
 
 
+                        left_zero_number_before_extend -= addition_at_left_disp;
                         addition_at_left_disp = 0;
                         launch_binary_reader.Close();
                         launch_file_stream.Close();
@@ -896,7 +897,7 @@ namespace bsaips
 
                     double corrected_Star_Time_sec0 = a00 * max_distance_from_nearest_beam_that_source_might_be_obderved_sec + delta00 * lenght_reserve_for_final_cutting_sec + Star_Time_sec0;
 
-                    Astrometry.Coordinates_from_apparent_culmination_moment(culmination_moment_number_in_full_record, this.sec_in_one_point, general_hour.begin_of_observation_DateTime.Year, Settings.coordinate_year, delta_current_year_sec, corrected_Star_Time_sec0, out a_from_observation_in_add_band_set_sec, out d_from_observation_in_add_band_set_sec, out is_correct, out description);
+                    Astrometry.Coordinates_from_apparent_culmination_moment(culmination_moment_number_in_full_record_in_add_band_set, this.sec_in_one_point, general_hour.begin_of_observation_DateTime.Year, Settings.coordinate_year, delta_current_year_sec, corrected_Star_Time_sec0, out a_from_observation_in_add_band_set_sec, out d_from_observation_in_add_band_set_sec, out is_correct, out description);
 
                     if (is_correct == false)
                     {

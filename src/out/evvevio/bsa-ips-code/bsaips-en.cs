@@ -485,7 +485,7 @@ namespace bsaips
 				  + purely_source_lenght_point + temp_shift_from_right];
 
 							Array.Copy(input_array, shift_back_in_full_array_not_corrected_by_points_average, initial_signal_in_general_band_set, 0,
-							purely_source_lenght_point + temp_shift_from_right);
+							initial_signal_in_general_band_set.Length);
 
 							left_zero_number_in_cutting_record = (int)zero_left_number - shift_back_in_full_array_not_corrected_by_points_average;
 						}
@@ -509,6 +509,7 @@ namespace bsaips
 							}
 						}
 
+						source_is_cutted_from_general_band_set = true;
 					}
 
 

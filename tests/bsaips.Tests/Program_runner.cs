@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace bsaips.Tests
+{
+    // Запуск частей программы так, как их запускает пользователь: окна сообщений и диалоги закрываются, их тексты собираются
+    internal static class Program_runner
+    {
+        // Рабочая папка теста: текущая папка и папка "исполняемого файла" с копией поставляемых файлов данных
+        internal static string Work_folder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "bsaips_test_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string bin = Path.GetDirectoryName(typeof(Form1).Assembly.Location);
+            foreach (string file in Directory.GetFiles(bin).Where(f => Path.GetFileName(f).StartsWith("declination") || Path.GetFileName(f).StartsWith("ideal")))
+                File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+            Directory.CreateDirectory(Path.Combine(folder, "Sun"));
+            foreach (string file in Directory.GetFiles(Path.Combine(bin, "Sun")))
+                File.Copy(file, Path.Combine(folder, "Sun", Path.GetFileName(file)));
+            Environment.CurrentDirectory = folder;
+            Form1.Settings.way_to_exe_file_directory = folder;
+            return folder;
+        }
+
+        internal static List<string> Run(Action action, Action<Form> dialog = null)
+        {
+            List<string> messages = new List<string>();
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                {
+                    FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                    if (text != null)
+                        messages.Add((string)text.GetValue(f));
+                    else if (dialog != null)
+                        dialog(f);
+                    f.Close();
+                }
+            };
+            timer.Start();
+            try { action(); }
+            finally { timer.Stop(); }
+            return messages;
+        }
+
+        internal static Form1 Loaded_form()
+        {
+            Form1 form = new Form1();
+            Run(() => form.Form1_Load(null, EventArgs.Empty));
+            return form;
+        }
+
+        internal static List<string> Press_start(Form1 form, Action<Form> dialog = null)
+        {
+            return Run(form.Run_automata, dialog);
+        }
+
+        internal static T Control<T>(Form1 form, string name) where T : Control
+        {
+            return (T)typeof(Form1).GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(form);
+        }
+    }
+}

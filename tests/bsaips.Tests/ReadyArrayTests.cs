@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+using static bsaips.Tests.Program_runner;
+
+namespace bsaips.Tests
+{
+    public class ReadyArrayTests
+    {
+        // Сигнал источника: ровный фон и «горб» источника в центре, с шумом
+        internal static double[] Bump_signal(int length, int center, double sec_in_one_point, int seed)
+        {
+            Random random = new Random(seed);
+            double[] signal = new double[length];
+            for (int i = 0; i < length; i++)
+            {
+                double t = (i - center) * sec_in_one_point;
+                signal[i] = 1000 + 500 * Math.Exp(-t * t / (2 * 60 * 60)) + 5 * (random.NextDouble() - 0.5);
+            }
+            return signal;
+        }
+
+        internal static void Set_dates(Form1 form, string first, string last)
+        {
+            string[] f = first.Split(' '), l = last.Split(' ');
+            form.begin_day_textBox.Text = f[0]; form.begin_month_textBox.Text = f[1]; form.begin_year_textBox.Text = f[2];
+            Control<TextBox>(form, "end_day_textBox").Text = l[0]; form.end_month_textBox.Text = l[1]; form.end_year_textBox.Text = l[2];
+        }
+
+        // Режим «из готового массива»: файл с числами читается, источник вырезается, результаты пишутся в папку результатов
+        [Fact]
+        public void Ready_array_is_read_cut_and_processed()
+        {
+            string folder = Work_folder();
+            Form1 form = Loaded_form();
+            string file = Path.Combine(folder, "signal.txt");
+            File.WriteAllLines(file, Bump_signal(9000, 4500, 0.1, 1).Select(v => v.ToString(System.Globalization.CultureInfo.InvariantCulture)));
+            Control<RadioButton>(form, "Short_data_radiobutton").Checked = true;
+            Control<RadioButton>(form, "Cutting_and_processing_sourse_radioButton").Checked = true;
+            Control<RadioButton>(form, "cutting_from_ready_array_radioButton").Checked = true;
+            Control<CheckBox>(form, "Flux_checkBox").Checked = true;
+            Control<CheckBox>(form, "Writing_of_source_checkBox").Checked = true;
+            Control<ListBox>(form, "Svertka_regime_listBox").SelectedIndex = 2;
+            Set_dates(form, "20 09 2016", "20 09 2016");
+            Control<RadioButton>(form, "None_rectangle_search_radioButton").Checked = true;
+            Form1.Settings.way_to_result_directory = Path.Combine(folder, "results");
+            Form1.Settings.way_to_initial_file_mass = new[] { file };
+            Form1.Settings.manual_left_zero_number = null;
+            Form1.Settings.manual_right_zero_number = null;
+            Form1.Settings.manual_center_number = null;
+            Form1.Settings.manual_source_lenght_point = null;
+
+            var messages = Press_start(form);
+
+            Assert.Contains("Program completed successfully", messages);
+            string flux_line = File.ReadAllLines(Path.Combine(folder, "results", "out_file.txt")).Last(l => l.Trim() != "");
+            double flux = double.Parse(flux_line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1], System.Globalization.CultureInfo.InvariantCulture);
+            Assert.InRange(flux, 450, 510); // высота «горба» над фоном - 500
+        }
+    }
+}

@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Xunit;
+using static bsaips.Form1;
+
+namespace bsaips.Tests
+{
+    // Вырезание источника из часового файла наблюдений двумя путями Start_button_Click:
+    // по прямому восхождению и склонению за дату и по точке кульминации в файле.
+    public class SourceCuttingTests : IDisposable
+    {
+        const int point_quantity = 15000;          // 25 минут записи по 0.0999424 с
+        const int culmination_point = 7000;        // вершина "источника" в записи
+        const double declination_sec = 40 * 3600;  // склонение на год наблюдений (модуль 1 регистратора 1)
+        static readonly DateTime begin = new DateTime(2016, 9, 20, 22, 0, 0); // файл 200916_23: час 22-23 по Москве
+
+        readonly string directory = Path.Combine(Path.GetTempPath(), "bsaips_cutting_" + Guid.NewGuid().ToString("N"));
+
+        public SourceCuttingTests()
+        {
+            Directory.CreateDirectory(directory);
+            // как Start_button_Click: тип данных, настройки и склонения полос из файлов рядом с программой
+            // (CodeBase, а не Location: xunit запускает теневую копию сборки без файлов данных)
+            Settings.way_to_exe_file_directory = Path.GetDirectoryName(new Uri(typeof(Form1).Assembly.CodeBase).LocalPath);
+            Settings.coordinate_year = 2016;
+            Settings.band_choice_regime = Settings.Band_choice_regime.all;
+            Settings.add_beam_cutting_regime = Settings.Add_beam_cutting_regimes.always;
+            Settings.standart_way_is_used = false;
+            BSA_parameters.choosed_data_type = BSA_parameters.Date_type.short_data;
+            BSA_parameters.declination_diapason_and_bands_array = null;
+            BSA_parameters.Reading_of_beam_declinations_BSA3(out bool success, out string error_text);
+            Assert.True(success, error_text);
+        }
+
+        public void Dispose() => Directory.Delete(directory, true);
+
+        [Fact]
+        public void Source_is_cut_by_alpha_and_delta_and_by_culmination_point()
+        {
+            // полосы по склонению, как в режиме "все полосы" (файл declination_and_bands)
+            BSA_parameters.Bands_from_declination(0, declination_sec, 2016, out var bands, out var add_bands, out bool success, out var log);
+            Assert.True(success, string.Join("\n", log));
+            Assert.NotEmpty(add_bands);
+            string file = Write_hour_file("200916_23_N" + bands[0].registrator_number + "_00.pnt", bands.Concat(add_bands).Max(b => b.modul_number), "numpar");
+
+            // прямое восхождение, при котором источник кульминирует в точке culmination_point
+            Astrometry.Star_Time(begin, out double h, out double m, out double s);
+            Astrometry.Coordinates_from_apparent_culmination_moment(culmination_point, 0.0999424, 2016, 2016, declination_sec, h * 3600 + m * 60 + s,
+                out double a_sec, out double d_sec, out success, out string note);
+            Assert.True(success, note);
+
+            var current_hours = new List<Current_hour>();
+            var by_coordinates = new Scintillating_source(directory, begin.Date, current_hours, a_sec, d_sec, bands, add_bands, Source.Svertka_regime.none, false);
+            Check_cut_on_bump(by_coordinates, bands.Count * 500.0, 20);
+            Assert.True(by_coordinates.Source_is_cutted_from_add_band_set, string.Join("\n", by_coordinates.Log_clone));
+
+            // режим точки кульминации: полосы 1-6 того же луча, точка задана на 15 с позже вершины, свертка ее уточняет
+            var beam_bands = Enumerable.Range(1, 6).Select(n => BSA_parameters.BSA3_band_return(bands[0].registrator_number, bands[0].modul_number, bands[0].beam_number, n, out success, out note)).ToList();
+            var by_point = new Scintillating_source(new FileInfo(file), current_hours, culmination_point + 150, beam_bands, new List<BSA_parameters.BSA3_band>(), Source.Svertka_regime.initial_signal, false);
+            Check_cut_on_bump(by_point, 6 * 500.0, 30);
+        }
+
+        [Fact]
+        public void File_without_numpar_line_is_refused()
+        {
+            var band = BSA_parameters.BSA3_band_return(1, 1, 1, 1, out bool success, out string note);
+            string file = Write_hour_file("200916_23_N1_00.pnt", 1, "parameters");
+
+            var source = new Scintillating_source(new FileInfo(file), new List<Current_hour>(), culmination_point, new List<BSA_parameters.BSA3_band> { band }, null, Source.Svertka_regime.none, false);
+
+            Assert.False(source.Source_is_cutted_from_general_band_set);
+            Assert.Contains(source.Log_clone, line => line.Contains("Первая строка файла наблюдений"));
+        }
+
+        static void Check_cut_on_bump(Scintillating_source source, double expected_flux, int allowed_shift_point)
+        {
+            string log = string.Join("\n", source.Log_clone);
+            Assert.True(source.Source_is_cutted_from_general_band_set, log);
+            Assert.InRange(source.Culmination_number_in_full_record, culmination_point - allowed_shift_point, culmination_point + allowed_shift_point);
+            double[] signal = source.Initial_signal_in_general_band_set_clone;
+            Assert.True(signal[source.Culmination_number_in_cutting_record] > 0.99 * signal.Max(), log);
+
+            source.Count_flux_ADC_and_sigma(Source.General_or_add_band_set.general_band_set, out bool completed, out List<string> flux_log);
+            Assert.True(completed, string.Join("\n", flux_log));
+            Assert.InRange(source.Flux_ADC_in_general_band_set.Value, 0.9 * expected_flux, 1.01 * expected_flux);
+        }
+
+        // Часовой файл: текстовый заголовок, как его читает Current_hour, и float-отсчеты; во всех полосах всех лучей -
+        // фон 1000 и гауссова вершина высотой 500 (сигма 60 с) в точке culmination_point.
+        string Write_hour_file(string name, int modul_quantity, string first_word)
+        {
+            DateTime end = begin.AddSeconds(Math.Round(point_quantity * 0.0999424));
+            string header = first_word + " 13\n" + "fcentral 110.25\n" + "wb_total 2.5\n"
+                + "date_begin " + begin.ToString("dd.MM.yyyy") + "\n" + "time_begin " + begin.ToString("H:mm:ss") + "\n"
+                + "date_end " + end.ToString("dd.MM.yyyy") + "\n" + "time_end " + end.ToString("H:mm:ss") + "\n"
+                + "modulus " + string.Join(" ", Enumerable.Range(1, modul_quantity)) + "\n" + "tresolution 99.9424\n"
+                + "npoints " + point_quantity + "\n" + "nbands 6\n" + "wbands 0.415 0.415 0.415 0.415 0.415 0.415\n"
+                + "fbands 109.2 109.6 110.0 110.4 110.8 111.2\n";
+            string way = Path.Combine(directory, name);
+            using (var writer = new BinaryWriter(File.Create(way)))
+            {
+                writer.Write(Encoding.ASCII.GetBytes(header));
+                for (int point = 1; point <= point_quantity; point++)
+                {
+                    double t_sec = (point - culmination_point) * 0.0999424;
+                    float value = (float)(1000 + 500 * Math.Exp(-t_sec * t_sec / (2 * 60 * 60)));
+                    for (int i = 0; i < modul_quantity * 8 * 7; i++)
+                        writer.Write(value);
+                }
+            }
+            return way;
+        }
+    }
+}
