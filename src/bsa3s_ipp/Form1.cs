@@ -416,7 +416,7 @@ namespace bsaips
 
                 //неизменная часть пути до первого шаблона
                 Regex star_match = new Regex("\\*");
-                string fixed_way = "";
+                string fixed_way = standart_way.StartsWith(Path.DirectorySeparatorChar.ToString()) ? Path.DirectorySeparatorChar.ToString() : "";
                 int part_index = 0;
                 while (part_index < parts.Length && !star_match.IsMatch(parts[part_index]))
                 {
