@@ -330,6 +330,7 @@ namespace bsaips
             this.Short_data_radiobutton.Size = new System.Drawing.Size(125, 17);
             this.Short_data_radiobutton.TabIndex = 0;
             this.Short_data_radiobutton.TabStop = true;
+            this.Short_data_radiobutton.Checked = true;
             this.Short_data_radiobutton.Text = "Короткие данные";
             this.Short_data_radiobutton.UseVisualStyleBackColor = true;
             // 
@@ -386,6 +387,7 @@ namespace bsaips
             this.Cutting_and_processing_sourse_radioButton.Size = new System.Drawing.Size(244, 17);
             this.Cutting_and_processing_sourse_radioButton.TabIndex = 0;
             this.Cutting_and_processing_sourse_radioButton.TabStop = true;
+            this.Cutting_and_processing_sourse_radioButton.Checked = true;
             this.Cutting_and_processing_sourse_radioButton.Text = "Вырезание и обработка источников";
             this.Cutting_and_processing_sourse_radioButton.UseVisualStyleBackColor = true;
             // 
@@ -479,6 +481,7 @@ namespace bsaips
             this.cutting_from_alpha_and_delta_radioButton.Size = new System.Drawing.Size(167, 17);
             this.cutting_from_alpha_and_delta_radioButton.TabIndex = 0;
             this.cutting_from_alpha_and_delta_radioButton.TabStop = true;
+            this.cutting_from_alpha_and_delta_radioButton.Checked = true;
             this.cutting_from_alpha_and_delta_radioButton.Text = "По координатам (α, δ)";
             this.cutting_from_alpha_and_delta_radioButton.UseVisualStyleBackColor = true;
             this.cutting_from_alpha_and_delta_radioButton.CheckedChanged += new System.EventHandler(this.cutting_from_alpha_and_delta_radioButton_CheckedChanged);
@@ -614,6 +617,7 @@ namespace bsaips
             this.Band_number_listBox.Name = "Band_number_listBox";
             this.Band_number_listBox.Size = new System.Drawing.Size(200, 186);
             this.Band_number_listBox.TabIndex = 6;
+            this.Band_number_listBox.SelectedIndex = 0;
             // 
             // Svertka_regime_label
             // 
@@ -636,6 +640,7 @@ namespace bsaips
             this.Svertka_regime_listBox.Name = "Svertka_regime_listBox";
             this.Svertka_regime_listBox.Size = new System.Drawing.Size(160, 56);
             this.Svertka_regime_listBox.TabIndex = 8;
+            this.Svertka_regime_listBox.SelectedIndex = 0;
             // 
             // button3
             // 
@@ -686,6 +691,7 @@ namespace bsaips
             this.Standart_way_radioButton.Size = new System.Drawing.Size(195, 17);
             this.Standart_way_radioButton.TabIndex = 0;
             this.Standart_way_radioButton.TabStop = true;
+            this.Standart_way_radioButton.Checked = true;
             this.Standart_way_radioButton.Text = "Стандартный путь к данным";
             this.Standart_way_radioButton.UseVisualStyleBackColor = true;
             // 
@@ -730,6 +736,7 @@ namespace bsaips
             this.File_selector_by_date_from_form_radioButton.Size = new System.Drawing.Size(167, 17);
             this.File_selector_by_date_from_form_radioButton.TabIndex = 0;
             this.File_selector_by_date_from_form_radioButton.TabStop = true;
+            this.File_selector_by_date_from_form_radioButton.Checked = true;
             this.File_selector_by_date_from_form_radioButton.Text = "Интервал дат из формы";
             this.File_selector_by_date_from_form_radioButton.UseVisualStyleBackColor = true;
             // 
@@ -852,6 +859,7 @@ namespace bsaips
             this.Never_add_beam_cutting_radioButton.Size = new System.Drawing.Size(97, 17);
             this.Never_add_beam_cutting_radioButton.TabIndex = 0;
             this.Never_add_beam_cutting_radioButton.TabStop = true;
+            this.Never_add_beam_cutting_radioButton.Checked = true;
             this.Never_add_beam_cutting_radioButton.Text = "Не вырезать";
             this.Never_add_beam_cutting_radioButton.UseVisualStyleBackColor = true;
             // 
@@ -1061,6 +1069,7 @@ namespace bsaips
             this.Size_and_turbulence_index_groupBox.Controls.Add(this.Theoretical_spectrum_to_file_checkBox);
             this.Size_and_turbulence_index_groupBox.Location = new System.Drawing.Point(12, 210);
             this.Size_and_turbulence_index_groupBox.Name = "Size_and_turbulence_index_groupBox";
+            this.Size_and_turbulence_index_groupBox.Enabled = false;
             this.Size_and_turbulence_index_groupBox.Size = new System.Drawing.Size(440, 196);
             this.Size_and_turbulence_index_groupBox.TabIndex = 13;
             this.Size_and_turbulence_index_groupBox.Text = "Сравнение с теоретическими спектрами";
@@ -1085,6 +1094,7 @@ namespace bsaips
             this.Turbulence_index_radioButton.Size = new System.Drawing.Size(167, 17);
             this.Turbulence_index_radioButton.TabIndex = 1;
             this.Turbulence_index_radioButton.TabStop = true;
+            this.Turbulence_index_radioButton.Checked = true;
             this.Turbulence_index_radioButton.Text = "Индекс турбулентности";
             this.Turbulence_index_radioButton.UseVisualStyleBackColor = true;
             // 
@@ -1437,6 +1447,7 @@ namespace bsaips
             this.Picture_height_from_sourcse_radioButton.Size = new System.Drawing.Size(104, 17);
             this.Picture_height_from_sourcse_radioButton.TabIndex = 1;
             this.Picture_height_from_sourcse_radioButton.TabStop = true;
+            this.Picture_height_from_sourcse_radioButton.Checked = true;
             this.Picture_height_from_sourcse_radioButton.Text = "По источнику";
             this.Picture_height_from_sourcse_radioButton.UseVisualStyleBackColor = true;
             // 
@@ -1593,6 +1604,7 @@ namespace bsaips
             this.None_scint_index_in_picture_radioButton.Size = new System.Drawing.Size(97, 17);
             this.None_scint_index_in_picture_radioButton.TabIndex = 3;
             this.None_scint_index_in_picture_radioButton.TabStop = true;
+            this.None_scint_index_in_picture_radioButton.Checked = true;
             this.None_scint_index_in_picture_radioButton.Text = "Не выводить";
             this.None_scint_index_in_picture_radioButton.UseVisualStyleBackColor = true;
             // 
@@ -1648,6 +1660,7 @@ namespace bsaips
             this.None_theoretical_spectr_radioButton.Size = new System.Drawing.Size(97, 17);
             this.None_theoretical_spectr_radioButton.TabIndex = 3;
             this.None_theoretical_spectr_radioButton.TabStop = true;
+            this.None_theoretical_spectr_radioButton.Checked = true;
             this.None_theoretical_spectr_radioButton.Text = "Не рисовать";
             this.None_theoretical_spectr_radioButton.UseVisualStyleBackColor = true;
             // 
@@ -1717,6 +1730,7 @@ namespace bsaips
             this.Classic_scint_index_radioButton.Size = new System.Drawing.Size(216, 17);
             this.Classic_scint_index_radioButton.TabIndex = 0;
             this.Classic_scint_index_radioButton.TabStop = true;
+            this.Classic_scint_index_radioButton.Checked = true;
             this.Classic_scint_index_radioButton.Text = "Классический индекс мерцаний";
             this.Classic_scint_index_radioButton.UseVisualStyleBackColor = true;
             // 
@@ -1782,6 +1796,7 @@ namespace bsaips
             this.Ratio_radioButton.Size = new System.Drawing.Size(83, 17);
             this.Ratio_radioButton.TabIndex = 0;
             this.Ratio_radioButton.TabStop = true;
+            this.Ratio_radioButton.Checked = true;
             this.Ratio_radioButton.Text = "Отношение";
             this.Ratio_radioButton.UseVisualStyleBackColor = true;
             // 
@@ -2231,6 +2246,7 @@ namespace bsaips
             this.Others_by_dates_radioButton.Size = new System.Drawing.Size(76, 17);
             this.Others_by_dates_radioButton.TabIndex = 1;
             this.Others_by_dates_radioButton.TabStop = true;
+            this.Others_by_dates_radioButton.Checked = true;
             this.Others_by_dates_radioButton.Text = "По датам";
             this.Others_by_dates_radioButton.UseVisualStyleBackColor = true;
             // 
@@ -2291,6 +2307,7 @@ namespace bsaips
             this.Calibration_no_radioButton.Size = new System.Drawing.Size(118, 17);
             this.Calibration_no_radioButton.TabIndex = 1;
             this.Calibration_no_radioButton.TabStop = true;
+            this.Calibration_no_radioButton.Checked = true;
             this.Calibration_no_radioButton.Text = "Не калибровать";
             this.Calibration_no_radioButton.UseVisualStyleBackColor = true;
             // 
@@ -2343,6 +2360,7 @@ namespace bsaips
             this.Standart_rectangle_radioButton.Size = new System.Drawing.Size(97, 17);
             this.Standart_rectangle_radioButton.TabIndex = 0;
             this.Standart_rectangle_radioButton.TabStop = true;
+            this.Standart_rectangle_radioButton.Checked = true;
             this.Standart_rectangle_radioButton.Text = "Стандартные";
             this.Standart_rectangle_radioButton.UseVisualStyleBackColor = true;
             // 
@@ -2386,6 +2404,7 @@ namespace bsaips
             this.None_rectangle_search_radioButton.Size = new System.Drawing.Size(83, 17);
             this.None_rectangle_search_radioButton.TabIndex = 0;
             this.None_rectangle_search_radioButton.TabStop = true;
+            this.None_rectangle_search_radioButton.Checked = true;
             this.None_rectangle_search_radioButton.Text = "Не искать";
             this.None_rectangle_search_radioButton.UseVisualStyleBackColor = true;
             // 

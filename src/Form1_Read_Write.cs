@@ -357,6 +357,8 @@ namespace bsaips
                 else
                     if (Scint_index_form_fragment_in_picture_radioButton.Checked)
                         Setting[56, 1] = "fragments";
+                    else if (Scint_index_from_power_spectrum_in_picture_radioButton.Checked)
+                        Setting[56, 1] = "spectrum";
                     else
                         Setting[56, 1] = "nothing";
 

@@ -455,7 +455,7 @@ namespace bsaips
                         }
                     }
                     if (tempList.Count == 0)
-                        System.Windows.Forms.MessageBox.Show("In a folder with theoretical spectra, there should be a subdirectory with the name of the type \"+ s +\". No such subdirectories were found");
+                        System.Windows.Forms.MessageBox.Show("In a folder with theoretical spectra, there should be a subdirectory with the name of the type " + errmessage + " No such subdirectories were found");
                     
                     else
                     {
@@ -517,7 +517,11 @@ namespace bsaips
             dialog.Multiselect = true;
             dialog.InitialDirectory = Settings.initial_directory_for_data_file_open_file_dialog;
             if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            {
                 Settings.way_to_initial_file_mass = dialog.FileNames;
+                Settings.initial_directory_for_data_file_open_file_dialog = System.IO.Path.GetDirectoryName(dialog.FileNames[0]);
+                Settings.Setting_change("initial_directory_for_data_file_open_file_dialog", Settings.initial_directory_for_data_file_open_file_dialog);
+            }
         }
 
         // Выбор папки результатов
@@ -525,7 +529,10 @@ namespace bsaips
         {
             System.Windows.Forms.FolderBrowserDialog dialog = new System.Windows.Forms.FolderBrowserDialog();
             if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            {
                 Settings.way_to_result_directory = dialog.SelectedPath;
+                Settings.Setting_change("way_to_result_directory", dialog.SelectedPath);
+            }
         }
 
         // Выбор папки с теоретическими спектрами
@@ -596,6 +603,9 @@ namespace bsaips
 
         private void Setting_reset_button_Click(object sender, EventArgs e)
         {
+            // Форма возвращается к виду без файла настроек; следующий «Старт» запишет эти значения в settings
+            Controls.Clear();
+            InitializeComponent();
         }
 
         private void Svertka_hepp_button_Click_1(object sender, EventArgs e)

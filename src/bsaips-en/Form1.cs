@@ -348,7 +348,7 @@ namespace bsaips
 
                 if (word.IsMatch(SettingArrayELement))
                 {
-                    Regex index = new Regex(@"\d");
+                    Regex index = new Regex(@"\d+");
                     Match nmatch = index.Match(SettingArrayELement);
 
                     if (nmatch.Success)
@@ -541,7 +541,7 @@ namespace bsaips
 
                 // Marking_checkBox
 
-                word = new Regex("Marking");
+                word = new Regex(@"^Marking\s");
 
                 if (word.IsMatch(SettingArrayELement) && yes.IsMatch(SettingArrayELement))
                     Marking_checkBox.Checked = true;
@@ -949,6 +949,8 @@ namespace bsaips
 
                         if (word.IsMatch(SettingArrayELement))
                             Scint_index_form_fragment_in_picture_radioButton.Checked = true;
+                        else if (new Regex("spectrum").IsMatch(SettingArrayELement))
+                            Scint_index_from_power_spectrum_in_picture_radioButton.Checked = true;
                         else
                             None_scint_index_in_picture_radioButton.Checked = true;
                     }
@@ -1354,7 +1356,9 @@ namespace bsaips
                 cutting_from_alpha_and_delta_radioButton.Checked = true;
 
 
-            File_selector_by_date_from_form_radioButton.Checked = true;
+            if (!File_selector_by_date_from_form_radioButton.Checked && !Dates_from_file_radioButton.Checked
+                && !Search_of_source_in_all_files_radioButton.Checked)
+                File_selector_by_date_from_form_radioButton.Checked = true;
 
 
             if (!Never_add_beam_cutting_radioButton.Checked && !Always_add_beam_cutting_radioButton.Checked &&

@@ -67,5 +67,33 @@ namespace bsaips.Tests
         {
             return (T)typeof(Form1).GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(form);
         }
+
+        // Нажатие кнопки формы: обработчик вызывается так же, как при щелчке
+        internal static List<string> Click(Form1 form, string handler, Action<Form> dialog = null)
+        {
+            MethodInfo method = typeof(Form1).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance);
+            return Run(() => method.Invoke(form, new object[] { null, EventArgs.Empty }), dialog);
+        }
+
+        // Выбор файла или папки в открытом диалоге Mono и нажатие его кнопки подтверждения
+        internal static Action<Form> Choose(string path)
+        {
+            return f =>
+            {
+                object dialog = f.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+                if (dialog is FolderBrowserDialog)
+                    ((FolderBrowserDialog)dialog).SelectedPath = path;
+                else
+                    Inner(f).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                Inner(f).OfType<Button>().First(b => b.Text == "OK" || b.Text == "Open").PerformClick();
+            };
+        }
+
+        private static IEnumerable<Control> Inner(Control control)
+        {
+            foreach (Control child in control.Controls)
+                foreach (Control c in new[] { child }.Concat(Inner(child)))
+                    yield return c;
+        }
     }
 }

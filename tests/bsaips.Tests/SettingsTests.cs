@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using Xunit;
@@ -19,7 +20,15 @@ namespace bsaips.Tests
             Control<CheckBox>(form, "Flux_checkBox").Checked = true;
             Control<TextBox>(form, "coordinate_year_textBox").Text = "2000";
             Control<ListBox>(form, "Svertka_regime_listBox").SelectedIndex = 1;
-            File.WriteAllText("settings", "way_to_result_directory\tresults\n");
+            Control<ListBox>(form, "Band_number_listBox").SelectedIndex = 13;
+            Control<CheckBox>(form, "Marking_spectrum_fragment_checkBox").Checked = true;
+            Control<RadioButton>(form, "Dates_from_file_radioButton").Checked = true;
+            Control<RadioButton>(form, "Scint_index_from_power_spectrum_in_picture_radioButton").Checked = true;
+            string results = Directory.CreateDirectory("results").FullName;
+            Directory.CreateDirectory("observations");
+            File.WriteAllText(Path.Combine("observations", "200916_10_N1_00.pnt"), "");
+            Click(form, "Way_to_result_directory_button_Click", Choose(results));
+            Click(form, "File_selector_button_Click", Choose(Path.GetFullPath(Path.Combine("observations", "200916_10_N1_00.pnt"))));
             Press_start(form);
 
             Form1 next = Loaded_form();
@@ -29,8 +38,54 @@ namespace bsaips.Tests
             Assert.True(Control<CheckBox>(next, "Flux_checkBox").Checked);
             Assert.Equal("2000", Control<TextBox>(next, "coordinate_year_textBox").Text);
             Assert.Equal(1, Control<ListBox>(next, "Svertka_regime_listBox").SelectedIndex);
-            Assert.Equal("results", Form1.Settings.way_to_result_directory);
+            Assert.Equal(13, Control<ListBox>(next, "Band_number_listBox").SelectedIndex);
+            Assert.False(Control<CheckBox>(next, "Marking_checkBox").Checked);
+            Assert.True(Control<CheckBox>(next, "Marking_spectrum_fragment_checkBox").Checked);
+            Assert.True(Control<RadioButton>(next, "Dates_from_file_radioButton").Checked);
+            Assert.True(Control<RadioButton>(next, "Scint_index_from_power_spectrum_in_picture_radioButton").Checked);
+            Assert.Equal(results, Form1.Settings.way_to_result_directory);
+            Assert.Equal(Path.GetFullPath("observations"), Form1.Settings.initial_directory_for_data_file_open_file_dialog);
             Assert.Equal(2000, Form1.Settings.coordinate_year);
+        }
+
+        // Первый запуск с поставляемыми настройками не ищет ступенек; «Сбросить настройки» возвращает форму к виду без
+        // файла настроек, и «Старт» записывает этот вид
+        [Fact]
+        public void Reset_returns_the_first_state_of_the_form_and_start_saves_it()
+        {
+            Work_folder();
+            File.Copy(Path.Combine(Path.GetDirectoryName(typeof(Form1).Assembly.Location), "settings"), "settings");
+            Form1 form = Loaded_form();
+            Assert.DoesNotContain(Press_start(form), m => m.Contains("select the files with observational data"));
+            Assert.Contains("Rectangle_search_groupBox\tnone", File.ReadAllLines("settings"));
+
+            Control<RadioButton>(form, "Long_data_radioButton").Checked = true;
+            Control<RadioButton>(form, "All_rectangle_radioButton").Checked = true;
+            Click(form, "Setting_reset_button_Click");
+            Assert.True(Control<RadioButton>(form, "Short_data_radiobutton").Checked);
+            Assert.Equal(Form1.BSA_parameters.Date_type.short_data, Form1.BSA_parameters.choosed_data_type);
+            Assert.False(Control<CheckBox>(form, "Flux_checkBox").Checked);
+            Assert.Equal(0, Control<ListBox>(form, "Svertka_regime_listBox").SelectedIndex);
+            Assert.False(Control<GroupBox>(form, "Size_and_turbulence_index_groupBox").Enabled);
+
+            Press_start(form);
+            string[] saved = File.ReadAllLines("settings");
+            Assert.Contains("Data_type_groupBox\tshort_data", saved);
+            Assert.Contains("Count_flux\tno", saved);
+            Assert.Contains("Svertka_regime\t0", saved);
+            Assert.Contains("Rectangle_search_groupBox\tnone", saved);
+            Assert.Contains("way_to_result_directory\tresults", saved);
+        }
+
+        // Папка теоретических спектров без подпапок нужного вида: сообщение называет вид подпапок
+        [Fact]
+        public void Theoretical_spectra_folder_without_subfolders_names_the_expected_ones()
+        {
+            Work_folder();
+            Form1 form = Loaded_form();
+            Form1.Settings.way_to_theoretical_spectra_directory = Directory.CreateDirectory("spectra").FullName;
+            List<string> messages = Run(() => Control<CheckBox>(form, "Size_and_turbulence_index_checkBox").Checked = true);
+            Assert.Contains(messages, m => m.Contains("theta = 0.33") && m.Contains("No such subdirectories were found"));
         }
 
         [Fact]
