@@ -1436,6 +1436,7 @@ namespace bsaips
             this.Picture_height_from_signal_radioButton.Size = new System.Drawing.Size(132, 17);
             this.Picture_height_from_signal_radioButton.TabIndex = 0;
             this.Picture_height_from_signal_radioButton.TabStop = true;
+            this.Picture_height_from_signal_radioButton.Checked = true;
             this.Picture_height_from_signal_radioButton.Text = "По всему сигналу";
             this.Picture_height_from_signal_radioButton.UseVisualStyleBackColor = true;
             // 
@@ -1447,7 +1448,6 @@ namespace bsaips
             this.Picture_height_from_sourcse_radioButton.Size = new System.Drawing.Size(104, 17);
             this.Picture_height_from_sourcse_radioButton.TabIndex = 1;
             this.Picture_height_from_sourcse_radioButton.TabStop = true;
-            this.Picture_height_from_sourcse_radioButton.Checked = true;
             this.Picture_height_from_sourcse_radioButton.Text = "По источнику";
             this.Picture_height_from_sourcse_radioButton.UseVisualStyleBackColor = true;
             // 
