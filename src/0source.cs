@@ -430,7 +430,7 @@ namespace bsaips
 					else power_spectrum_in_add_band_set_is_sucessfully_counted = false;
 					return;
 				}
-				Array.Copy(signal, culmination_number - (lenght_of_signal_fragment_for_power_spectrum_count_point/2 - 1), final_signal, 0, lenght_of_signal_fragment_for_power_spectrum_count_point_for_0_1s);
+				Array.Copy(signal, culmination_number - (lenght_of_signal_fragment_for_power_spectrum_count_point/2 - 1), final_signal, 0, lenght_of_signal_fragment_for_power_spectrum_count_point);
 				alglib.complex[] spect;
 				alglib.fftr1d(final_signal, out spect);
 				double[] ft = new double[spect.Length / 2];

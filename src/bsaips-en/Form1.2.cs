@@ -20,7 +20,6 @@ namespace bsaips {
                 distance_to_nearest_band_in_this_collection_sec = 0;
                 input_is_correct = true; mistake_information = "";
                 int biggest_band_quantity = 6;
-                if (choosed_data_type == Date_type.long_data) band_quantity_in_collection = band_quantity_in_long_data;
                 if (variant == Declination_diapason_and_bands.Band_set_variants.none || variant == Declination_diapason_and_bands.Band_set_variants.numbers) {
                     input_is_correct = false; mistake_information = "Параметру variant передано недопустимое значение 'none' или 'dates'. Задайте любое другое значение.";
 

@@ -254,6 +254,10 @@ namespace bsaips
                 lenght_of_signal_fragment_for_power_spectrum_count_point = lenght_of_signal_fragment_for_power_spectrum_count_point_for_0_01s; //поумолчанию 16384 точек для 3 байтных данных
                 if (date_type == BSA_parameters.Date_type.short_data) //если же для двухбайтовых данных, то 2048 точек
                     lenght_of_signal_fragment_for_power_spectrum_count_point = lenght_of_signal_fragment_for_power_spectrum_count_point_for_0_1s;
+
+                //2. число точек в усредненном спектре из файла параметров - в тех же пределах, что и в конструкторе по координатам
+                if (Settings.point_quantity_in_power_spectrum.HasValue)
+                    point_quantity_in_power_spectrum = Min(Max(Settings.point_quantity_in_power_spectrum.Value, point_quantity_in_power_spectrum_standart), lenght_of_signal_fragment_for_power_spectrum_count_point / 2);
                 point_quantity_for_averaging_power_spectrum = lenght_of_signal_fragment_for_power_spectrum_count_point / (2 * point_quantity_in_power_spectrum);
 
 

@@ -250,6 +250,9 @@ namespace bsaips
                     )
                     source.PowerSpectrum(general_or_add_band_set,
                         out power_spectrum_is_computed, out exception_message);
+                else // was computed early: take its result and message
+                    source.PowerSpectrum(general_or_add_band_set,
+                        out power_spectrum_is_computed, out exception_message);
             }
             if (!power_spectrum_is_computed)
             {
