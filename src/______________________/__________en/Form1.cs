@@ -241,18 +241,9 @@ namespace bsaips
                     this.Velocity_by_break_frequency_checkBox.Checked |
                     this.Picture_of_source_checkBox.Checked & this.Spectr_drowing_checkBox.Checked){
 
-                // And if it was not computed early
-                if(
-                        general_or_add_band_set == Source.General_or_add_band_set.general_band_set &&
-                        !(source.Power_spectrum_in_general_band_set_is_counted.HasValue) ||
-                        general_or_add_band_set == Source.General_or_add_band_set.add_band_set &&
-                        !(source.Power_spectrum_in_add_band_set_is_counted.HasValue)
-                    )
-                    source.PowerSpectrum(general_or_add_band_set,
-                        out power_spectrum_is_computed, out exception_message);
-                else // was computed early: take its result and message
-                    source.PowerSpectrum(general_or_add_band_set,
-                        out power_spectrum_is_computed, out exception_message);
+                // If it was computed early, PowerSpectrum returns that result (and its message)
+                source.PowerSpectrum(general_or_add_band_set,
+                    out power_spectrum_is_computed, out exception_message);
             }
             if (!power_spectrum_is_computed)
             {
