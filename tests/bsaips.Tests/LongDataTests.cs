@@ -27,7 +27,7 @@ namespace bsaips.Tests
             TimeSpan a = TimeSpan.FromSeconds(a_sec);
             File.WriteAllText("sources.txt", "SRC " + a.Hours + " " + a.Minutes + " " + (a.Seconds + a.Milliseconds / 1000.0).ToString(CultureInfo.InvariantCulture) + " 40 0 0\n");
             File.WriteAllText("settings", "way_to_result_directory\t" + Path.Combine(folder, "results") + "\nstandart_way\t" + Path.GetDirectoryName(file)
-                + "\nData_type_groupBox\tlong_data\nsource_list_containts_names\tyes\ncoordinate_year\t2016\nSvertka_regime\t2\nAdd_beam_groupBox\talways"
+                + "\nData_type_groupBox\tlong_data\nsource_list_containts_names\tyes\ncoordinate_year\t2016\nBand_number_ListBox_SelectedIndex\t0\nSvertka_regime\t2\nAdd_beam_groupBox\talways"
                 + "\nfirst_observation_date\t20\t9\t2016\nlast_observation_date\t20\t9\t2016\nSpectrum_point_quantity_textBox\t1024\nCount_flux\tyes"
                 + "\nCount_Classic_scint_index\tyes\nCount_Scint_index_from_partial_fragment\tyes\nCount_Scint_index_from_power_spectrum\tyes"
                 + "\nCount_Assimetry_coefficient\tyes\nSpectr_to_file\tyes\nPicture_of_source\tyes\nSpectr_drowing\tyes\n");
