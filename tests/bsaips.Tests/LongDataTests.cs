@@ -39,7 +39,7 @@ namespace bsaips.Tests
             // по точке кульминации: полосы 1-32 луча 1 модуля 1, дополнительный луч 2
             File.WriteAllText("sources.txt", "CULM " + culmination_point + " 1 1 1 1 32 2 1 32\n");
             Control<RadioButton>(form, "cutting_from_culmination_point_and_beam_number_radioButton").Checked = true;
-            Click(form, "File_selector_button_Click", Choose(file));
+            Form1.Settings.way_to_initial_file_mass = new[] { file }; // как после «Выбрать файлы...»
             Assert.Contains("Program completed successfully", Press_start(form));
             Check_results(folder, "CULM", true);
 

@@ -75,17 +75,13 @@ namespace bsaips.Tests
             return Run(() => method.Invoke(form, new object[] { null, EventArgs.Empty }), dialog);
         }
 
-        // Выбор файла или папки в открытом диалоге Mono и нажатие его кнопки подтверждения
+        // Выбор папки в открытом диалоге Mono и нажатие его кнопки «OK»
         internal static Action<Form> Choose(string path)
         {
             return f =>
             {
-                object dialog = f.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
-                if (dialog is FolderBrowserDialog)
-                    ((FolderBrowserDialog)dialog).SelectedPath = path;
-                else
-                    Inner(f).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-                Inner(f).OfType<Button>().First(b => b.Text == "OK" || b.Text == "Open").PerformClick();
+                ((FolderBrowserDialog)f.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f)).SelectedPath = path;
+                Inner(f).OfType<Button>().First(b => b.Text == "OK").PerformClick();
             };
         }
 

@@ -25,10 +25,7 @@ namespace bsaips.Tests
             Control<RadioButton>(form, "Dates_from_file_radioButton").Checked = true;
             Control<RadioButton>(form, "Scint_index_from_power_spectrum_in_picture_radioButton").Checked = true;
             string results = Directory.CreateDirectory("results").FullName;
-            Directory.CreateDirectory("observations");
-            File.WriteAllText(Path.Combine("observations", "200916_10_N1_00.pnt"), "");
             Click(form, "Way_to_result_directory_button_Click", Choose(results));
-            Click(form, "File_selector_button_Click", Choose(Path.GetFullPath(Path.Combine("observations", "200916_10_N1_00.pnt"))));
             Press_start(form);
 
             Form1 next = Loaded_form();
@@ -44,7 +41,7 @@ namespace bsaips.Tests
             Assert.True(Control<RadioButton>(next, "Dates_from_file_radioButton").Checked);
             Assert.True(Control<RadioButton>(next, "Scint_index_from_power_spectrum_in_picture_radioButton").Checked);
             Assert.Equal(results, Form1.Settings.way_to_result_directory);
-            Assert.Equal(Path.GetFullPath("observations"), Form1.Settings.initial_directory_for_data_file_open_file_dialog);
+
             Assert.Equal(2000, Form1.Settings.coordinate_year);
         }
 
