@@ -366,6 +366,7 @@ namespace bsaips
             this.Data_type_help_button.TabIndex = 3;
             this.Data_type_help_button.Text = "?";
             this.Data_type_help_button.UseVisualStyleBackColor = true;
+            this.Data_type_help_button.Click += new System.EventHandler(this.Data_type_help_button_Click);
             // 
             // Regime_groupBox
             // 
@@ -518,6 +519,7 @@ namespace bsaips
             this.cutting_from_ready_array_help_button.TabIndex = 3;
             this.cutting_from_ready_array_help_button.Text = "?";
             this.cutting_from_ready_array_help_button.UseVisualStyleBackColor = true;
+            this.cutting_from_ready_array_help_button.Click += new System.EventHandler(this.cutting_from_ready_array_help_button_Click);
             // 
             // source_list_format_help_button
             // 
@@ -950,6 +952,7 @@ namespace bsaips
             this.Flux_help_button.TabIndex = 1;
             this.Flux_help_button.Text = "?";
             this.Flux_help_button.UseVisualStyleBackColor = true;
+            this.Flux_help_button.Click += new System.EventHandler(this.Flux_help_button_Click);
             // 
             // Classic_scint_index_checkBox
             // 
@@ -969,6 +972,7 @@ namespace bsaips
             this.Classic_scint_index_help_button.TabIndex = 3;
             this.Classic_scint_index_help_button.Text = "?";
             this.Classic_scint_index_help_button.UseVisualStyleBackColor = true;
+            this.Classic_scint_index_help_button.Click += new System.EventHandler(this.Classic_scint_index_help_button_Click);
             // 
             // Scint_index_from_partial_fragment_checkBox
             // 
@@ -988,6 +992,7 @@ namespace bsaips
             this.Scint_index_from_partial_fragment_help_button.TabIndex = 5;
             this.Scint_index_from_partial_fragment_help_button.Text = "?";
             this.Scint_index_from_partial_fragment_help_button.UseVisualStyleBackColor = true;
+            this.Scint_index_from_partial_fragment_help_button.Click += new System.EventHandler(this.Scint_index_from_partial_fragment_help_button_Click);
             // 
             // Scint_index_from_power_spectrum_checkBox
             // 
@@ -1007,6 +1012,7 @@ namespace bsaips
             this.Scint_index_from_power_spectrum_help_button.TabIndex = 7;
             this.Scint_index_from_power_spectrum_help_button.Text = "?";
             this.Scint_index_from_power_spectrum_help_button.UseVisualStyleBackColor = true;
+            this.Scint_index_from_power_spectrum_help_button.Click += new System.EventHandler(this.Scint_index_from_power_spectrum_help_button_Click);
             // 
             // Assimetry_coefficient_checkBox
             // 
@@ -1026,6 +1032,7 @@ namespace bsaips
             this.Asymmetry_coefficient_help_button.TabIndex = 9;
             this.Asymmetry_coefficient_help_button.Text = "?";
             this.Asymmetry_coefficient_help_button.UseVisualStyleBackColor = true;
+            this.Asymmetry_coefficient_help_button.Click += new System.EventHandler(this.Asymmetry_coefficient_help_button_Click);
             // 
             // Elongation_checkBox
             // 
@@ -1056,6 +1063,7 @@ namespace bsaips
             this.Size_and_turbulence_help_button.TabIndex = 12;
             this.Size_and_turbulence_help_button.Text = "?";
             this.Size_and_turbulence_help_button.UseVisualStyleBackColor = true;
+            this.Size_and_turbulence_help_button.Click += new System.EventHandler(this.Size_and_turbulence_help_button_Click);
             // 
             // Size_and_turbulence_index_groupBox
             // 
@@ -1116,6 +1124,7 @@ namespace bsaips
             this.Angle_size_and_turbulence_help_button.TabIndex = 3;
             this.Angle_size_and_turbulence_help_button.Text = "?";
             this.Angle_size_and_turbulence_help_button.UseVisualStyleBackColor = true;
+            this.Angle_size_and_turbulence_help_button.Click += new System.EventHandler(this.Angle_size_and_turbulence_help_button_Click);
             // 
             // Angle_size_or_turbulence_label
             // 
@@ -1183,6 +1192,7 @@ namespace bsaips
             this.button13.TabIndex = 16;
             this.button13.Text = "?";
             this.button13.UseVisualStyleBackColor = true;
+            this.button13.Click += new System.EventHandler(this.button13_Click);
             // 
             // Additional_groupBox
             // 
@@ -1216,6 +1226,7 @@ namespace bsaips
             this.Break_frequency_help_button.TabIndex = 1;
             this.Break_frequency_help_button.Text = "?";
             this.Break_frequency_help_button.UseVisualStyleBackColor = true;
+            this.Break_frequency_help_button.Click += new System.EventHandler(this.Break_frequency_help_button_Click);
             // 
             // Velocity_by_break_frequency_checkBox
             // 
@@ -1235,6 +1246,7 @@ namespace bsaips
             this.Velocity_by_break_frequency_help_button.TabIndex = 3;
             this.Velocity_by_break_frequency_help_button.Text = "?";
             this.Velocity_by_break_frequency_help_button.UseVisualStyleBackColor = true;
+            this.Velocity_by_break_frequency_help_button.Click += new System.EventHandler(this.Velocity_by_break_frequency_help_button_Click);
             // 
             // Heliolatitude_of_source_checkBox
             // 
@@ -1306,6 +1318,7 @@ namespace bsaips
             this.Sigma_help_button.TabIndex = 3;
             this.Sigma_help_button.Text = "?";
             this.Sigma_help_button.UseVisualStyleBackColor = true;
+            this.Sigma_help_button.Click += new System.EventHandler(this.Sigma_help_button_Click);
             // 
             // Spectrum_groupBox
             // 
@@ -1356,6 +1369,7 @@ namespace bsaips
             this.Spectrum_cat_help_button.TabIndex = 3;
             this.Spectrum_cat_help_button.Text = "?";
             this.Spectrum_cat_help_button.UseVisualStyleBackColor = true;
+            this.Spectrum_cat_help_button.Click += new System.EventHandler(this.Spectrum_cat_help_button_Click);
             // 
             // Spectrum_point_quantity_label
             // 
@@ -1381,6 +1395,7 @@ namespace bsaips
             this.Spectrum_point_quantity_help_button.TabIndex = 6;
             this.Spectrum_point_quantity_help_button.Text = "?";
             this.Spectrum_point_quantity_help_button.UseVisualStyleBackColor = true;
+            this.Spectrum_point_quantity_help_button.Click += new System.EventHandler(this.Spectrum_point_quantity_help_button_Click);
             // 
             // Source_picture_tabPage
             // 
@@ -1494,6 +1509,7 @@ namespace bsaips
             this.button11.TabIndex = 3;
             this.button11.Text = "?";
             this.button11.UseVisualStyleBackColor = true;
+            this.button11.Click += new System.EventHandler(this.button11_Click);
             // 
             // Spectr_drowing_checkBox
             // 
@@ -1708,6 +1724,7 @@ namespace bsaips
             this.CME_tracing_help_button.TabIndex = 1;
             this.CME_tracing_help_button.Text = "?";
             this.CME_tracing_help_button.UseVisualStyleBackColor = true;
+            this.CME_tracing_help_button.Click += new System.EventHandler(this.CME_tracing_help_button_Click);
             // 
             // Type_parameter_groupBox
             // 

@@ -641,6 +641,111 @@ namespace bsaips
             slfhf.Show();
         }
 
+        private void Data_type_help_button_Click(object sender, EventArgs e)
+        {
+            System.Windows.Forms.MessageBox.Show("Короткие данные - 0,0999424 с в точке, 6 полос в луче.\n" +
+                "Длинные данные - 0,0124928 с в точке, 32 полосы в луче.\n" +
+                "РК16 - суточные файлы регистрации всего неба (survey), склонения лучей БСА-2 (ideal_beam_declinations_BSA2.txt).");
+        }
+
+        private void cutting_from_ready_array_help_button_Click(object sender, EventArgs e)
+        {
+            System.Windows.Forms.MessageBox.Show("Нарезка источника из готового массива. Файлы с готовыми массивами сигнала: числа через пробел, табуляцию или с новой строки, 0,1 с в точке.\n" +
+                "В окне задаются номера точек левого нуля, правого нуля и кульминации (центра) источника и длина источника в точках. " +
+                "Номера точек отсчитываются от 0 (первое число в файле - точка 0). " +
+                "Пустое поле - значение определяется автоматически (по другим полям, сверткой или по середине массива).");
+        }
+
+        private void Flux_help_button_Click(object sender, EventArgs e)
+        {
+            System.Windows.Forms.MessageBox.Show("flux_ADC - плотность потока источника в единицах АЦП: среднее значение сигнала вокруг точки кульминации за вычетом уровня нуля, найденного по левому и правому нулям источника.");
+        }
+
+        private void Classic_scint_index_help_button_Click(object sender, EventArgs e)
+        {
+            System.Windows.Forms.MessageBox.Show("m_class - классический индекс мерцаний: СКО сигнала в точке кульминации, деленное на поток источника.");
+        }
+
+        private void Scint_index_from_partial_fragment_help_button_Click(object sender, EventArgs e)
+        {
+            System.Windows.Forms.MessageBox.Show("m_3s - индекс мерцаний, вычисленный по 3-секундным фрагментам (методика: подавление ионосферы): " +
+                "на минутном интервале вокруг точки кульминации из каждого 3-секундного фрагмента вычитается его среднее, СКО остатка делится на поток источника.");
+        }
+
+        private void Scint_index_from_power_spectrum_help_button_Click(object sender, EventArgs e)
+        {
+            System.Windows.Forms.MessageBox.Show("m_spectr - классический индекс мерцаний, вычисленный по спектру мощности: " +
+                "корень из площади спектра над уровнем шума, деленной на 2π, деленный на поток источника.");
+        }
+
+        private void Asymmetry_coefficient_help_button_Click(object sender, EventArgs e)
+        {
+            System.Windows.Forms.MessageBox.Show("asmm - коэффициент асимметрии (m3 / m2^1.5) сигнала на минутном интервале вокруг точки кульминации (методика: нет поправки на диаграмму направленности).");
+        }
+
+        private void Size_and_turbulence_help_button_Click(object sender, EventArgs e)
+        {
+            System.Windows.Forms.MessageBox.Show("Наблюдаемый спектр мощности сравнивается с теоретическими спектрами.\n" +
+                "size - угловой размер источника (угл. секунды), turb - индекс турбулентности плазмы, " +
+                "velocity_th - скорость солнечного ветра (км/с), вычисленные по этому сравнению.");
+        }
+
+        private void Angle_size_and_turbulence_help_button_Click(object sender, EventArgs e)
+        {
+            System.Windows.Forms.MessageBox.Show("Выберите, что вычислять: угловой размер или индекс турбулентности, и папку теоретических спектров («Папка спектров...»). " +
+                "В ней должны быть подпапки вида theta=0.33 (угловые размеры) или n= 3.6 (индексы турбулентности). " +
+                "В списке выберите значение другой величины: индекс турбулентности при вычислении углового размера, угловой размер при вычислении индекса турбулентности.");
+        }
+
+        private void Sigma_help_button_Click(object sender, EventArgs e)
+        {
+            System.Windows.Forms.MessageBox.Show("СКО исходного сигнала (ед. АЦП):\n" +
+                "sigma_in_left_zero - в левом нуле источника,\n" +
+                "sigma_in_right_zero - в правом нуле источника,\n" +
+                "sigma_in_center - в точке кульминации источника.");
+        }
+
+        private void Break_frequency_help_button_Click(object sender, EventArgs e)
+        {
+            System.Windows.Forms.MessageBox.Show("break_f - частота излома спектра мощности (Гц): частота пересечения прямых, проведенных методом наименьших квадратов " +
+                "в логарифмическом масштабе по плато и по спадающей части усредненного спектра.");
+        }
+
+        private void Velocity_by_break_frequency_help_button_Click(object sender, EventArgs e)
+        {
+            System.Windows.Forms.MessageBox.Show("velocity_break - скорость солнечного ветра, вычисленная по частоте излома спектра мощности и элонгации источника (км/с, округляется до 10 км/с).");
+        }
+
+        private void Spectrum_cat_help_button_Click(object sender, EventArgs e)
+        {
+            System.Windows.Forms.MessageBox.Show("Спектр мощности вычисляется до заданной частоты (Гц), а не до предельной 1 / (2 * постоянная времени): 5 Гц для коротких данных, 40 Гц для длинных.\n" +
+                "Значение меньше 4,9 Гц заменяется на 5 Гц, больше предельного - на предельное.");
+        }
+
+        private void Spectrum_point_quantity_help_button_Click(object sender, EventArgs e)
+        {
+            System.Windows.Forms.MessageBox.Show("Число точек усредненного спектра мощности, по умолчанию 256.\n" +
+                "Спектр вычисляется по фрагменту сигнала в 2048 точек (короткие данные) или 16384 точки (длинные данные). " +
+                "Число точек спектра не может быть меньше 256 и больше половины фрагмента (1024 или 8192 точки), иначе оно заменяется ближайшим допустимым.");
+        }
+
+        private void button13_Click(object sender, EventArgs e)
+        {
+            System.Windows.Forms.MessageBox.Show("Спектр мощности источника записывается в текстовый файл <имя источника>_spectrum.txt в папке результатов.");
+        }
+
+        private void button11_Click(object sender, EventArgs e)
+        {
+            System.Windows.Forms.MessageBox.Show("Разметка на рисунке: на рисунке источника показываются нулевой уровень и высота источника в точке кульминации.");
+        }
+
+        private void CME_tracing_help_button_Click(object sender, EventArgs e)
+        {
+            System.Windows.Forms.MessageBox.Show("Отслеживание выброса (CME): для каждого дня интервала дат источники из списка sources_ММ_ГГГГ.txt папки sources_for_CME_tracing " +
+                "(рядом с исполняемым файлом) вырезаются, для них вычисляются величины, выбранные на вкладке обработки (elong, flux_ADC, m_class, m_3s, m_spectr, asmm, size или turb). " +
+                "Результаты записываются в папку результатов, в папки месяцев, в подпапку «Об источниках».");
+        }
+
         /// <summary>
         /// Автомат для старта обработки через автоматическую обработку. Эмулитует нажатие кнопки Start_button
         /// </summary>

@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -19,6 +21,25 @@ namespace bsaips.Tests
                     "begin_day_textBox", "end_year_textBox", "Band_number_listBox", "Svertka_regime_listBox" })
                     Assert.Contains(all, c => c.Name == name);
                 Assert.True(form.begin_year_textBox.Parent is Control);
+            }
+        }
+
+        // Каждая кнопка «?» на вкладках показывает свою справку: окно сообщения или окно справки
+        [Fact]
+        public void Every_help_button_shows_its_help()
+        {
+            using (Form1 form = new Form1())
+            {
+                Button[] help = Controls_of(form).OfType<Button>().Where(b => b.Text == "?").ToArray();
+                Assert.Equal(19, help.Length);
+                foreach (Button button in help)
+                {
+                    var messages = Program_runner.Run(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(button, new object[] { EventArgs.Empty }));
+                    Form[] windows = Application.OpenForms.Cast<Form>().Where(f => f != form).ToArray();
+                    Assert.True(messages.Count(m => m.Length > 40) + windows.Length == 1, button.Name);
+                    foreach (Form window in windows)
+                        window.Close();
+                }
             }
         }
 
