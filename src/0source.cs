@@ -114,7 +114,7 @@ namespace bsaips
 					else
 					{
 						mind = (double)flux_ADC_in_add_band_set;
-						sigma = (double)sigma_ADC_in_left_zero_in_add_band_set;
+						sigma = (double)sigma_ADC_in_culmination_point_in_add_band_set;
 					}
 					scint_index = sigma / mind;
 					if (general_or_add_band_set == General_or_add_band_set.general_band_set)
