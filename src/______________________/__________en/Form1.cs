@@ -482,7 +482,8 @@ namespace bsaips
                 if (!Directory.Exists(exact_way_to_directory)) Directory.CreateDirectory(exact_way_to_directory);
                 exact_way_to_directory += Path.DirectorySeparatorChar + global_file_name_for_out_files + ".jpg";
                 Source_drowing(general_or_add_band_set, source, exact_way_to_directory,
-                    name, out there_are_problems, out subLog);
+                    name, out bool there_are_problems_in_drowing, out subLog);
+                there_are_problems |= there_are_problems_in_drowing;
                 log.AddRange(subLog);// Never mind success
             }
 
