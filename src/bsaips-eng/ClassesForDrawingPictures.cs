@@ -291,7 +291,13 @@ namespace bsaips
                             int culmination_number_in_signal = (int)Math.Round(current_source.Culmination_number_in_cutting_record * koef_for_moved_source);
                             int culmination_in_picture_x_coord = culmination_number_in_signal * (X_Screen / 2) / signal_for_draw.Length + 25;
                             Pen MarkingPen = new Pen(Brushes.Blue, 2);
-                            int culmination_in_picture_y_coord = Y_Screen + 25 - (int)Math.Round(((double)(current_source.Flux_ADC_in_general_band_set + current_source.Zero_level_value_in_source_max_ADC_in_general_band_set) - min_signal) * Y_Screen / (top_for_draw - min_signal));
+                            double? flux_ADC = current_source.Flux_ADC_in_general_band_set, zero_level = current_source.Zero_level_value_in_source_max_ADC_in_general_band_set;
+                            if (general_or_add_beam == General_or_add_band_set.add_band_set)
+                            {
+                                flux_ADC = current_source.Flux_ADC_in_add_band_set;
+                                zero_level = current_source.Zero_level_value_in_source_max_ADC_in_add_band_set;
+                            }
+                            int culmination_in_picture_y_coord = Y_Screen + 25 - (int)Math.Round(((double)(flux_ADC + zero_level) - min_signal) * Y_Screen / (top_for_draw - min_signal));
 
                             g.FillEllipse(Brushes.Blue, culmination_in_picture_x_coord - 5, culmination_in_picture_y_coord - 5, min_point_quantity_for_average_signal_power_density, min_point_quantity_for_average_signal_power_density);
 
@@ -340,7 +346,7 @@ namespace bsaips
 
                             g.DrawLine(MarkingPen, left_zero_number_in_msr_x_coord, left_zero_number_in_msr_y_coord, right_zero_number_in_msr_x_coord, right_zero_number_in_msr_y_coord);
 
-                            int culmination_in_picture_y_coord_at_zero_level = Y_Screen + 25 - (int)Math.Round(((double)(current_source.Zero_level_value_in_source_max_ADC_in_general_band_set) - min_signal) * Y_Screen / (top_for_draw - min_signal));
+                            int culmination_in_picture_y_coord_at_zero_level = Y_Screen + 25 - (int)Math.Round(((double)(zero_level) - min_signal) * Y_Screen / (top_for_draw - min_signal));
                             g.DrawLine(MarkingPen, culmination_in_picture_x_coord, culmination_in_picture_y_coord_at_zero_level, culmination_in_picture_x_coord, culmination_in_picture_y_coord);
 
                         }
