@@ -1998,7 +1998,8 @@ namespace bsaips
                 if(cutting_from_ready_array_radioButton.Checked)
                 {   
                     Manual_source_cutting_Form Form=new Manual_source_cutting_Form();
-                    Form.ShowDialog();
+                    if (Form.ShowDialog() != DialogResult.OK)
+                        return; // «Отмена»: обрабатывать нечего
 
                     foreach (string s in Settings.way_to_initial_file_mass)
                     {

@@ -52,7 +52,7 @@ namespace bsaips.Tests
             Form1.Settings.manual_center_number = null;
             Form1.Settings.manual_source_lenght_point = null;
 
-            var messages = Press_start(form);
+            var messages = Press_start(form, f => f.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick()); // «OK» в окне готового массива
 
             Assert.Contains("Program completed successfully", messages);
             string flux_line = File.ReadAllLines(Path.Combine(folder, "results", "out_file.txt")).Last(l => l.Trim() != "");
