@@ -1644,7 +1644,7 @@ namespace bsaips
                                 {
                                     way_to_file_name = way_to_file + Path.DirectorySeparatorChar + Current_day.File_name_from_date(d);
                                     bool found = false;
-                                    foreach (string s in Settings.way_to_initial_file_mass)
+                                    foreach (string s in Settings.way_to_initial_file_mass.Select(Path.GetFullPath))
                                         if (s == way_to_file_name)
                                         {
                                             found = true;
@@ -1775,7 +1775,7 @@ namespace bsaips
                                             file4 = way_to_file_name + Path.DirectorySeparatorChar + file4;
 
 
-                                            foreach (string ss in Settings.way_to_initial_file_mass)
+                                            foreach (string ss in Settings.way_to_initial_file_mass.Select(Path.GetFullPath))
                                             {
                                                 if (ss == file1 || ss == file2 || ss == file3 || ss == file4)
                                                 {
