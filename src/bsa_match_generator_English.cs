@@ -876,7 +876,7 @@ namespace bsaips
                ref band_count, out bands, null, null, out distance_to_nearest_band, out next_beam_nearest_band, out input_is_correct, 
                out mistake_information);
            
-           nearest_band = bands[0];
+           if (input_is_correct) nearest_band = bands[0];
 
            for (int i = 0; i < bands.Count; i++)
            {
@@ -929,7 +929,7 @@ namespace bsaips
        }
 
        observation_time_msk = new DateTime(simplejd.Year, simplejd.Month, simplejd.Day,
-           (int)Math.Round(sol_h), (int)Math.Round(sol_m), (int)Math.Round(sol_s));
+           (int)Math.Round(sol_h), (int)Math.Round(sol_m), 0).AddSeconds(Math.Round(sol_s));
 
        if (BSA_parameters.choosed_data_type == BSA_parameters.Date_type.RK16)
        {
