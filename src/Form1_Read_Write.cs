@@ -2151,8 +2151,11 @@ namespace bsaips
                 bool No_problem_were_encountered=false;
 
 
+                List<string> precessed=null;
                 if(Others_precess_count_checkBox.Checked)
-                    Form1.Astrometry.Precession_source_collection(Sources_from_file,Settings.coordinate_year,Settings.first_observation_date.Year,out Some_problems_processed1,out error);
+                    precessed=Form1.Astrometry.Precession_source_collection(Sources_from_file,Settings.coordinate_year,Settings.first_observation_date.Year,out Some_problems_processed1,out error);
+                if(precessed!=null)
+                    File.WriteAllLines(Settings.way_to_result_directory+Path.DirectorySeparatorChar+"precession.txt",precessed);
 
                 if(error.Count>0)
                 {
