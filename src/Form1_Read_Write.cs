@@ -665,6 +665,7 @@ namespace bsaips
                     {
                         MessageBox.Show("Could not create directory at " + Settings.way_to_result_directory + ". Enter another path to ouput directory.");
                         Close();
+                        return;
                     }
                 }
 
@@ -677,6 +678,7 @@ namespace bsaips
                 {
                     MessageBox.Show("It was not possible consider the declination of the rays: "+error_text );
                     Close();
+                    return;
                 }
                 
 
@@ -1177,6 +1179,7 @@ namespace bsaips
                             List_of_log_messages.Add(error_text);
                             Servis.Log_print(List_of_log_messages);
                             Close();
+                            return;
                         }
 
                         if (Calibration_list_reading_checkBox.Checked)
@@ -1189,6 +1192,7 @@ namespace bsaips
                             MessageBox.Show("An error occurred while trying to load information about the calibration sources. See the log.");
                             Servis.Log_print(List_of_log_messages);
                             Close();
+                            return;
                         }
 
                     }                    
@@ -1217,6 +1221,7 @@ namespace bsaips
                     {
                         MessageBox.Show("No lines of the correct format were found in the sources.txt file. To find out what the format should be, click on the 'How to make a list of sources'");
                         Close();
+                        return;
                     }
 
                     if (Search_of_source_in_all_files_radioButton.Checked)
@@ -2115,6 +2120,8 @@ namespace bsaips
             {
                 if (Paraneter_count_checkBox.Checked)
                     Scint_indexes_for_ejection_tracing_3(SS, out success, out List_of_log_messages);
+                if (IsDisposed)
+                    return;
             }
 
             if (CME_velocity_radioButton.Checked)

@@ -18,6 +18,7 @@ namespace bsaips
             {
                 MessageBox.Show("In the same directory as the executable program file, there should be a folder sources_for_CME_tracing, containing lists of sources for tracking CME");
                 this.Close();
+                return;
             }
             int num2 = 0;
             string empty1 = "source_workpiece                date         ";
