@@ -665,6 +665,7 @@ namespace bsaips
                     {
                         MessageBox.Show("Could not create directory at " + Settings.way_to_result_directory + ". Enter another path to ouput directory.");
                         Close();
+                        return;
                     }
                 }
 
@@ -677,6 +678,7 @@ namespace bsaips
                 {
                     MessageBox.Show("It was not possible consider the declination of the rays: "+error_text );
                     Close();
+                    return;
                 }
                 
 
@@ -1177,6 +1179,7 @@ namespace bsaips
                             List_of_log_messages.Add(error_text);
                             Servis.Log_print(List_of_log_messages);
                             Close();
+                            return;
                         }
 
                         if (Calibration_list_reading_checkBox.Checked)
@@ -1189,6 +1192,7 @@ namespace bsaips
                             MessageBox.Show("An error occurred while trying to load information about the calibration sources. See the log.");
                             Servis.Log_print(List_of_log_messages);
                             Close();
+                            return;
                         }
 
                     }                    
@@ -1217,6 +1221,7 @@ namespace bsaips
                     {
                         MessageBox.Show("No lines of the correct format were found in the sources.txt file. To find out what the format should be, click on the 'How to make a list of sources'");
                         Close();
+                        return;
                     }
 
                     if (Search_of_source_in_all_files_radioButton.Checked)
@@ -2116,6 +2121,8 @@ namespace bsaips
             {
                 if (Paraneter_count_checkBox.Checked)
                     Scint_indexes_for_ejection_tracing_3(SS, out success, out List_of_log_messages);
+                if (IsDisposed)
+                    return;
             }
 
             if (CME_velocity_radioButton.Checked)
@@ -2152,8 +2159,11 @@ namespace bsaips
                 bool No_problem_were_encountered=false;
 
 
+                List<string> precessed=null;
                 if(Others_precess_count_checkBox.Checked)
-                    Form1.Astrometry.Precession_source_collection(Sources_from_file,Settings.coordinate_year,Settings.first_observation_date.Year,out Some_problems_processed1,out error);
+                    precessed=Form1.Astrometry.Precession_source_collection(Sources_from_file,Settings.coordinate_year,Settings.first_observation_date.Year,out Some_problems_processed1,out error);
+                if(precessed!=null)
+                    File.WriteAllLines(Settings.way_to_result_directory+Path.DirectorySeparatorChar+"precession.txt",precessed);
 
                 if(error.Count>0)
                 {
