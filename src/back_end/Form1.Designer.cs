@@ -232,7 +232,7 @@ namespace bsaips
                                 log.Add("");
                                 continue;
                             }
-                            if(!oneChoise)
+                            if(oneChoise)
                             {
                                 there_are_problems = true;
                                 log.Add("При попытке вычислить московское время в " + h + " " + m + " " + s + " звездного времени " + first.Day + " " + first.Month + " " + first.Year +

@@ -47,7 +47,7 @@ namespace bsaips.Tests
             Directory.CreateDirectory(Path.Combine(folder, @"C:\velocities"));
             File.WriteAllText("fluers.txt", "Вспышка 07 03 2012 X5.4 04:02:00 дата 08 03 2012 источник 3C48 элонгация 30 скорость 1000\n");
             File.WriteAllText("sources.txt", "3C48 01 34 49 32 54 20\n");
-            Press_start(Velocity_regime_form());
+            Assert.Contains("Program completed successfully", Press_start(Velocity_regime_form()));
 
             string prediction = File.ReadAllText("out.txt");
             Assert.Contains("Вспышка: X5.4", prediction);
