@@ -2119,10 +2119,10 @@ namespace bsaips
 
             if (CME_velocity_radioButton.Checked)
             {
-                MNK_velocity(out There_are_problems);
+                MNK_velocity(out There_are_problems, List_of_log_messages);
                 if (There_are_problems)
                     List_of_log_messages.Add("При построении прямых скорости от элонгации возникли проблемы.");
-                Arrival_predicition_1au_min_sin_e_on_V(out There_are_problems);
+                Arrival_predicition_1au_min_sin_e_on_V(out There_are_problems, List_of_log_messages);
                 if (There_are_problems)
                     List_of_log_messages.Add("При прогнозе прихода на 1 а.е. возникли проблемы.");
             }

@@ -7,11 +7,10 @@ namespace bsaips
     partial class Form1
     {
         //Постороение прямых
-        private void MNK_velocity(out bool there_are_problems)
+        private void MNK_velocity(out bool there_are_problems, List<string> log)
         {
             there_are_problems = false;
             string way = @"C:\velocities";
-            List<string> log = new List<string>();
             string error;
             bool ok;
             DirectoryInfo dinf = new DirectoryInfo(way);
@@ -115,18 +114,14 @@ namespace bsaips
                     sw.Close();
                 }
             }
-            System.IO.StreamWriter logString = new System.IO.StreamWriter("log.txt");
-            foreach (string tStr in log) logString.WriteLine(tStr);
-            logString.Close();
         }
 
-        private void Arrival_predicition_1au_min_sin_e_on_V(out bool there_are_problems)
+        private void Arrival_predicition_1au_min_sin_e_on_V(out bool there_are_problems, List<string> log)
         {
             there_are_problems = false;
             string[] fluers;
             bool ok;
             string error;
-            List<string> log = new List<string>();
             Servis.Reading_of_files("fluers.txt", out fluers, out ok, out error);
             if (!ok)
             {
@@ -268,9 +263,6 @@ namespace bsaips
                     sw.Close();
                 }
             }
-            System.IO.StreamWriter logString = new System.IO.StreamWriter("log.txt");
-            foreach (string tStr in log) logString.WriteLine(tStr);
-            logString.Close();
             
         }
 

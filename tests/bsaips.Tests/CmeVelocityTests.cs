@@ -55,5 +55,17 @@ namespace bsaips.Tests
             Assert.Contains("скорость: 1000", prediction);
             Assert.Contains("время прибытия, UT: ", prediction);
         }
+
+        // Без fluers.txt в log.txt остается причина, записанная методом прогноза, а не только итоговая строка
+        [Fact]
+        public void Velocity_regime_without_fluers_leaves_the_reason_in_log()
+        {
+            Directory.CreateDirectory(Path.Combine(Work_folder(), @"C:\velocities"));
+            Press_start(Velocity_regime_form());
+
+            string[] log = File.ReadAllLines("log.txt");
+            Assert.Contains(log, l => l.StartsWith("Не удалось прочитать файл fluers.txt"));
+            Assert.Contains("При прогнозе прихода на 1 а.е. возникли проблемы.", log);
+        }
     }
 }
