@@ -2115,6 +2115,8 @@ namespace bsaips
             {
                 if (Paraneter_count_checkBox.Checked)
                     Scint_indexes_for_ejection_tracing_3(SS, out success, out List_of_log_messages);
+                if (Map_drawing_checkBox.Checked)
+                    Maps.Map_draw(out There_are_problems, List_of_log_messages);
             }
 
             if (CME_velocity_radioButton.Checked)

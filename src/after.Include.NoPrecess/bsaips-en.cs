@@ -287,11 +287,10 @@ namespace bsaips
 
             }
 
-            internal static void Map_draw(out bool there_are_problems)
+            internal static void Map_draw(out bool there_are_problems, List<string> log)
             {
 
                 there_are_problems = false;
-                List<string> log = new List<string>();
 
                 bool input_is_correct;
                 string mistake_information;
@@ -538,12 +537,6 @@ namespace bsaips
                 }
 
          
-                StreamWriter Log_file = new StreamWriter("log.txt");
-
-                foreach (string error_string in log)
-                    Log_file.WriteLine(error_string);
-
-                Log_file.Close();
 
 
 

@@ -1,0 +1,71 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+using static bsaips.Tests.Program_runner;
+
+namespace bsaips.Tests
+{
+    // Режим «Отслеживание КВМ»: карты по папке C:\velocities и индексы мерцаний по спискам источников за месяц
+    public class CmeTracingTests
+    {
+        static Form1 Tracing_regime_form(string first, string last)
+        {
+            Form1 form = Loaded_form();
+            Control<RadioButton>(form, "CME_tracing_radioButton").Checked = true;
+            Control<RadioButton>(form, "Short_data_radiobutton").Checked = true;
+            Control<RadioButton>(form, "cutting_from_alpha_and_delta_radioButton").Checked = true;
+            Control<RadioButton>(form, "None_rectangle_search_radioButton").Checked = true;
+            Control<CheckBox>(form, "source_name_checkBox").Checked = true;
+            Control<ListBox>(form, "Band_number_listBox").SelectedIndex = 0; // все полосы
+            Control<CheckBox>(form, "Paraneter_count_checkBox").Checked = false;
+            Control<CheckBox>(form, "Map_drawing_checkBox").Checked = false;
+            ReadyArrayTests.Set_dates(form, first, last);
+            Control<TextBox>(form, "coordinate_year_textBox").Text = "2016";
+            Form1.Settings.way_to_result_directory = "results";
+            return form;
+        }
+
+        // «Рисовать карты»: за день из имени папки события рисуется след Солнца и источники из Кульминировавшие до падения Dst.txt
+        [Fact]
+        public void Map_drawing_draws_Sun_track_and_sources()
+        {
+            string folder = Work_folder();
+            Directory.CreateDirectory("Sun 2011-2012");
+            foreach (string file in Directory.GetFiles(Path.Combine(folder, "Sun")))
+                File.Copy(file, Path.Combine("Sun 2011-2012", Path.GetFileName(file)));
+            string year = Path.Combine(folder, @"C:\velocities", "2016");
+            string culminated = Path.Combine(year, "14-16.09.2016", "Кульминировавшие до падения Dst");
+            Directory.CreateDirectory(culminated);
+            File.WriteAllText(Path.Combine(year, "sources_09_2016.txt"), "B1030+050 10 30 00 05 00 00\nB1140+150 11 40 00 15 00 00\nB1300+080 13 00 00 08 00 00\n");
+            File.WriteAllText(Path.Combine(culminated, "Кульминировавшие до падения Dst.txt"),
+                "Источник\tэлонг_град\nB1030+050\t20.0\nB1140+150\t13.0\nB1300+080\t21.0\n");
+            Form1 form = Tracing_regime_form("16 09 2016", "16 09 2016");
+            Control<CheckBox>(form, "Map_drawing_checkBox").Checked = true;
+
+            Assert.Contains("Program completed successfully", Press_start(form));
+
+            string map = Directory.GetFiles(culminated, "*_elong_to_80_degrees.JPG").Single();
+            using (Bitmap picture = new Bitmap(map))
+            {
+                int red = 0, orange_left = picture.Width, orange_right = 0;
+                for (int x = 0; x < picture.Width; x++)
+                    for (int y = 0; y < picture.Height; y++)
+                    {
+                        Color c = picture.GetPixel(x, y);
+                        if (c.R > 200 && c.G < 60 && c.B < 60)
+                            red++;
+                        if (c.R > 200 && c.G > 120 && c.G < 200 && c.B < 80)
+                        {
+                            orange_left = Math.Min(orange_left, x);
+                            orange_right = Math.Max(orange_right, x);
+                        }
+                    }
+                Assert.InRange(red, 3 * 80, 3 * 150);                          // три точки источников по 12 пикселов
+                Assert.True(orange_right - orange_left > picture.Width / 2);   // след Солнца через всю карту
+            }
+        }
+    }
+}
