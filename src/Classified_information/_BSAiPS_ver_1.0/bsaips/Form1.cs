@@ -68,12 +68,12 @@ namespace bsaips
                 {
                     List<string> stringList = new List<string>();
                     string month = months[dateTime.Month];
-                    string moth_name = months[dateTime.Month - 1];
+                    string moth_name = months[dateTime.AddMonths(-1).Month] + " " + dateTime.AddMonths(-1).Year;
                     string path1 = null;
-                    string moth_name1 = month;
+                    string moth_name1 = month + " " + dateTime.Year;
                     if (dateTime.Day == 1 && dateTime != Form1.Settings.first_observation_date && !flag2)
                         moth_name1 = moth_name;
-                    string str = Form1.Settings.way_to_result_directory + Path.DirectorySeparatorChar + moth_name1 + " " + dateTime.Year + Path.DirectorySeparatorChar + "Об источниках";
+                    string str = Form1.Settings.way_to_result_directory + Path.DirectorySeparatorChar + moth_name1 + Path.DirectorySeparatorChar + "Об источниках";
                     if (Form1.BSA_parameters.choosed_data_type == Form1.BSA_parameters.Date_type.RK16)
                     {
                         path1 = Form1.BSA_parameters.Way_from_standart_way(Form1.Settings.standart_way, new double?(), dateTime, out flag1, out error_message);
@@ -407,7 +407,7 @@ namespace bsaips
                             string path3 = str + Path.DirectorySeparatorChar + aboutSourceList[index1].name;
                             if (!Directory.Exists(path3))
                                 Directory.CreateDirectory(path3);
-                            StreamWriter streamWriter = new StreamWriter(path3 + Path.DirectorySeparatorChar + aboutSourceList[index1].name + " " + moth_name1 + " " + dateTime.Year + ".txt");
+                            StreamWriter streamWriter = new StreamWriter(path3 + Path.DirectorySeparatorChar + aboutSourceList[index1].name + " " + moth_name1 + ".txt");
                             foreach (string str22 in aboutSourceList[index1].information)
                                 streamWriter.WriteLine(str22);
                             streamWriter.Close();
