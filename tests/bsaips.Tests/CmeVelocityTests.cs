@@ -47,13 +47,25 @@ namespace bsaips.Tests
             Directory.CreateDirectory(Path.Combine(folder, @"C:\velocities"));
             File.WriteAllText("fluers.txt", "Вспышка 07 03 2012 X5.4 04:02:00 дата 08 03 2012 источник 3C48 элонгация 30 скорость 1000\n");
             File.WriteAllText("sources.txt", "3C48 01 34 49 32 54 20\n");
-            Press_start(Velocity_regime_form());
+            Assert.Contains("Program completed successfully", Press_start(Velocity_regime_form()));
 
             string prediction = File.ReadAllText("out.txt");
             Assert.Contains("Вспышка: X5.4", prediction);
             Assert.Contains("источник: 3C48", prediction);
             Assert.Contains("скорость: 1000", prediction);
             Assert.Contains("время прибытия, UT: ", prediction);
+        }
+
+        // Без fluers.txt в log.txt остается причина, записанная методом прогноза, а не только итоговая строка
+        [Fact]
+        public void Velocity_regime_without_fluers_leaves_the_reason_in_log()
+        {
+            Directory.CreateDirectory(Path.Combine(Work_folder(), @"C:\velocities"));
+            Press_start(Velocity_regime_form());
+
+            string[] log = File.ReadAllLines("log.txt");
+            Assert.Contains(log, l => l.StartsWith("Не удалось прочитать файл fluers.txt"));
+            Assert.Contains("При прогнозе прихода на 1 а.е. возникли проблемы.", log);
         }
     }
 }
