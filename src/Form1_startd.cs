@@ -52,7 +52,7 @@ namespace bsaips
                     
                     string file_name = Current_hour.Create_file_name(observation_begin_datetime, source.registrator_number, file_name_type, out mistake, out mistake_message);
 
-                    if (mistake)
+                    if (!mistake)
                     {
                         there_are_problems = true;
                         log.Add("При попытке сформировать имя файла для поиска ступеньки произошла ошибка:");
@@ -67,7 +67,7 @@ namespace bsaips
 
                     Source.Rectangle_workpiece workpiece = new Source.Rectangle_workpiece(file_path, center_point_in_file, out mistake, out mistake_message);
                     
-                    if (mistake)
+                    if (!mistake)
                     {
                         there_are_problems = true;
                         log.Add("При попытке вырезать из файла " + file_path);

@@ -301,7 +301,7 @@ namespace bsaips
                 }
                 else
                 {
-                    int whole_rectangle_lenght = (int) (1.5 /*секунды*/ / sec_in_one_point);
+                    int whole_rectangle_lenght = (int) (1.5 /*секунды*/ / sec_in_one_point) / 2 * 2; // четное: циклы ниже складывают ровно столько точек
                     if (culmination_number_in_cutting_record - whole_rectangle_lenght / 2 < 0)
                     {
                         completed = false;

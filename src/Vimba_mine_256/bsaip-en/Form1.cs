@@ -34,7 +34,7 @@ namespace bsaips
                 // проверка наличия данных
                 if (input_array_rectangle == null)
                 {
-                    source_is_cutted_from_general_band_set = true;
+                    source_is_cutted_from_general_band_set = false;
                     there_are_problems_in_general_band_set = true;
                     log.Add("Незможно вырезать ступеньку из неинициализированного массива.");
                     return;
@@ -45,7 +45,7 @@ namespace bsaips
                 // минимально необходимая длина фрагмента для вырезания ступеньки
                 if (input_array_rectangle.Length < 3 * lenght_for_comparisons_point)
                 {
-                    source_is_cutted_from_general_band_set = true;
+                    source_is_cutted_from_general_band_set = false;
                     there_are_problems_in_general_band_set = true;
                     log.Add("Длина переданного массива составляет " + input_array_rectangle.Length + " точек.");
                     log.Add("При постоянной времени " + sec_in_one_point + " секунд для вырезания ступеньки требуется не менее " + (3 * lenght_for_comparisons_point) + " точек.");
@@ -107,10 +107,11 @@ namespace bsaips
                 initial_signal_in_general_band_set = new double[last_point_to_limit_rectangle - first_point_to_limit_rectangle + 1];
                 Array.Copy(input_array_rectangle, first_point_to_limit_rectangle, initial_signal_in_general_band_set, 0, initial_signal_in_general_band_set.Length);
 
-                culmination_number_in_cutting_record = point_center_rectangle_cutting_record;
+                culmination_number_in_cutting_record = point_center_rectangle_cutting_record - first_point_to_limit_rectangle;
                 int koeff_plus_minus = (int)Math.Round(5 / sec_in_one_point);
                 left_zero_number_in_cutting_record = culmination_number_in_cutting_record - koeff_plus_minus;
                 right_zero_number_in_cutting_record = culmination_number_in_cutting_record + koeff_plus_minus;
+                source_is_cutted_from_general_band_set = true;
             }
             /// <summary>
             /// Конструктор объекта внутреннего типа источника
