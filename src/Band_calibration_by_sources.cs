@@ -228,6 +228,7 @@ namespace bsaips
 
                 // ---
                 Calibration_list_by_bands = new Calibration_list_by_bands_item[BSA_parameters.full_band_quantity];
+                Jan_in_ADC_date = default(DateTime); // отношения Ян/АЦП вычисляются заново по новому списку
 
                 Regex pattern_for_receiver = new Regex("Registrator\\s*:\\s*\\d{1,2}");
                 Regex pattern_for_modul = new Regex("modul\\s*:\\s*\\d{1,2}");
@@ -366,6 +367,7 @@ namespace bsaips
                 }
 
                 Calibration_list_by_bands = new Calibration_list_by_bands_item[BSA_parameters.full_band_quantity];
+                Jan_in_ADC_date = default(DateTime); // отношения Ян/АЦП вычисляются заново по новому списку
                 for (int i = 0; i < BSA_parameters.full_band_quantity; i++)
                 {
                     BSA_parameters.BSA3_band band = BSA_parameters.BSA3_band_return(i, out input_is_correct, out mistake_info);

@@ -11,6 +11,7 @@ namespace bsaips
         internal partial class Band_calibration_by_sources
         {
             private static double?[] Jan_in_ADC_per_band = new double?[BSA_parameters.full_band_quantity];
+            private static DateTime Jan_in_ADC_date; // дата наблюдений, за которую вычислены отношения Jan_in_ADC_per_band
 
             internal struct Correction_string
             {
@@ -246,6 +247,11 @@ namespace bsaips
                     return;
                 }
 
+                if (Jan_in_ADC_date != observation_date.Date)
+                {
+                    Jan_in_ADC_per_band = new double?[BSA_parameters.full_band_quantity];
+                    Jan_in_ADC_date = observation_date.Date;
+                }
                 if(Jan_in_ADC_per_band[band.index] != null)
                 {
                     Jan_in_ADC = (double)Jan_in_ADC_per_band[band.index];

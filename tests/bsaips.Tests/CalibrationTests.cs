@@ -60,6 +60,65 @@ namespace bsaips.Tests
             File.Delete(file);
         }
 
+        // Калибровка по источникам за две даты одним «Стартом»: калибровочный источник CAL (10 Ян) и источники T10, T15
+        // высотой в 1 и 1,5 высоты CAL; во второй день усиление вдвое больше, но потоки в Ян те же - 10 и 15
+        [Fact]
+        public void Calibration_by_sources_gives_each_date_its_own_gain()
+        {
+            string folder = Work_folder();
+            File.Copy(Path.Combine(Path.GetDirectoryName(typeof(Form1).Assembly.Location), "corrections_short_data"), "corrections_short_data");
+            string observations = Directory.CreateDirectory("observations").FullName;
+            DateTime first = new DateTime(2016, 9, 20, 22, 0, 0);
+            double[] alpha = new[] { 11500, 19500, 27500 }.Select(point => Alpha(first, point)).ToArray();
+            for (int day = 0; day < 2; day++)
+            {
+                DateTime day_begin = first.AddDays(day);
+                int[] points = alpha.Select(a => (int)Math.Round(19500 + (a - Alpha(day_begin, 19500)) / (sec_in_one_point * 1.0027379))).ToArray();
+                Write_hour_file(Path.Combine(observations, day_begin.AddHours(1).ToString("ddMMyy_HH") + "_N1_00.pnt"), day_begin, 33000, 1,
+                    point => (1 + day) * (Bump(point, points[0], 500) + Bump(point, points[1], 500) + Bump(point, points[2], 750)));
+            }
+            File.WriteAllText("Calibration_list.txt", "CAL " + Coordinates(alpha[0]) + " BSA: 10\n");
+            File.WriteAllText("sources.txt", "T10 " + Coordinates(alpha[1]) + "\nT15 " + Coordinates(alpha[2]) + "\n");
+            File.WriteAllText("settings", "way_to_result_directory\t" + Path.Combine(folder, "results") + "\nstandart_way\t" + observations + "\nData_type_groupBox\tshort_data"
+                + "\nsource_list_containts_names\tyes\ncoordinate_year\t2016\nSvertka_regime\t2\nAdd_beam_groupBox\tnever\nfirst_observation_date\t20\t9\t2016"
+                + "\nlast_observation_date\t21\t9\t2016\nCount_flux\tyes\nCalibration_groupBox\tyes\nCalibration_by_sources_checkBox\tyes\nCalibration_list_reading_checkBox\tyes\n");
+            Form1 form = Loaded_form();
+            Press_start(form);
+            foreach (string date in new[] { "September_20_2016", "September_21_2016" })
+                foreach (int flux in new[] { 10, 15 })
+                    Check_source_calibration(folder, "T" + flux, date, flux);
+
+            // новый «Старт» за последнюю дату с исправленным потоком калибровочного источника берет новый поток
+            File.WriteAllText("Calibration_list.txt", "CAL " + Coordinates(alpha[0]) + " BSA: 20\n");
+            Control<TextBox>(form, "begin_day_textBox").Text = "21";
+            Press_start(form);
+            Check_source_calibration(folder, "T10", "September_21_2016", 20);
+            foreach (string file in Directory.GetFiles(observations))
+                File.Delete(file);
+        }
+
+        static void Check_source_calibration(string folder, string name, string date, double flux)
+        {
+            string[] results = Directory.GetFiles(Path.Combine(folder, "results", "Calibration_by_sources"), "Source_calibration_" + name + "_" + date + "*.txt", SearchOption.AllDirectories);
+            Assert.True(results.Length == 1, File.ReadAllText("log.txt"));
+            Assert.InRange(Last_number(File.ReadAllLines(results[0]).Single(l => l.StartsWith("average (JAN)"))), flux - 0.05, flux + 0.05);
+        }
+
+        // Прямое восхождение источника, кульминирующего на склонении 40° в точке point часа, начавшегося в begin
+        static double Alpha(DateTime begin, int point)
+        {
+            Form1.Astrometry.Star_Time(begin, out double h, out double m, out double s);
+            Form1.Astrometry.Coordinates_from_apparent_culmination_moment(point, sec_in_one_point, 2016, 2016, 40 * 3600, h * 3600 + m * 60 + s,
+                out double a_sec, out double d_sec, out bool success, out string note);
+            return a_sec;
+        }
+
+        static string Coordinates(double a_sec)
+        {
+            TimeSpan a = TimeSpan.FromSeconds(a_sec);
+            return a.Hours + " " + a.Minutes + " " + (a.Seconds + a.Milliseconds / 1000.0).ToString(CultureInfo.InvariantCulture) + " 40 0 0";
+        }
+
         static void Check_rectangle_calibration(string folder)
         {
             string[] results = Directory.GetFiles(Path.Combine(folder, "results", "Calibration_by_rectangle"), "Rectangle_calibration_SRC_*.txt", SearchOption.AllDirectories);
