@@ -88,8 +88,9 @@ namespace bsaips.Tests
                 foreach (int flux in new[] { 10, 15 })
                     Check_source_calibration(folder, "T" + flux, date, flux);
 
-            // новый «Старт» за последнюю дату с исправленным потоком калибровочного источника берет новый поток
-            File.WriteAllText("Calibration_list.txt", "CAL " + Coordinates(alpha[0]) + " BSA: 20\n");
+            // новый «Старт» за последнюю дату по составленному списку с исправленным потоком калибровочного источника
+            File.WriteAllLines("Calibration_list_by_bands.txt", File.ReadAllLines("Calibration_list_by_bands.txt").Select(l => l.StartsWith("CAL") ? l.Remove(l.Length - 2) + "20" : l));
+            Control<CheckBox>(form, "Calibration_list_reading_checkBox").Checked = false;
             Control<TextBox>(form, "begin_day_textBox").Text = "21";
             Press_start(form);
             Check_source_calibration(folder, "T10", "September_21_2016", 20);
