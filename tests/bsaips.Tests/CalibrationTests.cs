@@ -80,7 +80,7 @@ namespace bsaips.Tests
             File.WriteAllText("Calibration_list.txt", "CAL " + Coordinates(alpha[0]) + " BSA: 10\n");
             File.WriteAllText("sources.txt", "T10 " + Coordinates(alpha[1]) + "\nT15 " + Coordinates(alpha[2]) + "\n");
             File.WriteAllText("settings", "way_to_result_directory\t" + Path.Combine(folder, "results") + "\nstandart_way\t" + observations + "\nData_type_groupBox\tshort_data"
-                + "\nsource_list_containts_names\tyes\ncoordinate_year\t2016\nSvertka_regime\t2\nAdd_beam_groupBox\tnever\nfirst_observation_date\t20\t9\t2016"
+                + "\nsource_list_containts_names\tyes\ncoordinate_year\t2016\nBand_number_ListBox_SelectedIndex\t0\nSvertka_regime\t2\nAdd_beam_groupBox\tnever\nfirst_observation_date\t20\t9\t2016"
                 + "\nlast_observation_date\t21\t9\t2016\nCount_flux\tyes\nCalibration_groupBox\tyes\nCalibration_by_sources_checkBox\tyes\nCalibration_list_reading_checkBox\tyes\n");
             Form1 form = Loaded_form();
             Press_start(form);
