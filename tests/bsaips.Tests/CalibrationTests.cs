@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Windows.Forms;
 using Xunit;
 using static bsaips.Tests.Program_runner;
@@ -23,8 +22,8 @@ namespace bsaips.Tests
         public void Steps_are_found_drawn_and_calibrate_the_source()
         {
             string folder = Work_folder();
-            string file = Write_hour_file(Path.Combine(Directory.CreateDirectory("observations").FullName, "200916_21_N1_00.pnt"), begin, 30000, 1,
-                point => (point >= step_center - 25 && point < step_center + 25 ? 700 : 0) + Bump(point, 20000, 500));
+            string file = Hour_file(Path.Combine(Directory.CreateDirectory("observations").FullName, "200916_21_N1_00.pnt"), begin, 30000, 1, false,
+                (point, values) => Fill(values, 1000 + (point > step_center - 25 && point <= step_center + 25 ? 700 : 0) + Bump(point - 1, 20000, 500)));
             File.WriteAllText("sources.txt", "SRC 20000 1 1 1 1 6\n");
             File.WriteAllText("settings", "way_to_result_directory\t" + Path.Combine(folder, "results") + "\nData_type_groupBox\tshort_data"
                 + "\nsource_cutting_mode_selector\tcutting_from_culmination_point_and_beam_number\nsource_list_containts_names\tyes\ncoordinate_year\t2016\nSvertka_regime\t0"
@@ -74,8 +73,8 @@ namespace bsaips.Tests
             {
                 DateTime day_begin = first.AddDays(day);
                 int[] points = alpha.Select(a => (int)Math.Round(19500 + (a - Alpha(day_begin, 19500)) / (sec_in_one_point * 1.0027379))).ToArray();
-                Write_hour_file(Path.Combine(observations, day_begin.AddHours(1).ToString("ddMMyy_HH") + "_N1_00.pnt"), day_begin, 33000, 1,
-                    point => (1 + day) * (Bump(point, points[0], 500) + Bump(point, points[1], 500) + Bump(point, points[2], 750)));
+                Hour_file(Path.Combine(observations, day_begin.AddHours(1).ToString("ddMMyy_HH") + "_N1_00.pnt"), day_begin, 33000, 1, false,
+                    (point, values) => Fill(values, 1000 + (1 + day) * (Bump(point - 1, points[0], 500) + Bump(point - 1, points[1], 500) + Bump(point - 1, points[2], 750))));
             }
             File.WriteAllText("Calibration_list.txt", "CAL " + Coordinates(alpha[0]) + " BSA: 10\n");
             File.WriteAllText("sources.txt", "T10 " + Coordinates(alpha[1]) + "\nT15 " + Coordinates(alpha[2]) + "\n");
@@ -136,27 +135,6 @@ namespace bsaips.Tests
         {
             double t_sec = (point - culmination_point) * sec_in_one_point;
             return height * Math.Exp(-t_sec * t_sec / (2 * 60 * 60));
-        }
-
-        // Часовой файл: текстовый заголовок, как его читает Current_hour, и float-отсчеты; во всех полосах всех лучей
-        // фон 1000 и signal(номер точки от 0)
-        static string Write_hour_file(string way, DateTime begin, int point_quantity, int modul_quantity, Func<int, double> signal)
-        {
-            DateTime end = begin.AddSeconds(Math.Round(point_quantity * sec_in_one_point));
-            string header = "numpar 13\nfcentral 110.25\nwb_total 2.5\ndate_begin " + begin.ToString("dd.MM.yyyy") + "\ntime_begin " + begin.ToString("H:mm:ss")
-                + "\ndate_end " + end.ToString("dd.MM.yyyy") + "\ntime_end " + end.ToString("H:mm:ss") + "\nmodulus " + string.Join(" ", Enumerable.Range(1, modul_quantity))
-                + "\ntresolution 99.9424\nnpoints " + point_quantity + "\nnbands 6\nwbands 0.415 0.415 0.415 0.415 0.415 0.415\nfbands 109.2 109.6 110.0 110.4 110.8 111.2\n";
-            using (var writer = new BinaryWriter(new BufferedStream(File.Create(way), 1 << 20)))
-            {
-                writer.Write(Encoding.ASCII.GetBytes(header));
-                for (int point = 0; point < point_quantity; point++)
-                {
-                    float value = (float)(1000 + signal(point));
-                    for (int i = 0; i < modul_quantity * 8 * 7; i++)
-                        writer.Write(value);
-                }
-            }
-            return way;
         }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Windows.Forms;
 using Xunit;
 using static bsaips.Tests.Program_runner;
@@ -82,7 +81,9 @@ namespace bsaips.Tests
             Directory.CreateDirectory("sources_for_CME_tracing");
             File.WriteAllText(Path.Combine("sources_for_CME_tracing", "sources_12_2016.txt"), "SRC " + a.Hours + " " + a.Minutes + " " + a.Seconds + " 40 0 0\n");
             File.WriteAllText(Path.Combine("sources_for_CME_tracing", "sources_01_2017.txt"), "SRC " + a.Hours + " " + a.Minutes + " " + a.Seconds + " 40 0 0\n");
-            Write_hour_file(Path.Combine(Directory.CreateDirectory("observations").FullName, "311216_23_N1_00.pnt"), begin);
+            Random random = new Random(7); // во всех полосах фон 1000 и вершина высотой 500 (сигма 60 с) в точке 7000
+            Hour_file(Path.Combine(Directory.CreateDirectory("observations").FullName, "311216_23_N1_00.pnt"), begin, 15000, 1, false,
+                (point, values) => Fill(values, 1000 + 500 * Math.Exp(-Math.Pow((point - 7000) * 0.0999424, 2) / (2 * 60 * 60)) * (1 + 0.1 * (random.NextDouble() - 0.5))));
             Form1.Settings.standart_way = "observations";
             Form1 form = Tracing_regime_form("31 12 2016", "01 01 2017");
             Control<CheckBox>(form, "Paraneter_count_checkBox").Checked = true;
@@ -94,28 +95,6 @@ namespace bsaips.Tests
             Assert.True(File.Exists(december), File.ReadAllText("log.txt"));
             Assert.Contains(File.ReadAllLines(december), l => l.StartsWith("SRC") && l.Contains("2016"));
             Assert.False(Directory.Exists(Path.Combine(folder, "results", " 2017")));
-        }
-
-        // Часовой файл коротких данных модуля 1: во всех полосах фон 1000 и вершина высотой 500 (сигма 60 с) в точке 7000
-        static void Write_hour_file(string way, DateTime begin)
-        {
-            int point_quantity = 15000;
-            DateTime end = begin.AddSeconds(Math.Round(point_quantity * 0.0999424));
-            string header = "numpar 13\nfcentral 110.25\nwb_total 2.5\ndate_begin " + begin.ToString("dd.MM.yyyy") + "\ntime_begin " + begin.ToString("H:mm:ss")
-                + "\ndate_end " + end.ToString("dd.MM.yyyy") + "\ntime_end " + end.ToString("H:mm:ss") + "\nmodulus 1\ntresolution 99.9424\nnpoints " + point_quantity
-                + "\nnbands 6\nwbands 0.415 0.415 0.415 0.415 0.415 0.415\nfbands 109.2 109.6 110.0 110.4 110.8 111.2\n";
-            Random random = new Random(7);
-            using (BinaryWriter writer = new BinaryWriter(File.Create(way)))
-            {
-                writer.Write(Encoding.ASCII.GetBytes(header));
-                for (int point = 1; point <= point_quantity; point++)
-                {
-                    double t_sec = (point - 7000) * 0.0999424;
-                    float value = (float)(1000 + 500 * Math.Exp(-t_sec * t_sec / (2 * 60 * 60)) * (1 + 0.1 * (random.NextDouble() - 0.5)));
-                    for (int i = 0; i < 8 * 7; i++)
-                        writer.Write(value);
-                }
-            }
         }
     }
 }

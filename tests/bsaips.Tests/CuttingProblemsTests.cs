@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Windows.Forms;
 using Xunit;
 using static bsaips.Tests.Program_runner;
@@ -140,30 +139,20 @@ namespace bsaips.Tests
             int modul_quantity = bands.Concat(add_bands).Max(b => b.modul_number);
             int[] main_columns = bands.Select(b => Column(b.modul_number, b.beam_number, b.band_number)).ToArray();
             int[] add_columns = add_bands.Select(b => Column(b.modul_number, b.beam_number, b.band_number)).ToArray();
-            DateTime end = begin.AddSeconds(Math.Round(point_quantity * sec_in_one_point));
-            string header = "numpar 13\nfcentral 110.25\nwb_total 2.5\ndate_begin " + begin.ToString("dd.MM.yyyy") + "\ntime_begin " + begin.ToString("H:mm:ss")
-                + "\ndate_end " + end.ToString("dd.MM.yyyy") + "\ntime_end " + end.ToString("H:mm:ss") + "\nmodulus " + string.Join(" ", Enumerable.Range(1, modul_quantity))
-                + "\ntresolution 99.9424\nnpoints " + point_quantity + "\nnbands 6\nwbands 0.415 0.415 0.415 0.415 0.415 0.415\nfbands 109.2 109.6 110.0 110.4 110.8 111.2\n";
             Random random = new Random(3);
             double[] phases = Enumerable.Range(0, 101).Select(k => 2 * Math.PI * random.NextDouble()).ToArray();
-            float[] values = new float[modul_quantity * 8 * 7];
-            using (var writer = new BinaryWriter(new BufferedStream(File.Create(Path.Combine(Directory.CreateDirectory(Path.Combine(folder, "observations")).FullName, file_name)), 1 << 20)))
+            Hour_file(Path.Combine(Directory.CreateDirectory(Path.Combine(folder, "observations")).FullName, file_name), begin, point_quantity, modul_quantity, false, (point, values) =>
             {
-                writer.Write(Encoding.ASCII.GetBytes(header));
-                for (int point = 1; point <= point_quantity; point++)
-                {
-                    double scintillations = 0; // единичная сигма, ровный спектр до 2 Гц
-                    for (int k = 1; k <= 100; k++)
-                        scintillations += Math.Sin(2 * Math.PI * 0.02 * k * point * sec_in_one_point + phases[k]) / Math.Sqrt(50);
-                    double t_sec = (point - culmination_point) * sec_in_one_point;
-                    double bump = Math.Exp(-t_sec * t_sec / (2 * 60 * 60));
-                    for (int i = 0; i < values.Length; i++)
-                        values[i] = (float)(1000 + 2 * (random.NextDouble() - 0.5));
-                    foreach (int i in main_columns) values[i] += (float)(500 * bump * (1 + 0.3 * scintillation_part * scintillations));
-                    foreach (int i in add_columns) values[i] += (float)(200 * bump * (1 + 0.15 * scintillation_part * scintillations));
-                    foreach (float v in values) writer.Write(v);
-                }
-            }
+                double scintillations = 0; // единичная сигма, ровный спектр до 2 Гц
+                for (int k = 1; k <= 100; k++)
+                    scintillations += Math.Sin(2 * Math.PI * 0.02 * k * point * sec_in_one_point + phases[k]) / Math.Sqrt(50);
+                double t_sec = (point - culmination_point) * sec_in_one_point;
+                double bump = Math.Exp(-t_sec * t_sec / (2 * 60 * 60));
+                for (int i = 0; i < values.Length; i++)
+                    values[i] = (float)(1000 + 2 * (random.NextDouble() - 0.5));
+                foreach (int i in main_columns) values[i] += (float)(500 * bump * (1 + 0.3 * scintillation_part * scintillations));
+                foreach (int i in add_columns) values[i] += (float)(200 * bump * (1 + 0.15 * scintillation_part * scintillations));
+            });
         }
 
         // Номер колонки полосы в точке записи: модули по 8 лучей, в луче 6 полос и суммарная колонка

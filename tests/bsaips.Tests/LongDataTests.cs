@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Windows.Forms;
 using Xunit;
 using static bsaips.Tests.Program_runner;
@@ -20,7 +19,18 @@ namespace bsaips.Tests
         public void Source_is_cut_and_processed_by_alpha_delta_and_by_culmination_point()
         {
             string folder = Work_folder();
-            string file = Write_hour_file(Path.Combine(Directory.CreateDirectory("observations").FullName, "200916_23_N1_00.pnthr"));
+            // в каждой из 32 полос и суммарной колонке 8 лучей - фон 1000 с шумом и вершина высотой 500 (сигма 60 с),
+            // промодулированная мерцаниями с ровным спектром до 2 Гц
+            Random random = new Random(5);
+            double[] phases = Enumerable.Range(0, 101).Select(k => 2 * Math.PI * random.NextDouble()).ToArray();
+            string file = Hour_file(Path.Combine(Directory.CreateDirectory("observations").FullName, "200916_23_N1_00.pnthr"), begin, 56000, 1, true, (point, values) =>
+            {
+                double scintillations = 0;
+                for (int k = 1; k <= 100; k++)
+                    scintillations += Math.Sin(2 * Math.PI * 0.02 * k * point * sec_in_one_point + phases[k]);
+                double t_sec = (point - culmination_point) * sec_in_one_point;
+                Fill(values, 1000 + 5 * (random.NextDouble() - 0.5) + 500 * Math.Exp(-t_sec * t_sec / (2 * 60 * 60)) * (1 + 0.02 * scintillations));
+            });
             Form1.Astrometry.Star_Time(begin, out double h, out double m, out double s);
             Form1.Astrometry.Coordinates_from_apparent_culmination_moment(culmination_point, sec_in_one_point, 2016, 2016, 40 * 3600, h * 3600 + m * 60 + s,
                 out double a_sec, out double d_sec, out bool success, out string note);
@@ -65,35 +75,6 @@ namespace bsaips.Tests
             foreach (string spectrum in spectra)
                 Assert.All(File.ReadAllLines(spectrum), l => Assert.True(double.Parse(l.Split('\t')[1], CultureInfo.InvariantCulture) > 0));
             Assert.NotEmpty(Directory.GetFiles(Path.Combine(folder, "results"), name + "___*.jpg", SearchOption.AllDirectories));
-        }
-
-        // Часовой файл длинных данных модуля 1: в каждой из 32 полос и суммарной колонке 8 лучей - фон 1000 с шумом и вершина
-        // высотой 500 (сигма 60 с), промодулированная мерцаниями с ровным спектром до 2 Гц
-        static string Write_hour_file(string way)
-        {
-            int point_quantity = 56000;
-            DateTime end = begin.AddSeconds(Math.Round(point_quantity * sec_in_one_point));
-            string header = "numpar 13\nfcentral 110.25\nwb_total 2.5\ndate_begin " + begin.ToString("dd.MM.yyyy") + "\ntime_begin " + begin.ToString("H:mm:ss")
-                + "\ndate_end " + end.ToString("dd.MM.yyyy") + "\ntime_end " + end.ToString("H:mm:ss") + "\nmodulus 1\ntresolution 12.4928\nnpoints " + point_quantity
-                + "\nnbands 32\nwbands " + string.Join(" ", Enumerable.Repeat("0.078", 32))
-                + "\nfbands " + string.Join(" ", Enumerable.Range(0, 32).Select(i => (109 + i * 0.078).ToString(CultureInfo.InvariantCulture))) + "\n";
-            Random random = new Random(5);
-            double[] phases = Enumerable.Range(0, 101).Select(k => 2 * Math.PI * random.NextDouble()).ToArray();
-            using (var writer = new BinaryWriter(new BufferedStream(File.Create(way), 1 << 20)))
-            {
-                writer.Write(Encoding.ASCII.GetBytes(header));
-                for (int point = 1; point <= point_quantity; point++)
-                {
-                    double scintillations = 0;
-                    for (int k = 1; k <= 100; k++)
-                        scintillations += Math.Sin(2 * Math.PI * 0.02 * k * point * sec_in_one_point + phases[k]);
-                    double t_sec = (point - culmination_point) * sec_in_one_point;
-                    float value = (float)(1000 + 5 * (random.NextDouble() - 0.5) + 500 * Math.Exp(-t_sec * t_sec / (2 * 60 * 60)) * (1 + 0.02 * scintillations));
-                    for (int i = 0; i < 8 * 33; i++)
-                        writer.Write(value);
-                }
-            }
-            return way;
         }
     }
 }

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
 using Xunit;
 
@@ -73,6 +75,38 @@ namespace bsaips.Tests
         {
             MethodInfo method = typeof(Form1).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance);
             return Run(() => method.Invoke(form, new object[] { null, EventArgs.Empty }), dialog);
+        }
+
+        // Часовой файл наблюдений: текстовый заголовок, как его читает Current_hour, и float-отсчеты. В каждой точке (от 1)
+        // fill заполняет отсчеты всех колонок modul_quantity модулей: по 8 лучей из 6 (32 для длинных данных) полос и суммарной колонки
+        internal static string Hour_file(string way, DateTime begin, int point_quantity, int modul_quantity, bool long_data, Action<int, float[]> fill, string first_word = "numpar")
+        {
+            DateTime end = begin.AddSeconds(Math.Round(point_quantity * (long_data ? 0.0124928 : 0.0999424)));
+            string header = first_word + " 13\nfcentral 110.25\nwb_total 2.5\ndate_begin " + begin.ToString("dd.MM.yyyy") + "\ntime_begin " + begin.ToString("H:mm:ss")
+                + "\ndate_end " + end.ToString("dd.MM.yyyy") + "\ntime_end " + end.ToString("H:mm:ss") + "\nmodulus " + string.Join(" ", Enumerable.Range(1, modul_quantity))
+                + (long_data ? "\ntresolution 12.4928" : "\ntresolution 99.9424") + "\nnpoints " + point_quantity
+                + (long_data ? "\nnbands 32\nwbands " + string.Join(" ", Enumerable.Repeat("0.078", 32))
+                    + "\nfbands " + string.Join(" ", Enumerable.Range(0, 32).Select(i => (109 + i * 0.078).ToString(CultureInfo.InvariantCulture)))
+                    : "\nnbands 6\nwbands 0.415 0.415 0.415 0.415 0.415 0.415\nfbands 109.2 109.6 110.0 110.4 110.8 111.2") + "\n";
+            float[] values = new float[modul_quantity * 8 * (long_data ? 33 : 7)];
+            using (var writer = new BinaryWriter(new BufferedStream(File.Create(way), 1 << 20)))
+            {
+                writer.Write(Encoding.ASCII.GetBytes(header));
+                for (int point = 1; point <= point_quantity; point++)
+                {
+                    fill(point, values);
+                    foreach (float value in values)
+                        writer.Write(value);
+                }
+            }
+            return way;
+        }
+
+        // Одно значение во всех колонках точки
+        internal static void Fill(float[] values, double value)
+        {
+            for (int i = 0; i < values.Length; i++)
+                values[i] = (float)value;
         }
 
         // Выбор папки в открытом диалоге Mono и нажатие его кнопки «OK»

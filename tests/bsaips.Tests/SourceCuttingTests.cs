@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 using Xunit;
 using static bsaips.Form1;
 
@@ -88,30 +87,11 @@ namespace bsaips.Tests
             Assert.InRange(source.Flux_ADC_in_general_band_set.Value, 0.9 * expected_flux, 1.01 * expected_flux);
         }
 
-        // Часовой файл: текстовый заголовок, как его читает Current_hour, и float-отсчеты; во всех полосах всех лучей -
-        // фон 1000 и гауссова вершина высотой 500 (сигма 60 с) в точке culmination_point.
+        // Часовой файл: во всех полосах всех лучей - фон 1000 и гауссова вершина высотой 500 (сигма 60 с) в точке culmination_point.
         string Write_hour_file(string name, int modul_quantity, string first_word)
         {
-            DateTime end = begin.AddSeconds(Math.Round(point_quantity * 0.0999424));
-            string header = first_word + " 13\n" + "fcentral 110.25\n" + "wb_total 2.5\n"
-                + "date_begin " + begin.ToString("dd.MM.yyyy") + "\n" + "time_begin " + begin.ToString("H:mm:ss") + "\n"
-                + "date_end " + end.ToString("dd.MM.yyyy") + "\n" + "time_end " + end.ToString("H:mm:ss") + "\n"
-                + "modulus " + string.Join(" ", Enumerable.Range(1, modul_quantity)) + "\n" + "tresolution 99.9424\n"
-                + "npoints " + point_quantity + "\n" + "nbands 6\n" + "wbands 0.415 0.415 0.415 0.415 0.415 0.415\n"
-                + "fbands 109.2 109.6 110.0 110.4 110.8 111.2\n";
-            string way = Path.Combine(directory, name);
-            using (var writer = new BinaryWriter(File.Create(way)))
-            {
-                writer.Write(Encoding.ASCII.GetBytes(header));
-                for (int point = 1; point <= point_quantity; point++)
-                {
-                    double t_sec = (point - culmination_point) * 0.0999424;
-                    float value = (float)(1000 + 500 * Math.Exp(-t_sec * t_sec / (2 * 60 * 60)));
-                    for (int i = 0; i < modul_quantity * 8 * 7; i++)
-                        writer.Write(value);
-                }
-            }
-            return way;
+            return Program_runner.Hour_file(Path.Combine(directory, name), begin, point_quantity, modul_quantity, false,
+                (point, values) => Program_runner.Fill(values, 1000 + 500 * Math.Exp(-Math.Pow((point - culmination_point) * 0.0999424, 2) / (2 * 60 * 60))), first_word);
         }
     }
 }
