@@ -103,8 +103,6 @@ namespace bsaips
                 return;
             }
             
-            List<Scintillating_source> input_sources = new List<Scintillating_source>();
-            
             bool use_only_one_beam;
             Source.Rectangle_workpiece use_workpiece;
             Source.Rectangle_workpiece not_use_workpiece;
@@ -117,6 +115,8 @@ namespace bsaips
             {
                 working_rectangle_string_constant = bands_in_file[band_i].inscription + " (ADC)";
                 string working_rectangle_string_constant_2 = bands_in_file[band_i].inscription + " (Kelvin)";
+                // ступенька вырезается для каждой полосы своя: в списке только ступеньки этой полосы
+                List<Scintillating_source> input_sources = new List<Scintillating_source>();
 
                 source.Calibration_by_rectangles(workpieces, input_sources, current_hours, bands_in_file[band_i], Rectangle_drowing_checkBox.Checked, way_to_directory, out use_only_one_beam, out use_workpiece, out not_use_workpiece, out calibration_mistake, out calibration_log);
                 if (calibration_mistake)

@@ -17,13 +17,18 @@ namespace bsaips.Tests
         static readonly DateTime begin = new DateTime(2016, 9, 20, 20, 0, 0); // файл 200916_21: час 20-21 по Москве
 
         // Поиск ступенек пишет Rectangles.txt и рисунки ступенек; калибровка по найденным (из файла) и по стандартным
-        // ступенькам: высота источника 500 АЦП в каждой полосе, ступенька 700 АЦП, т.е. в кельвинах в 2100 / 700 раз больше
+        // ступенькам: высота источника 500 АЦП в каждой полосе, ступенька в полосе n - 600 + 100 n АЦП (в суммарной колонке 1300),
+        // т.е. в кельвинах источник в каждой полосе в 2100 / высоту ступеньки этой полосы раз больше
         [Fact]
         public void Steps_are_found_drawn_and_calibrate_the_source()
         {
             string folder = Work_folder();
             string file = Hour_file(Path.Combine(Directory.CreateDirectory("observations").FullName, "200916_21_N1_00.pnt"), begin, 30000, 1, false,
-                (point, values) => Fill(values, 1000 + (point > step_center - 25 && point <= step_center + 25 ? 700 : 0) + Bump(point - 1, 20000, 500)));
+                (point, values) =>
+                {
+                    for (int i = 0; i < values.Length; i++)
+                        values[i] = (float)(1000 + (point > step_center - 25 && point <= step_center + 25 ? Step_height(i % 7 + 1) : 0) + Bump(point - 1, 20000, 500));
+                });
             File.WriteAllText("sources.txt", "SRC 20000 1 1 1 1 6\n");
             File.WriteAllText("settings", "way_to_result_directory\t" + Path.Combine(folder, "results") + "\nData_type_groupBox\tshort_data"
                 + "\nsource_cutting_mode_selector\tcutting_from_culmination_point_and_beam_number\nsource_list_containts_names\tyes\ncoordinate_year\t2016\nSvertka_regime\t0"
@@ -49,7 +54,7 @@ namespace bsaips.Tests
             // центр найденной ступеньки указывает на середину ступеньки и в вырезанном из записи массиве
             Form1.Scintillating_source step = new Form1.Current_hour(file).Rectangle_search(null, null, 1, 1, 7, out bool correct, out string note).Single();
             double[] signal = step.Initial_signal_in_general_band_set_clone;
-            Assert.Equal(new[] { 1000.0, 1700, 1700, 1000 }, new[] { -26, -25, 24, 25 }.Select(k => signal[step.Culmination_number_in_cutting_record + k]));
+            Assert.Equal(new[] { 1000.0, 2300, 2300, 1000 }, new[] { -26, -25, 24, 25 }.Select(k => signal[step.Culmination_number_in_cutting_record + k]));
 
             Control<RadioButton>(form, "Standart_rectangle_radioButton").Checked = true;
             Control<RadioButton>(form, "None_rectangle_search_radioButton").Checked = true;
@@ -124,10 +129,17 @@ namespace bsaips.Tests
             string[] results = Directory.GetFiles(Path.Combine(folder, "results", "Calibration_by_rectangle"), "Rectangle_calibration_SRC_*.txt", SearchOption.AllDirectories);
             Assert.True(results.Length == 1, File.ReadAllText("log.txt"));
             string[] lines = File.ReadAllLines(results[0]);
-            double flux_ADC = Last_number(lines.Single(l => l.StartsWith("average (ADC)")));
-            Assert.InRange(flux_ADC, 0.95 * 500, 500); // среднее по 60 с на вершине
-            Assert.InRange(Last_number(lines.Single(l => l.StartsWith("average (KELVIN)"))) / flux_ADC, 2100 / 700.0 - 0.001, 2100 / 700.0 + 0.001);
+            string[] flux_ADC = lines.Where(l => l.Contains("(ADC)") && !l.StartsWith("average")).ToArray();
+            string[] flux_KELVIN = lines.Where(l => l.Contains("(KELVIN)") && !l.StartsWith("average")).ToArray();
+            Assert.Equal(6, flux_KELVIN.Length);
+            for (int band = 1; band <= 6; band++)
+            {
+                Assert.InRange(Last_number(flux_ADC[band - 1]), 0.95 * 500, 500); // среднее по 60 с на вершине
+                Assert.InRange(Last_number(flux_KELVIN[band - 1]) / Last_number(flux_ADC[band - 1]), 2100 / Step_height(band) - 0.001, 2100 / Step_height(band) + 0.001);
+            }
         }
+
+        static double Step_height(int band) => 600 + 100 * band;
 
         static double Last_number(string line) => double.Parse(line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Last(), CultureInfo.InvariantCulture);
 
