@@ -53,7 +53,8 @@ namespace bsaips.Tests
             Assert.Contains("Program completed successfully", Press_start(form));
             Check_results(folder, "CULM", true);
 
-            // 256 точек спектра при 80 Гц мало для плато: спектр не вычислен ни в основном, ни в дополнительном луче, обработка идет дальше
+            // 256 точек спектра при 80 Гц мало для плато: спектр не вычислен ни в основном, ни в дополнительном луче, обработка идет дальше;
+            // в столбце индекса по спектру - error, строка - в файле ошибок
             Control<TextBox>(form, "Spectrum_point_quantity_textBox").Text = "256";
             File.WriteAllText("sources.txt", "LOW " + culmination_point + " 1 1 1 1 32 2 1 32\n");
             Press_start(form);
@@ -65,11 +66,14 @@ namespace bsaips.Tests
         // Поток - сумма вершин 32 полос, спектр записан в файл, рисунок сохранен
         static void Check_results(string folder, string name, bool spectrum_is_counted)
         {
-            string line = File.ReadAllLines(Path.Combine(folder, "results", "out_file.txt")).Last(l => l.Contains(" " + name + " "));
-            double[] values = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Skip(3).Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+            string line = File.ReadAllLines(Path.Combine(folder, "results", spectrum_is_counted ? "out_file.txt" : "error_file.txt")).Last(l => l.Contains(" " + name + " "));
+            string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Skip(3).ToArray();
+            double[] values = words.Select(v => v == "error" ? double.NaN : double.Parse(v, CultureInfo.InvariantCulture)).ToArray();
             Assert.InRange(values[0], 0.9 * 32 * 500, 1.01 * 32 * 500);
             if (spectrum_is_counted) // индекс мерцаний по спектру (по всему окну в 16384 точки) близок к классическому
                 Assert.InRange(values[3], 0.8 * values[1], 1.2 * values[1]);
+            else
+                Assert.Equal("error", words[3]);
             string[] spectra = Directory.GetFiles(Path.Combine(folder, "results"), name + "___*_spectrum.txt", SearchOption.AllDirectories);
             Assert.Equal(spectrum_is_counted ? 2 : 0, spectra.Length);
             foreach (string spectrum in spectra)

@@ -256,10 +256,10 @@ namespace bsaips
             }
             //************************************************************
             if (this.Scint_index_from_power_spectrum_checkBox.Checked &
-                flux_is_counted && power_spectrum_is_computed)
+                flux_is_counted)
             {
                 if (!power_spectrum_is_computed)
-                    resulted_string += resulted_string += "error ";
+                    resulted_string += "error ";
                 else
                 {
                     source.Count_scint_index_from_spectrum(general_or_add_band_set, out success,
