@@ -1458,6 +1458,11 @@ namespace bsaips
 
                                 foreach (DateTime end_day in day)
                                 {
+                                    // строки результатов - свои для каждой даты, с датой, как в режиме по датам
+                                    Name1 = "";
+                                    if (cutting_from_alpha_and_delta_radioButton.Checked)
+                                        Name1 = Servis.Date_for_print(end_day) + " ";
+                                    Name2 = Name1;
                                     double? subsun_point = null;
                                     double? elongation = null;
                                     if (Elongation_checkBox.Checked || Velocity_by_break_frequency_checkBox.Checked)
@@ -1482,7 +1487,13 @@ namespace bsaips
                                             continue;
                                         }
 
-                                        source = new Scintillating_source(FL[0].DirectoryName, end_day, hh, a, d, bsa3_bands, bsa3_bands_add, Regime, median_filter_is_needed);
+                                        // папка того из найденных файлов, в котором источник кульминирует в эту дату
+                                        string way_to_file_directory = FL[0].DirectoryName;
+                                        Source.File_name_for_this_source(end_day, a, d, coordinate_year, out string file1, out string file2, out string file3, out string file4, out success, out error_text);
+                                        foreach (FileInfo f in FL)
+                                            if (f.Name == file1 || f.Name == file2 || f.Name == file3 || f.Name == file4)
+                                                way_to_file_directory = f.DirectoryName;
+                                        source = new Scintillating_source(way_to_file_directory, end_day, hh, a, d, bsa3_bands, bsa3_bands_add, Regime, median_filter_is_needed);
                                     }
                                     if (cutting_from_culmination_point_and_beam_number_radioButton.Checked)
                                     {

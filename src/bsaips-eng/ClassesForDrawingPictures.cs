@@ -238,16 +238,22 @@ namespace bsaips
                         }
                     }
 
+                    double? flux_ADC = current_source.Flux_ADC_in_general_band_set, zero_level = current_source.Zero_level_value_in_source_max_ADC_in_general_band_set;
+                    if (general_or_add_beam == General_or_add_band_set.add_band_set)
+                    {
+                        flux_ADC = current_source.Flux_ADC_in_add_band_set;
+                        zero_level = current_source.Zero_level_value_in_source_max_ADC_in_add_band_set;
+                    }
                     if (picture_height_regime == Picture_height_regime.from_source)
                     {
-                        double consturaction_top_from_source = (double)(current_source.Flux_ADC_in_general_band_set + current_source.Zero_level_value_in_source_max_ADC_in_general_band_set);
+                        double consturaction_top_from_source = (double)(flux_ADC + zero_level);
                         top_for_draw = (consturaction_top_from_source + (source_part_in_total_picture_height - 1) * min_signal) / source_part_in_total_picture_height;
                         if (top_for_draw <= min_signal)
                         {
                             there_are_problems = true;
-                            log.Add("Согласно расчетам, источник в точке кульминации возвышается над нулевым уровнем на " + ((double)current_source.Flux_ADC_in_general_band_set).ToString("f1") + " ед. АЦП");
-                            log.Add("В сумме с нулевым уровнем это составляет " + ((double)(current_source.Flux_ADC_in_general_band_set + current_source.Zero_level_value_in_source_max_ADC_in_general_band_set)).ToString("f1") + "  ед. АЦП,");
-                            log.Add("что меньше минимального значения переданного для рисования сигнала на " + ((double)(current_source.Flux_ADC_in_general_band_set + current_source.Zero_level_value_in_source_max_ADC_in_general_band_set) - min_signal).ToString("f1") + "  ед. АЦП,");
+                            log.Add("Согласно расчетам, источник в точке кульминации возвышается над нулевым уровнем на " + ((double)flux_ADC).ToString("f1") + " ед. АЦП");
+                            log.Add("В сумме с нулевым уровнем это составляет " + ((double)(flux_ADC + zero_level)).ToString("f1") + "  ед. АЦП,");
+                            log.Add("что меньше минимального значения переданного для рисования сигнала на " + ((double)(flux_ADC + zero_level) - min_signal).ToString("f1") + "  ед. АЦП,");
                             log.Add("Построить картинку так, чтобы источник занимал " + source_part_in_total_picture_height.ToString("f2") + " ее высоты, не представляется ни возможным, ни осмысленным");
                             log.Add("Картинка будет нормирована не на высоту, а на максимальное значение сигнала");
                             log.Add("");
@@ -291,12 +297,6 @@ namespace bsaips
                             int culmination_number_in_signal = (int)Math.Round(current_source.Culmination_number_in_cutting_record * koef_for_moved_source);
                             int culmination_in_picture_x_coord = culmination_number_in_signal * (X_Screen / 2) / signal_for_draw.Length + 25;
                             Pen MarkingPen = new Pen(Brushes.Blue, 2);
-                            double? flux_ADC = current_source.Flux_ADC_in_general_band_set, zero_level = current_source.Zero_level_value_in_source_max_ADC_in_general_band_set;
-                            if (general_or_add_beam == General_or_add_band_set.add_band_set)
-                            {
-                                flux_ADC = current_source.Flux_ADC_in_add_band_set;
-                                zero_level = current_source.Zero_level_value_in_source_max_ADC_in_add_band_set;
-                            }
                             int culmination_in_picture_y_coord = Y_Screen + 25 - (int)Math.Round(((double)(flux_ADC + zero_level) - min_signal) * Y_Screen / (top_for_draw - min_signal));
 
                             g.FillEllipse(Brushes.Blue, culmination_in_picture_x_coord - 5, culmination_in_picture_y_coord - 5, min_point_quantity_for_average_signal_power_density, min_point_quantity_for_average_signal_power_density);
@@ -359,6 +359,8 @@ namespace bsaips
                     if (real_spectr_curving)
                     {
                         double[] Power_spectrumes = current_source.Power_spectrum_in_general_band_set_clone;
+                        if (general_or_add_beam == General_or_add_band_set.add_band_set)
+                            Power_spectrumes = current_source.Power_spectrum_in_add_band_set_clone;
                         double max_log = Power_spectrumes.Max();
                         double min_log = Power_spectrumes.Min();
                         double max_scale_value = 0;

@@ -20,11 +20,12 @@ namespace bsaips.Tests
         const string file_name = "200916_23_N1_00.pnt";   // источник со склонением 40° - в модуле 1 регистратора 1
 
         // Источник по α/δ из файла, выбранного «Выбрать файлы...» в папке observations (диалог Mono возвращает путь от текущей
-        // папки); в основном луче высота 500 и m = 0,3, в дополнительном - 200 и m = 0,15
+        // папки); в основном луче высота 500 и m = 0,3, в дополнительном - 200 и m = 0,15: у дополнительного луча свои индекс,
+        // отметка кульминации и спектр на рисунке (спектр ниже, чем в основном луче, - и половина рисунка со спектром другая)
         [Fact]
-        public void Add_beam_has_its_own_index_and_marker_in_files_picked_in_shipped_folder()
+        public void Add_beam_has_its_own_index_marker_and_spectrum_in_files_picked_in_shipped_folder()
         {
-            string folder = Start_settings(1, "Picture_of_source\tyes\nMarking\tyes\n");
+            string folder = Start_settings(1, "Picture_of_source\tyes\nMarking\tyes\nSpectr_drowing\tyes\n");
             Form1 form = Loaded_form();
             Form1.Settings.way_to_initial_file_mass = new[] { Path.Combine("observations", file_name) };
 
@@ -32,7 +33,12 @@ namespace bsaips.Tests
             string[] rows = File.ReadAllLines(Path.Combine(folder, "results", "out_file.txt"));
             Assert.InRange(Index(rows, "gen"), 0.27, 0.33);
             Assert.InRange(Index(rows, "add"), 0.13, 0.17);
-            Check_marker_on_curve(Directory.GetFiles(Path.Combine(folder, "results"), "SRC___*_add_beam.jpg", SearchOption.AllDirectories).Single());
+            string add_picture = Directory.GetFiles(Path.Combine(folder, "results"), "SRC___*_add_beam.jpg", SearchOption.AllDirectories).Single();
+            Check_marker_on_curve(add_picture);
+            using (Bitmap add = new Bitmap(add_picture))
+            using (Bitmap main = new Bitmap(Directory.GetFiles(Path.Combine(folder, "results"), "SRC___*.jpg", SearchOption.AllDirectories).Single(f => f != add_picture)))
+                Assert.Contains(from x in Enumerable.Range(main.Width / 2 + 50, main.Width / 2 - 50) from y in Enumerable.Range(30, main.Height - 30)
+                                select main.GetPixel(x, y) != add.GetPixel(x, y), different => different);
         }
 
         // Источник без мерцаний: спектр мощности не вычисляется (он весь на уровне шумов), рисунок без спектра рисуется;
@@ -47,6 +53,25 @@ namespace bsaips.Tests
             Assert.Contains("The program is executed, but with some data there were problems. For more information, see the log.", Press_start(form));
             Assert.Contains(File.ReadAllLines("log.txt"), l => l.StartsWith("При вычислении спектра мощности источника") && l.Contains(" в основном луче "));
             Assert.NotEmpty(Directory.GetFiles(Path.Combine(folder, "results"), "SRC___*.jpg", SearchOption.AllDirectories));
+        }
+
+        // «Искать источник во всех файлах» по стандартному пути observations/*year/*mm/*dd: файлы 20.09 и 21.09 в папках своих дат
+        // (21.09 источник кульминирует на 236 с раньше), каждая дата вырезается из файла своей папки
+        [Fact]
+        public void Source_is_cut_on_each_date_from_its_own_folder_of_standard_way()
+        {
+            string folder = Start_settings(1, "Way_selector\tStandart_way\nData_selector\tSearch_of_source_in_all_files\nstandart_way\t"
+                + Path.Combine("observations", "*year", "*mm", "*dd") + "\n");
+            File.Move(Path.Combine("observations", file_name), Path.Combine(Directory.CreateDirectory(Path.Combine("observations", "2016", "09", "20")).FullName, file_name));
+            Random random = new Random(7);
+            Hour_file(Path.Combine(Directory.CreateDirectory(Path.Combine("observations", "2016", "09", "21")).FullName, "210916_23_N1_00.pnt"), begin.AddDays(1), point_quantity, 3, false,
+                (point, values) => Fill(values, 1000 + 20 * random.NextDouble() + 500 * Math.Exp(-Math.Pow((point - culmination_point + 2360) * sec_in_one_point, 2) / (2 * 60 * 60))));
+            Form1 form = Loaded_form();
+
+            Assert.Contains("Program completed successfully", Press_start(form));
+            string[] rows = File.ReadAllLines(Path.Combine(folder, "results", "out_file.txt"));
+            Assert.Contains(rows, r => r.StartsWith("September_20_2016") && r.Contains(" SRC "));
+            Assert.Contains(rows, r => r.StartsWith("September_21_2016") && r.Contains(" SRC "));
         }
 
         // «Отмена» в окне готового массива: Старт заканчивается без обработки - и когда файлы не выбирались,
