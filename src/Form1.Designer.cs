@@ -1093,6 +1093,7 @@ namespace bsaips
             this.Angle_size_radioButton.TabStop = true;
             this.Angle_size_radioButton.Text = "Угловой размер";
             this.Angle_size_radioButton.UseVisualStyleBackColor = true;
+            this.Angle_size_radioButton.CheckedChanged += new System.EventHandler(this.Size_and_turbulence_index_checkBox_CheckedChanged);
             // 
             // Turbulence_index_radioButton
             // 

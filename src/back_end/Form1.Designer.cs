@@ -723,7 +723,9 @@ namespace bsaips
 
         private void button13_Click(object sender, EventArgs e)
         {
-            System.Windows.Forms.MessageBox.Show("Спектр мощности источника записывается в текстовый файл <имя источника>_spectrum.txt в папке результатов.");
+            System.Windows.Forms.MessageBox.Show("Спектр мощности источника записывается в текстовый файл <имя источника>___<дата>_spectrum.txt " +
+                "(дополнительный луч - <имя источника>___<дата>_add_beam_spectrum.txt) в папке normal папки результатов " +
+                "(в папке error, если в строке результатов есть ошибка; при строке directory_per_month yes в файле settings - внутри папки <месяц>_<год>): строки <частота, Гц><TAB><спектр мощности>.");
         }
 
         private void button11_Click(object sender, EventArgs e)

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 using static bsaips.Tests.Program_runner;
@@ -83,6 +84,19 @@ namespace bsaips.Tests
             Form1.Settings.way_to_theoretical_spectra_directory = Directory.CreateDirectory("spectra").FullName;
             List<string> messages = Run(() => Control<CheckBox>(form, "Size_and_turbulence_index_checkBox").Checked = true);
             Assert.Contains(messages, m => m.Contains("theta = 0.33") && m.Contains("No such subdirectories were found"));
+        }
+
+        // Сохраненный «Угловой размер» при отмеченном сравнении: после запуска в списке индексы турбулентности (подпапки n= ),
+        // как при отметке флажка вручную, а не угловые размеры
+        [Fact]
+        public void Saved_angle_size_choice_loads_its_own_list()
+        {
+            Work_folder();
+            string spectra = Directory.CreateDirectory(Path.Combine("spectra", "n= 3.6")).Parent.FullName;
+            Directory.CreateDirectory(Path.Combine(spectra, "theta=0.33"));
+            File.WriteAllText("settings", "way_to_theoretical_spectra_directory\t" + spectra + "\nCount_Size_and_turbulence_index\tyes\nSize_and_turbulence_index_groupBox\tAngle_size\n");
+            Form1 form = Loaded_form();
+            Assert.Equal(new[] { "3.6" }, Control<ListBox>(form, "Angle_size_or_turbulence_parameter_listBox").Items.Cast<string>().Select(i => i.Trim()));
         }
 
         [Fact]
