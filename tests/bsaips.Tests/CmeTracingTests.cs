@@ -96,5 +96,28 @@ namespace bsaips.Tests
             Assert.Contains(File.ReadAllLines(december), l => l.StartsWith("SRC") && l.Contains("2016"));
             Assert.False(Directory.Exists(Path.Combine(folder, "results", " 2017")));
         }
+
+        // Источники, которых нет в часовых файлах, при снятой «Элонгации»: каждый получает строку с «--» за каждую дату, о проблемах сообщается
+        [Fact]
+        public void Sources_that_fail_to_cut_get_rows_with_dashes()
+        {
+            string folder = Work_folder();
+            Directory.CreateDirectory("sources_for_CME_tracing");
+            File.WriteAllText(Path.Combine("sources_for_CME_tracing", "sources_09_2016.txt"), "SRC1 10 00 00 40 0 0\nSRC2 12 00 00 20 0 0\n");
+            Form1.Settings.standart_way = "observations";
+            Form1 form = Tracing_regime_form("16 09 2016", "17 09 2016");
+            Control<CheckBox>(form, "Paraneter_count_checkBox").Checked = true;
+            Control<CheckBox>(form, "Elongation_checkBox").Checked = false;
+
+            Assert.Contains("The program is executed, but with some data there were problems. For more information, see the log.", Press_start(form));
+
+            foreach (string day in new[] { "16 09 16.txt", "17 09 16.txt" })
+            {
+                string[] rows = File.ReadAllLines(Path.Combine(folder, "results", "September 2016", day));
+                Assert.Contains(rows, l => l.StartsWith("SRC1\t10 00 00  40 00 00--   "));
+                Assert.Contains(rows, l => l.StartsWith("SRC2\t12 00 00  20 00 00--   "));
+            }
+            Assert.Contains("Источник SRC2 не удалось вырезать", File.ReadAllText("log.txt"));
+        }
     }
 }

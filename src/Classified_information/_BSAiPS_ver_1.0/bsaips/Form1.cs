@@ -212,7 +212,7 @@ namespace bsaips
                         }
                         ++num2;
                         string str11 = "";
-                        bool flag4 = true;
+                        bool flag4 = false;
                         double? nullable1 = new double?();
                         double? nullable2 = new double?();
                         if (!flag3)
