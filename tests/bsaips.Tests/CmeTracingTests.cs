@@ -28,7 +28,8 @@ namespace bsaips.Tests
             return form;
         }
 
-        // «Рисовать карты»: за день из имени папки события рисуется след Солнца и источники из Кульминировавшие до падения Dst.txt
+        // «Рисовать карты»: за день из имени папки события рисуется след Солнца и источники из Кульминировавшие до падения Dst.txt;
+        // минус на градусах относится и к минутам: -05 30 00 (B1950) - это -5,85 градуса на 2016 г., 20 пикселов на градус от +30 на y = 50
         [Fact]
         public void Map_drawing_draws_Sun_track_and_sources()
         {
@@ -39,9 +40,9 @@ namespace bsaips.Tests
             string year = Path.Combine(folder, @"C:\velocities", "2016");
             string culminated = Path.Combine(year, "14-16.09.2016", "Кульминировавшие до падения Dst");
             Directory.CreateDirectory(culminated);
-            File.WriteAllText(Path.Combine(year, "sources_09_2016.txt"), "B1030+050 10 30 00 05 00 00\nB1140+150 11 40 00 15 00 00\nB1300+080 13 00 00 08 00 00\n");
+            File.WriteAllText(Path.Combine(year, "sources_09_2016.txt"), "B1030+050 10 30 00 05 00 00\nB1140+150 11 40 00 15 00 00\nB1300+080 13 00 00 08 00 00\nB1100-055 11 00 00 -05 30 00\n");
             File.WriteAllText(Path.Combine(culminated, "Кульминировавшие до падения Dst.txt"),
-                "Источник\tэлонг_град\nB1030+050\t20.0\nB1140+150\t13.0\nB1300+080\t21.0\n");
+                "Источник\tэлонг_град\nB1030+050\t20.0\nB1140+150\t13.0\nB1300+080\t21.0\nB1100-055\t10.0\n");
             Form1 form = Tracing_regime_form("16 09 2016", "16 09 2016");
             Control<CheckBox>(form, "Map_drawing_checkBox").Checked = true;
 
@@ -50,20 +51,26 @@ namespace bsaips.Tests
             string map = Directory.GetFiles(culminated, "*_elong_to_80_degrees.JPG").Single();
             using (Bitmap picture = new Bitmap(map))
             {
-                int red = 0, orange_left = picture.Width, orange_right = 0;
+                int red = 0, orange_left = picture.Width, orange_right = 0, low_red = 0, low_red_y = 0;
                 for (int x = 0; x < picture.Width; x++)
                     for (int y = 0; y < picture.Height; y++)
                     {
                         Color c = picture.GetPixel(x, y);
                         if (c.R > 200 && c.G < 60 && c.B < 60)
                             red++;
+                        if (c.R > 200 && c.G < 60 && c.B < 60 && y > 700)
+                        {
+                            low_red++;
+                            low_red_y += y;
+                        }
                         if (c.R > 200 && c.G > 120 && c.G < 200 && c.B < 80)
                         {
                             orange_left = Math.Min(orange_left, x);
                             orange_right = Math.Max(orange_right, x);
                         }
                     }
-                Assert.InRange(red, 3 * 80, 3 * 150);                          // три точки источников по 12 пикселов
+                Assert.InRange(red, 4 * 80, 4 * 150);                          // четыре точки источников по 12 пикселов
+                Assert.InRange(low_red_y / (double)low_red, 765, 769);         // B1100-055 на y = 650 + 5,85 * 20
                 Assert.True(orange_right - orange_left > picture.Width / 2);   // след Солнца через всю карту
             }
         }

@@ -39,14 +39,16 @@ namespace bsaips.Tests
             Assert.Contains("Пересечение на элонгации 35.0 градусов и скорости 650 км/с", result); // Dst и 3C147
         }
 
-        // Прогноз прихода КВМ на 1 а.е. по вспышкам из fluers.txt и источникам из sources.txt
+        // Прогноз прихода КВМ на 1 а.е. по вспышкам из fluers.txt и источникам из sources.txt; склонение -60 30 00 - то же, что -60 -30 00
         [Fact]
         public void Velocity_regime_predicts_arrival_at_1_au()
         {
             string folder = Work_folder();
             Directory.CreateDirectory(Path.Combine(folder, @"C:\velocities"));
-            File.WriteAllText("fluers.txt", "Вспышка 07 03 2012 X5.4 04:02:00 дата 08 03 2012 источник 3C48 элонгация 30 скорость 1000\n");
-            File.WriteAllText("sources.txt", "3C48 01 34 49 32 54 20\n");
+            File.WriteAllText("fluers.txt", "Вспышка 07 03 2012 X5.4 04:02:00 дата 08 03 2012 источник 3C48 элонгация 30 скорость 1000\n"
+                + "Вспышка 07 03 2012 X5.4 04:02:00 дата 08 03 2012 источник S1 элонгация 30 скорость 1000\n"
+                + "Вспышка 07 03 2012 X5.4 04:02:00 дата 08 03 2012 источник S2 элонгация 30 скорость 1000\n");
+            File.WriteAllText("sources.txt", "3C48 01 34 49 32 54 20\nS1 06 00 00 -60 30 00\nS2 06 00 00 -60 -30 00\n");
             Assert.Contains("Program completed successfully", Press_start(Velocity_regime_form()));
 
             string prediction = File.ReadAllText("out.txt");
@@ -54,6 +56,8 @@ namespace bsaips.Tests
             Assert.Contains("источник: 3C48", prediction);
             Assert.Contains("скорость: 1000", prediction);
             Assert.Contains("время прибытия, UT: ", prediction);
+            string[] lines = File.ReadAllLines("out.txt");
+            Assert.Equal(lines[2].Replace("S2", "S1"), lines[1]);
         }
 
         // Без fluers.txt в log.txt остается причина, записанная методом прогноза, а не только итоговая строка

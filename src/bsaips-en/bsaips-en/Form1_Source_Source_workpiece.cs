@@ -75,6 +75,12 @@ namespace bsaips
                      d_degree = Double.Parse(str_m[4]);
                      d_m = Double.Parse(str_m[5]);
                      d_s = Double.Parse(str_m[6]);
+                     if (d_degree < -0.000000001 || d_m < -0.000000001 || d_s < -0.000000001)
+                     {
+                         d_degree = 0 - Math.Abs(d_degree);
+                         d_m = 0 - Math.Abs(d_m);
+                         d_s = 0 - Math.Abs(d_s);
+                     }
                     }
                     catch
                     {
