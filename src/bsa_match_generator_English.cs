@@ -939,7 +939,7 @@ namespace bsaips
 
 
        // need the name of the file and the date for the next section of the method, where it is necessary to determine whether the record crosses the hour boundary
-       DateTime shlemiel_date = simplejd.AddHours((int)sol_h + 1);
+       DateTime shlemiel_date = observation_time_msk.Date.AddHours(observation_time_msk.Hour + 1);
        string file_work_name = ".pnt";
        if (BSA_parameters.choosed_data_type == BSA_parameters.Date_type.long_data)
            file_work_name = ".pnthr";

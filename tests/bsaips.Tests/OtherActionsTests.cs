@@ -41,19 +41,24 @@ namespace bsaips.Tests
             Assert.Equal(new[] { "Источник \t координаты на 2016 г.", "3C48     01 38 36  33 14 26", "3C286     13 31 53  30 25 38" }, result);
         }
 
-        // Кульминация по датам: 3C147 (+49.85°) вне склонений БСА уходит в лог, T59 кульминирует в 13:29:59.7, 3C48 обычный
+        // Кульминация по датам: 3C147 (+49.85°) вне склонений БСА уходит в лог, T59 кульминирует в 13:29:59.7, 3C48 обычный,
+        // T0028 в 01:59:59.75: округленное время 02:00, запись начинается в часе 01-02 (файл _02), основная часть в часе 02-03 (файл _03)
         [Fact]
         public void Culmination_is_written_for_sources_in_range_and_logged_for_the_rest()
         {
             string folder = Work_folder();
-            Form1 form = Others_regime_form(folder, "3C48 01 37 41.3 33 09 35", "3C147 05 42 36.1 49 51 07", "T59 12 00 13.1 20 00 00");
+            Form1 form = Others_regime_form(folder, "3C48 01 37 41.3 33 09 35", "3C147 05 42 36.1 49 51 07", "T59 12 00 13.1 20 00 00", "T0028 00 28 19.1 20 00 00");
             Control<CheckBox>(form, "Count_culmination_and_beam_checkBox").Checked = true;
             Control<RadioButton>(form, "Others_by_dates_radioButton").Checked = true;
             Press_start(form);
 
             string result = File.ReadAllText(Path.Combine(folder, "results", "September_20_2016__00_00.txt"));
             Assert.Contains("3C48" + System.Environment.NewLine, result);
-            Assert.Contains("T59" + System.Environment.NewLine, result);
+            Assert.Contains("T59" + System.Environment.NewLine + "Кульминация мск: 13:30", result);
+            string t0028 = result.Substring(result.IndexOf("T0028" + System.Environment.NewLine));
+            Assert.StartsWith("T0028" + System.Environment.NewLine + "Кульминация мск: 02:00", t0028);
+            Assert.Contains("Основной файл: 200916_03_N", t0028);
+            Assert.Contains("Дополнительный файл: 200916_02_N", t0028);
             Assert.DoesNotContain("3C147", result);
             Assert.Contains("кульминации источника 3C147", File.ReadAllText(Path.Combine(folder, "log.txt")));
         }
