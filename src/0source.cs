@@ -420,7 +420,7 @@ namespace bsaips
 					return;
 				}
 				double[] final_signal = new double[lenght_of_signal_fragment_for_power_spectrum_count_point];
-				if (culmination_number < final_signal.Length/2 - 1)
+				if (culmination_number < final_signal.Length/2 - 1 || culmination_number - (final_signal.Length/2 - 1) + final_signal.Length > signal.Length)
 				{
 					input_is_correct = false;
 					mistake_information = "В качестве сигнала источника передан массив длиной " + signal.Length + " точек, а в качестве точки кульминации - " +
