@@ -207,7 +207,7 @@ namespace bsaips
                 double max = svernutaya_kriva[polovina_intervala_usredneniya];
                 int max_index = polovina_intervala_usredneniya;
                 
-                for (int i = polovina_intervala_usredneniya; i <= svernutaya_kriva.Count - kvotient; i++)
+                for (int i = polovina_intervala_usredneniya; i <= Math.Min(svernutaya_kriva.Count - kvotient, svernutaya_kriva.Count - 1); i++)
                 {
                     if (max < svernutaya_kriva[i])
                     {
