@@ -26,20 +26,24 @@ namespace bsaips {
                                                                  Calibration_sources_print_checkBox.Checked, way_to_directory,
                                                                  out double sigma_wfp,
                                                                  out List<Source.Source_workpiece> right_sources,
-                                                                 out is_OK, out there_are_problems, out log);
+                                                                 out is_OK, out bool band_problems, out List<string> band_log);
                     if (is_OK == false) { // При калибровке данной полосы произошла ошибка.
-                        log.Insert(0, "При попытке откалибровать полосу со следующими параметрами");
-                        log.Insert(1, band.inscription);
-                        log.Insert(2, "произошла ошибка:");
-                        log.Add("");
+                        there_are_problems = true;
+                        band_log.Insert(0, "При попытке откалибровать полосу со следующими параметрами");
+                        band_log.Insert(1, band.inscription);
+                        band_log.Insert(2, "произошла ошибка:");
+                        band_log.Add("");
+                        log.AddRange(band_log);
                     }
                     else {
-                        if (there_are_problems) { // Обнаружены проблемы при калибровке
-                            log.Insert(0, "При попытке откалибровать полосу со следующими параметрами");
-                            log.Insert(1, band.inscription);
-                            log.Insert(2, "возникли проблемы:");
-                            log.Add("");
+                        if (band_problems) { // Обнаружены проблемы при калибровке
+                            there_are_problems = true;
+                            band_log.Insert(0, "При попытке откалибровать полосу со следующими параметрами");
+                            band_log.Insert(1, band.inscription);
+                            band_log.Insert(2, "возникли проблемы:");
+                            band_log.Add("");
                         }
+                        log.AddRange(band_log);
                         source.Calibration_by_sources(current_hours, band, sigma_wfp, out is_OK, out inserted_log);
                         if (is_OK == false) {
                             there_are_problems = true;
