@@ -915,6 +915,7 @@ namespace Big_and_useful_program_Windows_6
                 {
                     MessageBox.Show("Could not create directory at " + Settings.way_to_result_directory + ". Enter another path to ouput directory.");
                     this.Close(); //Закрываем программу
+                    return;
                 }
             }
             if (BSA_parameters.choosed_data_type == BSA_parameters.Date_type.RK16)
@@ -929,6 +930,7 @@ namespace Big_and_useful_program_Windows_6
             {
                 MessageBox.Show("It was not possible consider the declination of the rays: " + conditions);
                 this.Close(); //Закрываем программу
+                return;
             }
             List<string> conditionses = new List<string>();
             bool all_is_normal = false; //Эта переменная истинна, если в процессе работы возникли проблемы
@@ -1152,10 +1154,14 @@ namespace Big_and_useful_program_Windows_6
             }
             if (!None_rectangle_search_radioButton.Checked)
             {
-                Rectangle_Search(dates, Only_not_standart_rectangle_radioButton.Checked, out all_is_normal, out conditionses);
+                Rectangle_Search(dates, Only_not_standart_rectangle_radioButton.Checked, out all_is_normal, out List<string> rectangle_conditions);
                 if (all_is_normal)
                 {
-                    conditionses.Insert(0, "При поиске ступенек и заполнении файла Rectangles.txt возникли проблемы:");
+                    conditionses.Add("При поиске ступенек и заполнении файла Rectangles.txt возникли проблемы:");
+                }
+                conditionses.AddRange(rectangle_conditions);
+                if (all_is_normal)
+                {
                     conditionses.Add("");
                 }
             }
@@ -1175,7 +1181,8 @@ namespace Big_and_useful_program_Windows_6
                 if (Band_number_listBox.SelectedIndex == 1) //В случае поиска полос в файлах
                 {
                     Settings.band_choice_regime = Settings.Band_choice_regime.by_file;
-                    BSA_parameters.declination_diapason_and_bands_array = BSA_parameters.Declination_and_bands_file_reading(out correctness, out conditionses);
+                    BSA_parameters.declination_diapason_and_bands_array = BSA_parameters.Declination_and_bands_file_reading(out correctness, out List<string> band_conditions);
+                    conditionses.AddRange(band_conditions);
                     if (!correctness)
                     {
                         Servis.Log_print(conditionses);
@@ -1399,14 +1406,16 @@ namespace Big_and_useful_program_Windows_6
                         Servis.Log_print(conditionses);
                         this.Close();
                     }
+                    List<string> calibration_conditions;
                     if (Calibration_list_reading_checkBox.Checked)
                     {
-                        Band_calibration_by_sources.Calibration_list_by_bands_create(Settings.first_observation_date.Year, out correctness, out conditionses);
+                        Band_calibration_by_sources.Calibration_list_by_bands_create(Settings.first_observation_date.Year, out correctness, out calibration_conditions);
                     }
                     else
                     {
-                        Band_calibration_by_sources.Calibration_list_by_bands_reading(out correctness, out conditionses);
+                        Band_calibration_by_sources.Calibration_list_by_bands_reading(out correctness, out calibration_conditions);
                     }
+                    conditionses.AddRange(calibration_conditions);
                     if (!correctness)
                     {
                         MessageBox.Show("An error occurred while trying to load information about the calibration sources. See the log.");
@@ -1527,7 +1536,8 @@ namespace Big_and_useful_program_Windows_6
                                     {
                                         current_name = current_scintillating_source.Name_B1950;
                                     }
-                                    nick += current_name + " ";
+                                    nick = Servis.Date_for_print(date_time) + " " + current_name + " ";
+                                    somenick2 = "";
                                     if (!current_scintillating_source.Source_is_cutted_from_general_band_set)
                                     {
                                         all_is_normal = true;
@@ -1710,7 +1720,8 @@ namespace Big_and_useful_program_Windows_6
                                     {
                                         current_name = current_scintillating_source.Name_B1950;
                                     }
-                                    nick += current_name + " ";
+                                    nick = current_name + " ";
+                                    somenick2 = "";
 
                                     if (!current_scintillating_source.Source_is_cutted_from_general_band_set)
                                     {
@@ -2297,7 +2308,8 @@ namespace Big_and_useful_program_Windows_6
             }
             if (CME_tracing_radioButton.Checked && Paraneter_count_checkBox.Checked) //Обработка оболочек корональных выбросов.
             {
-                Scint_indexes_for_ejection_tracing_3(sun_djuring_year, out correctness, out conditionses);
+                Scint_indexes_for_ejection_tracing_3(sun_djuring_year, out correctness, out List<string> tracing_conditions);
+                conditionses.AddRange(tracing_conditions);
             }
             if (Others_radioButton.Checked)
             {
