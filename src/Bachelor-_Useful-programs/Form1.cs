@@ -148,7 +148,7 @@ namespace Big_and_useful_program_Windows_6
 
                     List<File_name_type> alternative_types = new List<File_name_type>();
 
-                    if (file_name_type == File_name_type.none)
+                    if (file_name_type == File_name_type.short_date_old_format)
                         alternative_types.Add(File_name_type.long_date_old_format);
 
                     if (file_name_type == File_name_type.short_date_new_format)
@@ -233,6 +233,8 @@ namespace Big_and_useful_program_Windows_6
 
                 char[] delimiters = new char[] { ' ', '\t' };
 
+                try
+                {
                 string s = SR.ReadLine();
 
                 // Упс, тут-то как раз чтение хедера и стартует. Мы же знаем, что количество строк заголовка предварительно 16. А элементы типа размеров массива - не особо 
@@ -836,6 +838,11 @@ namespace Big_and_useful_program_Windows_6
 
                 if (x.IsMatch(name))
                     registrator_number = 2;
+                }
+                finally
+                {
+                    SR.Close();
+                }
             }
 
             internal int[] Modul_numbers_clone()
