@@ -225,7 +225,7 @@ namespace Big_and_useful_program_Windows_6
 
                 double[] signal_for_power_spectra_counting = new double[lenght_of_signal_fragment_for_power_spectrum_count_point];
 
-                if (culmination_number < signal_for_power_spectra_counting.Length / 2 - 1)
+                if (culmination_number < signal_for_power_spectra_counting.Length / 2 + 1)
                 {
                     input_is_correct = false;
                     mistake_information = "В качестве сигнала источника передан массив длиной " + initial_signal.Length +
@@ -293,6 +293,8 @@ namespace Big_and_useful_program_Windows_6
                 {
                     input_is_correct = false;
                     mistake_information = "Уже первая точка спектра оказалась равна " + averaged_spectrum[0];
+                    if (general_or_add_band_set == General_or_add_band_set.general_band_set) power_spectrum_in_general_band_set_is_sucessfully_counted = false;
+                    else power_spectrum_in_add_band_set_is_sucessfully_counted = false;
                     return;
                 }
 
@@ -638,6 +640,13 @@ namespace Big_and_useful_program_Windows_6
                             }
                         }
                     }
+                }
+
+                if (fileNameTurb == "")
+                {
+                    input_is_correct = false;
+                    log.Add("В директории " + way_to_optimal + " не найдено подходящих теоретических спектров.");
+                    return;
                 }
 
                 optimal_size = double.Parse(fileNameTurb.Split('=')[1], number_format);
