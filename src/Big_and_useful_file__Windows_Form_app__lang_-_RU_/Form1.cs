@@ -255,6 +255,7 @@ namespace Big_and_useful_program_Windows_6
 
             // Составим список наборов часов с совпадающим содержанием прямоугольников
             List<DateTime>[] date_intervals = new List<DateTime>[rect_lists.Length];
+            List<DateTime> checked_dates = new List<DateTime>(date_list);
             for (int i = 0; i < rect_lists.Length; i++)
             {
                 if (date_list[i].Year >= 2000)
@@ -331,7 +332,7 @@ namespace Big_and_useful_program_Windows_6
             file.WriteLine("! Проверенные даты и часы:");
             for (int i = 0; i < date_list.Count; i++)
             {
-                string s = "! " + date_list[i].ToLongDateString() + " : " + Servis.Diapason_print(hour_list[i].ToArray());
+                string s = "! " + checked_dates[i].ToLongDateString() + " : " + Servis.Diapason_print(hour_list[i].ToArray());
                 file.WriteLine(s);
             }
             file.WriteLine();
@@ -408,23 +409,27 @@ namespace Big_and_useful_program_Windows_6
                 Band_calibration_by_sources.Band_calibration(current_hours, directory_for_work,
                     source.observation_datetime_msk, source_bands[j], Calibration_source_drowing_checkBox.Checked, Calibration_sources_print_checkBox.Checked, way_to_directory,
                     out double sun_temperature, out List<Source.Source_workpiece> sourceReference, out parameter_is_correct,
-                    out there_are_problems, out log);
+                    out bool band_problems, out List<string> band_log);
+                if (band_problems)
+                    there_are_problems = true;
 
                 if (parameter_is_correct == false)
                 {
-                    log.Insert(0, "При попытке откалибровать полосу со следующими параметрами");
-                    log.Insert(1, source_bands[j].inscription);
-                    log.Insert(2, "произошла ошибка:");
-                    log.Add("");
+                    band_log.Insert(0, "При попытке откалибровать полосу со следующими параметрами");
+                    band_log.Insert(1, source_bands[j].inscription);
+                    band_log.Insert(2, "произошла ошибка:");
+                    band_log.Add("");
+                    log.AddRange(band_log);
                     continue;
                 }
-                if (there_are_problems)
+                if (band_problems)
                 {
-                    log.Insert(0, "При попытке откалибровать полосу со следующими параметрами");
-                    log.Insert(1, source_bands[j].inscription);
-                    log.Insert(2, "возникли проблемы:");
-                    log.Add("");
+                    band_log.Insert(0, "При попытке откалибровать полосу со следующими параметрами");
+                    band_log.Insert(1, source_bands[j].inscription);
+                    band_log.Insert(2, "возникли проблемы:");
+                    band_log.Add("");
                 }
+                log.AddRange(band_log);
 
                 //Запишем результаты.
                 source.Calibration_by_sources(current_hours, source_bands[j], sun_temperature, out parameter_is_correct, out parameter_log);
