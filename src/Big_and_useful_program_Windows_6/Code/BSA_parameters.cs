@@ -331,7 +331,8 @@ namespace Big_and_useful_program_Windows_6
                             }
                             string whole_data = "";
                             for (int i = start_index; i <= end_index; i++)
-                                whole_data += " " + input_string_collection[i];
+                                if (input_string_collection[i] != null && !input_string_collection[i].TrimStart().StartsWith("!"))
+                                    whole_data += " " + input_string_collection[i];
                             char[] z = { ':', ' ' };
                             foreach (string s in whole_data.Split(z, StringSplitOptions.RemoveEmptyEntries))
                             {
