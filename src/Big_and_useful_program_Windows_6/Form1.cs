@@ -225,15 +225,15 @@ namespace Big_and_useful_program_Windows_6
                     }
                     layer_output.Add(numerator);
                 }
-                int center = 0;
+                int center = layer_output.Count / 2 - half_lenght_center_region_when_svertka_max_is_searching_point;
                 int top_restriction_for_max_search = half_lenght_center_region_when_svertka_max_is_searching_point;
-                Math.DivRem(massiv.Length, 2, out division_remainder);
-                if (division_remainder != 0)
+                Math.DivRem(lenght_center_region_when_svertka_max_is_searching_point, 2, out division_remainder);
+                if (division_remainder == 0)
                 {
                     top_restriction_for_max_search = half_lenght_center_region_when_svertka_max_is_searching_point - 1;
                 }
-                double svertka_max = layer_output[half_lenght_center_region_when_svertka_max_is_searching_point];
-                for (int x = half_lenght_center_region_when_svertka_max_is_searching_point; x <= layer_output.Count - top_restriction_for_max_search; x++)
+                double svertka_max = layer_output[center];
+                for (int x = layer_output.Count / 2 - half_lenght_center_region_when_svertka_max_is_searching_point; x <= layer_output.Count / 2 + top_restriction_for_max_search; x++)
                 {
                     if (svertka_max < layer_output[x])
                     {
