@@ -367,6 +367,7 @@ namespace Big_and_useful_program_Windows_6
                                             near_mediane_sigmas = (sigmas_near_filtered[sigmas_near_filtered.Length / 2 - 1] + sigmas_near_filtered[sigmas_near_filtered.Length / 2]) / 2;
                                         }
                                         sigma_mediane_vs_SA_by_zones[i - 1] = near_mediane_sigmas;
+                                        sigma = near_mediane_sigmas;
                                     }
     
                                     double[] for_final_filter = new double[ending_of_signal_for_final_filter - beginning_of_signal_for_final_filter + 1];
@@ -512,7 +513,7 @@ namespace Big_and_useful_program_Windows_6
                         Directory.CreateDirectory(folder_for_source_R);
                     for (int i = first_beam_number; i <= last_beam_number; i++)
                     {
-                        for (int j = 1; j < R_by_beams_and_zones[i - first_beam_number].Count - 1; j++)
+                        for (int j = 1; j <= R_by_beams_and_zones[i - first_beam_number].Count; j++)
                         {
                             max_length_quantity = (int)Math.Ceiling(Math.Log10(R_by_beams_and_zones[i - first_beam_number].Count));
                             StreamWriter sw = new StreamWriter(folder_for_source_R + "\\beam_" + i.ToString("d2") + "_zone_" + j.ToString("d" + max_length_quantity) + ".txt");
