@@ -680,7 +680,7 @@ namespace Big_and_useful_program_Windows_6
                     return null;
                 }
                 double[] beam = new double[real_point_quantity_in_file];
-                Array.Copy(initial_signal[beam_number - 1], beam, real_point_quantity_in_file);
+                Array.Copy(initial_signal[beam_number - 1], 1, beam, 0, real_point_quantity_in_file);
                 return beam;
             }
             /// <summary>
