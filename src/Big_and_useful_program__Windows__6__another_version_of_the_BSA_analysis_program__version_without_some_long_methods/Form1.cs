@@ -392,9 +392,11 @@ namespace Big_and_useful_program_Windows_6
                                 DateTime date = new DateTime(year, month, day);
                                 string sources_path = month_folder.FullName + "\\" + sources_file_name;
                                 List<string> sun_messages;
-                                Sun_djuring_year sun = new Sun_djuring_year(date.Year, sun_files, out success, out there_are_problems, out sun_messages);
-                                if (there_are_problems)
+                                bool sun_problems;
+                                Sun_djuring_year sun = new Sun_djuring_year(date.Year, sun_files, out success, out sun_problems, out sun_messages);
+                                if (sun_problems)
                                 {
+                                    there_are_problems = true;
                                     log.Add("При считывании файлов Sun возникли проблемы:");
                                     foreach (string message in sun_messages)
                                     {
@@ -436,7 +438,6 @@ namespace Big_and_useful_program_Windows_6
                                     pen.Width = 25;
                                     Font bold_times_font = new Font("Times New Roman", 25, FontStyle.Bold);
                                     float alpha_center;
-                                    there_are_problems = false;
                                     DrawSun(bmp, g, bold_times_font, pen, x_screen, y_screen, date, sun, out alpha_center, 16, -10, 30, delta_size, out success, out mistake_information);
                                     if (!success)
                                     {
