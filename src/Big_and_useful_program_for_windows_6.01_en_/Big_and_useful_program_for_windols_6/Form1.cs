@@ -281,12 +281,14 @@ namespace Big_and_useful_program_Windows_6
                         if (distance_from_observation_to_be_used_for_calibration_sec <
                             min_distance_from_te_rectangle_to_be_used_for_calibrqtion_sec)
                         {
+                            min_distance_from_te_rectangle_to_be_used_for_calibrqtion_sec = distance_from_observation_to_be_used_for_calibration_sec;
                             first_rectangle_index = i;
                         }
                     }
                     else if (distance_from_observation_to_be_used_for_calibration_sec <
                             max_distance_from_the_rectangle_to_be_used_for_calibrqtion_sec)
                     {
+                        max_distance_from_the_rectangle_to_be_used_for_calibrqtion_sec = distance_from_observation_to_be_used_for_calibration_sec;
                         second_rectangle_index = i;
                     }
                 }
@@ -476,6 +478,7 @@ namespace Big_and_useful_program_Windows_6
 
                         if (current_hour.input_is_correct == false)
                         {
+                            there_are_problems = true;
                             log.Add("При попытке считать данные наблюдений из файла " + Second_rectangle_workpiece.way_to_file + " произошла ошибка:");
                             foreach (string i in current_hour.Log_clone())
                             {
@@ -497,6 +500,7 @@ namespace Big_and_useful_program_Windows_6
 
                         if (completed == false)
                         {
+                            there_are_problems = true;
                             log.Add("При попытке найти в фале " + current_hour.name + "ступеньку с центром в точке " +
                             Second_rectangle_workpiece.center_point_in_file + " произошла ошибка:");
                             log.Add(error);
@@ -505,12 +509,14 @@ namespace Big_and_useful_program_Windows_6
 
                         if (new_rectangles.Count == 0)
                         {
+                            there_are_problems = true;
                             log.Add("При попытке найти в фале " + current_hour.name + "ступеньку с центром в точке " +
                                 Second_rectangle_workpiece.center_point_in_file + " произошла неизвестная ошибка.");
                             return;
                         }
                         else if (new_rectangles.Count > 1)
                         {
+                            there_are_problems = true;
                             log.Add("При попытке найти в фале " + current_hour.name + "ступеньку с центром в точке " +
                                 Second_rectangle_workpiece.center_point_in_file + " произошла ошибка:");
                             log.Add("Вырезано больше одной ступеньки. Похоже, метод работает неправильно.");
@@ -524,6 +530,7 @@ namespace Big_and_useful_program_Windows_6
                     second_rectangle.Count_rectangle_height_ADC(out completed, out rectangle_log);
                     if (completed == false)
                     {
+                        there_are_problems = true;
                         error = "При попытке определить высоту в АЦП ступеньки с центром в точке " + Second_rectangle_workpiece.center_point_in_file +
                             ", вырезанной из файла " + Second_rectangle_workpiece.file_name + ", произошла ошибка:";
                         log.Add(error);
