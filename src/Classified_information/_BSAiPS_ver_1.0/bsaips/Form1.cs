@@ -99,7 +99,7 @@ namespace bsaips
                         {
                             log.Add(error_message);
                             dateTime = dateTime.AddMonths(1);
-                            dateTime = new DateTime(dateTime.Year, dateTime.Month, 1);
+                            dateTime = new DateTime(dateTime.Year, dateTime.Month, 1).AddDays(-1.0);
                             continue;
                         }
                         source_workpieceList = Workpiece_collection_from_string_array(source_lines);
@@ -141,7 +141,7 @@ namespace bsaips
                             if (!flag1)
                             {
                                 flag3 = true;
-                                log.Add("При попытке пересчитать координаты источника " + name + " на " + current_day.Year + "г. произошла ошибка: ");
+                                log.Add("При попытке пересчитать координаты источника " + name + " на " + dateTime.Year + "г. произошла ошибка: ");
                                 log.Add(error_message);
                                 log.Add("");
                             }
@@ -290,7 +290,7 @@ namespace bsaips
                                     if (!flag1)
                                     {
                                         flag3 = true;
-                                        log.Add("При попытке пересчитать координаты источника " + name + " на " + current_day.Year + "г. произошла ошибка: ");
+                                        log.Add("При попытке пересчитать координаты источника " + name + " на " + dateTime.Year + "г. произошла ошибка: ");
                                         log.Add(error_message);
                                         log.Add("");
                                     }
