@@ -46,10 +46,16 @@ namespace Big_and_useful_program_Windows_6
 				internal Correction_string(string source_string,out bool input_is_correct)
 				{
 					string[] split = source_string.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+					degrees = 0;
+					declination_current_yer_sec = 0;
+					All_band_corrections = null;
+					input_is_correct = false;
+					try
+					{
 					degrees = int.Parse(split[0]);
 					NumberFormatInfo Format = new CultureInfo("en-US", false).NumberFormat;
 					Format.NumberDecimalSeparator = ".";
-					declination_current_yer_sec = (Math.Abs(double.Parse(split[0],Format)) + double.Parse(split[1],Format)/60 + double.Parse(split[2],Format) / 3600)*3600;
+					declination_current_yer_sec = (split[0].StartsWith("-") ? -1 : 1) * (Math.Abs(double.Parse(split[0],Format)) + double.Parse(split[1],Format)/60 + double.Parse(split[2],Format) / 3600)*3600;
 					
 					All_band_corrections =  new double[BSA_parameters.band_quantity_in_one_beam*BSA_parameters.beam_quantity_in_one_module*BSA_parameters.module_quantity/2];
 					for (int i = 1; i <= BSA_parameters.band_quantity_in_one_beam; i++)
@@ -65,6 +71,10 @@ namespace Big_and_useful_program_Windows_6
 						All_band_corrections[i + BSA_parameters.band_quantity_in_one_beam + BSA_parameters.beam_quantity_in_one_module - 1] = double.Parse(split[6 + 2 * i], Format);
 					}
 					input_is_correct = true;
+					}
+					catch (FormatException) { }
+					catch (IndexOutOfRangeException) { }
+					catch (OverflowException) { }
 				}
 
 				//Этот метод извлекает поправку, используя номер полосы.
