@@ -784,7 +784,7 @@ namespace bsaips
                             }
 
                             double[] arr2 = fluers[i].velocities_outrunning_less_80_degrees.ToArray();
-                            double v_mid2 = arr2.Average();
+                            double v_mid2 = arr2.DefaultIfEmpty(double.NaN).Average();
 
                             double raz = 100 * (fluers[i].average_velosity - v_mid2) / fluers[i].average_velosity;
 
@@ -796,7 +796,7 @@ namespace bsaips
                             double us = Math.Sqrt(dver / (fluers[i].velocities_outrunning_less_80_degrees.Count - 1));
 
 
-                            double max = arr2.Max();
+                            double max = arr2.DefaultIfEmpty(double.NaN).Max();
                             double raz2 = 100 * (fluers[i].average_velosity - max) / fluers[i].average_velosity;
                             string bab = ", ";
                             if (i == fluers.Length - 2)
