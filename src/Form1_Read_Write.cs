@@ -463,10 +463,10 @@ namespace bsaips
                 {
                  
                     num_form.NumberDecimalSeparator = ".";
-                    double? high = 0;
+                    double? high = null;
                     try
                     {                        
-                        high = double.Parse(Hz_textBox.Text);
+                        high = double.Parse(Hz_textBox.Text, NumberStyles.Float, num_form);
                     }
                     catch
                     {
@@ -474,7 +474,7 @@ namespace bsaips
 
                         try
                         {
-                            high = double.Parse(Hz_textBox.Text);
+                            high = double.Parse(Hz_textBox.Text, NumberStyles.Float, num_form);
                         }
                         catch
                         {
@@ -1295,6 +1295,8 @@ namespace bsaips
                                 Name1 = Servis.Date_for_print(day_d) + " ";
                                 foreach (Source.Source_workpiece s2 in Sources_last)
                                 {
+                                    Name1 = Servis.Date_for_print(day_d) + " ";
+                                    Name2 = Name1;
                                     double a = 0;
                                     double d = 0;
                                     Scintillating_source source = null;
