@@ -462,7 +462,7 @@ namespace bsaips
 
                 for (int datetime_i_next = datetime_i + 1; datetime_i_next < warning_string.Length; datetime_i_next++)
                 {
-                    if (warning_string[datetime_i].Count != warning_string[datetime_i_next].Count)
+                    if (warning_string[datetime_i].Count != warning_string[datetime_i_next].Count || warnings[datetime_i] != warnings[datetime_i_next])
                         continue;
                     bool not_equal = false;
                     foreach (string current_string in warning_string[datetime_i])
