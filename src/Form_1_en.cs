@@ -75,8 +75,8 @@ namespace bsaips
                         right_zero_number = right_zero_number_in_cutting_record_in_add_band_set;
                     }
 
-                    int zero_reserve = (int) (Source.lenght_reserve_for_final_cutting_sec / 2 / sec_in_one_point);
-                    int whole_source_lenght = (int) (Source.lenght_reserve_for_final_cutting_sec / sec_in_one_point);
+                    int zero_reserve = (int) (Source.lenght_reserve_for_final_cutting_sec / 2 / sec_in_one_point) / 2 * 2; // четное: циклы ниже складывают ровно столько точек
+                    int whole_source_lenght = (int) (Source.lenght_reserve_for_final_cutting_sec / sec_in_one_point) / 2 * 2; // четное: циклы ниже складывают ровно столько точек
                     if (culmination_number - whole_source_lenght / 2 < 0)
                     {
                         completed = false;
