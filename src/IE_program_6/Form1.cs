@@ -60,12 +60,12 @@ namespace Big_and_useful_program_Windows_6
 
                     Astrometry.Coordinate_reduction(a_from_observation_sec, out h, out m, out s);
                     name_B1950 = "B" + ((int)h).ToString("d2") + ((int)m).ToString("d2") + "+";
-                    catalogue_string = ((int)h).ToString("d2") + " " + ((int)m).ToString("d2") + " " + ((int)h).ToString("d2") + "   ";
+                    catalogue_string = ((int)h).ToString("d2") + " " + ((int)m).ToString("d2") + " " + ((int)s).ToString("d2") + "   ";
 
                     Astrometry.Coordinate_reduction(d_from_observation_sec, out h, out m, out s);
 
                     name_B1950 += ((int)h).ToString("d2") + ((int)Math.Floor(m / 6.0)).ToString("d1");
-                    catalogue_string = name_B1950 + "   " + catalogue_string + ((int)h).ToString("d2") + " " + ((int)m).ToString("d2") + " " + ((int)h).ToString("d2") + "   ";
+                    catalogue_string = name_B1950 + "   " + catalogue_string + ((int)h).ToString("d2") + " " + ((int)m).ToString("d2") + " " + ((int)s).ToString("d2") + "   ";
                     catalogue_string += beam_number.ToString("d2");
 
                     catalogue_string += "                 ";
