@@ -214,6 +214,8 @@ namespace bsaips
 
 
 
+                using (sr)
+                {
                 this.name = fi.Name;
 
                 char[] space_tab = new char[] { ' ', '\t' };
@@ -705,6 +707,7 @@ namespace bsaips
 
 
                     }
+                }
                 }
             }
 
