@@ -56,8 +56,8 @@ namespace Big_and_useful_program_Windows_6
                     return;
                 }
                 // факторизация
-                List<int> prime_factors_numenator = Factorization(numerator_in, false);
-                List<int> prime_factors_denomenator = Factorization(denominator_in, false);
+                List<int> prime_factors_numenator = Factorization(numerator_in, true);
+                List<int> prime_factors_denomenator = Factorization(denominator_in, true);
                 for (int i = 0; i < prime_factors_numenator.Count; i++) // первый цикл для идентичных простых чисел в числителе и знаменателе
                 {
                     for (int j = 0; j < prime_factors_denomenator.Count; j++)
@@ -140,8 +140,8 @@ namespace Big_and_useful_program_Windows_6
                         }
                         if (next_number * next_number > number)
                             return true;
-                        // чтобы сразу не перегонять тест на пройденное число, начинаем перебор с 2, что приводит к пропуску число, заложенного в "next_number" (см. i+=2)
-                        i = 2;
+                        // начинаем перебор заново с 0, чтобы после i+=2 проверить следующее нечётное число после "next_number"
+                        i = 0;
                     }
                 }
                 return false;
@@ -177,10 +177,10 @@ namespace Big_and_useful_program_Windows_6
                 const int max_try_number = 10000;
                 for (int itera = 0; itera < max_try_number; itera++)
                 {
-                    int factor = first_prime_factor.Value; // это последний найденный множитель; если он оказался последним простым множителем, получен битый результат (цикл упирается в максимальное число итераций
+                    int factor = first_prime_factor.Value; // это последний найденный простой множитель
                     current_number /= factor;
                     result = Number_is_simple(current_number, simple_number_collection, out first_prime_factor, out first_prime_factor_index);
-                    if (result)
+                    factor = result ? current_number : first_prime_factor.Value;
                     {
                         if (repetition)
                             fractorization.Add(factor);
@@ -197,7 +197,7 @@ namespace Big_and_useful_program_Windows_6
                                 fractorization.Add(factor);
                         }
                     }
-                    if (current_number == 1)
+                    if (result)
                         return fractorization;
                 }
                 return fractorization;
