@@ -386,7 +386,7 @@ namespace Big_and_useful_program_Windows_6
                 way = way.Replace("*dd", observation_date.Day.ToString("d2"));
                 way = way.Replace("*mm", observation_date.Month.ToString("d2"));
 
-                if (way.Contains("*registraror"))
+                if (way.Contains("*registraror") || way.Contains("*registrator"))
                 {
                     if (!d_current_year_sec.HasValue)
                     {
@@ -400,7 +400,7 @@ namespace Big_and_useful_program_Windows_6
                         mistake_information = "при попытке определить номер регистратора произошла ошибка: " + mistake_information;
                         return "";
                     }
-                    way = way.Replace("*registraror", registrator_number.ToString());
+                    way = way.Replace("*registraror", registrator_number.ToString()).Replace("*registrator", registrator_number.ToString());
                 }
 
                 //Оставшаяся * не относится ни к одному шаблону.
@@ -515,7 +515,7 @@ namespace Big_and_useful_program_Windows_6
                     found_ways = Subway(ways, directories[directory_index]);
                     ways = new List<String>(found_ways);
                 }
-                return found_ways;
+                return ways;
             }
             //Структура, в которой хранятся варианты определения полос в основном и добавочном наборах согласно склонению.
             internal partial struct Declination_diapason_and_bands
