@@ -222,6 +222,11 @@ namespace Big_and_useful_program_Windows_6
                 {
                     culmination_moment_number_from_a = (int)culmination_number_for_a_in;
                     report = "Конструктору источника передан номер точки кульминации, равный " + culmination_number_for_a_in;
+                    if (left_zero_number == null)
+                    {
+                        left_zero_number = culmination_moment_number_from_a - purely_source_lenght_point / 2;
+                        right_zero_number = culmination_moment_number_from_a + purely_source_lenght_point / 2;
+                    }
                 }
                 else if (left_zero_number != null)
                 {
@@ -306,7 +311,7 @@ namespace Big_and_useful_program_Windows_6
                             return;
                         }
                         window_by_constants = 2 * (int)Math.Round(30.0);
-                        source_corrected_use_enum_value_lenght = (int)Math.Round(purely_source_lenght_point * 1.0);
+                        source_corrected_use_enum_value_lenght = (int)Math.Round(purely_source_lenght_point * sec_in_one_point);
                     }
                     if (svertka_regime == Svertka_regime.scintillations)
                     {
@@ -394,7 +399,7 @@ namespace Big_and_useful_program_Windows_6
                     right_border_for_stoping = (int)(lenght_reserve_for_final_cutting_sec / sec_in_one_point);
                 }
                 initial_signal_in_general_band_set = new double[left_border_for_cutting + purely_source_lenght_point + right_border_for_stoping];
-                Array.Copy(input_array, right_border_for_cutting, initial_signal_in_general_band_set, 0, purely_source_lenght_point + right_border_for_stoping);
+                Array.Copy(input_array, right_border_for_cutting, initial_signal_in_general_band_set, 0, left_border_for_cutting + purely_source_lenght_point + right_border_for_stoping);
                 left_border_for_cutting = (int)left_zero_number - right_border_for_cutting;
                 left_zero_number_in_cutting_record = left_border_for_cutting;
                 int cult_num_rel_to_left_zero = culmination_moment_number_in_full_record - (int)left_zero_number;
