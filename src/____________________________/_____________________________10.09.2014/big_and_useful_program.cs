@@ -471,12 +471,12 @@ namespace Big_and_useful_program_Windows_6
                         else if (i != fluers.Length - 1) { fluer_classes += ", "; velocities_in_points += ", "; }
 
                         double[] velocities_array = fluers[i].velocities_outrunning_less_80_degrees.ToArray();
-                        double average_velosity_ineration = velocities_array.Average();
+                        double average_velosity_ineration = velocities_array.DefaultIfEmpty(double.NaN).Average();
                         double average_difference_millage = 100 * (fluers[i].average_velosity - average_velosity_ineration) / fluers[i].average_velosity;
                         double sum = 0;
                         foreach (double velosity in fluers[i].velocities_outrunning_less_80_degrees) sum = sum + Math.Pow(velosity - average_velosity_ineration, 2);
                         double st_devation = Math.Sqrt(sum / (fluers[i].velocities_outrunning_less_80_degrees.Count - 1));
-                        double maximum_iteration = velocities_array.Max();
+                        double maximum_iteration = velocities_array.DefaultIfEmpty(double.NaN).Max();
                         double np_max = 100 * (fluers[i].average_velosity - maximum_iteration) / fluers[i].average_velosity;
                         string zpt_ititer = ", "; if (i==fluers.Length -2) zpt_ititer = " и ";
                         if (i== fluers.Length -1) zpt_ititer = "";
