@@ -357,10 +357,12 @@ namespace bsaips
                             string string_temp;
                             List<string> Files_were_not_read;
 
-                            Sun_djuring_year Sun_collection = new Sun_djuring_year(pict_date.Year, filesOfSun, out boolean, out there_are_problems,
+                            bool sun_problems;
+                            Sun_djuring_year Sun_collection = new Sun_djuring_year(pict_date.Year, filesOfSun, out boolean, out sun_problems,
                                                                                     out Files_were_not_read); // reading data on Sun
-                            if (there_are_problems)
+                            if (sun_problems)
                             {
+                                there_are_problems = true;
                                 log.Add("При считывании файлов Sun возникли проблемы:");
                                 foreach (string Badfile in Files_were_not_read)
                                     log.Add(Badfile);
@@ -405,7 +407,6 @@ namespace bsaips
                             Pen my_pen = new Pen(Color.Yellow); my_pen.Width = 25;
                             Font boldTimesFont = new Font("Times New Roman", 25, FontStyle.Bold);
 
-                            there_are_problems = false;
 
 
                             // recovering Sun tracks
