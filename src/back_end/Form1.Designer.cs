@@ -67,9 +67,13 @@ namespace bsaips
                         try
                         {
                             if (subStr[0] == "среднее" || subStr[0] == "медианное") continue;
-                            y.Add(double.Parse(subStr[4]));
-                            x.Add(double.Parse(subStr[1]));
-                            for (int j = 0; j < lists.Length; j++) lists[j].Add(double.Parse(subStr[j+6]));
+                            double yv = double.Parse(subStr[4]);
+                            double xv = double.Parse(subStr[1]);
+                            double[] vals = new double[lists.Length];
+                            for (int j = 0; j < lists.Length; j++) vals[j] = double.Parse(subStr[j+6]);
+                            y.Add(yv);
+                            x.Add(xv);
+                            for (int j = 0; j < lists.Length; j++) lists[j].Add(vals[j]);
                         }
                         catch
                         {
