@@ -143,7 +143,7 @@ namespace bsaips
                                         return;
                                 
                                 //simple add beam
-                                if (Settings.band_choice_regime == Settings.Band_choice_regime.all)
+                                if (Settings.band_choice_regime == Settings.Band_choice_regime.nearest)
                                 {
                                         add_band_set.Add(new BSA3_band(next_band.registrator_number, next_band.modul_number,
                                                                              next_band.beam_number, standard_band_number,
@@ -433,7 +433,7 @@ namespace bsaips
 
                 List<string> current_ways = new List<string>();
                 current_ways.Add(fixed_way);
-                List<string> found_ways = new List<string>();
+                List<string> found_ways = new List<string>(current_ways);
 
                 for (; part_index < parts.Length; part_index++)
                 {
