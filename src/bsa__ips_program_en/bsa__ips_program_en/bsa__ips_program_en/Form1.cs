@@ -312,7 +312,7 @@ namespace bsaips
                         //Начало вычислений в рамках веерно-ребристого преобразования
                         //Определяем угол (в радианах, в секундах дуги), под которым луч виден для объекта с нулевым склонением
                         double beam_angle = BSA_parameters.Ideal_beam_declinations_BSA2[j]*3600* Math.PI / 180;
-                        for (int k = 1; k <= zone_quantity; k++)
+                        for (int k = 1; k <= sigmas_of_final_zones.Length; k++)
                         {
                             double current_sigma = sigmas_of_final_zones[k - 1];
                             int first_point_in_beam_zone = (int)((k-1)* Math.Round(3000.0));
@@ -350,6 +350,7 @@ namespace bsaips
                                 if (modulus != 0) median_sigma = sigmas_of_intervals[sigmas_of_intervals.Length / 2];
                                 else median_sigma = ((sigmas_of_intervals[sigmas_of_intervals.Length / 2 - 1] + (sigmas_of_intervals[sigmas_of_intervals.Length / 2])) / 2);
                                 sigmas_of_final_zones[k - 1] = median_sigma;
+                                current_sigma = median_sigma;
                             }
 
                             double[] filtered_signal = new double[last_point_in_beam_zone - first_point_in_beam_zone + 1];
@@ -502,7 +503,7 @@ namespace bsaips
                     Directory.CreateDirectory(for_text_file);
                     for (int o = first_beam_number; o <= last_beam_number; o++)
                     {
-                        for (int p = 1; p < R_by_beams_and_zones[o - first_beam_number].Count - 1; p++)
+                        for (int p = 1; p <= R_by_beams_and_zones[o - first_beam_number].Count; p++)
                         {
                             order_of_magnitude_for_zones = (int)Math.Ceiling(Math.Log10(R_by_beams_and_zones[o - first_beam_number].Count));
                             StreamWriter write = new StreamWriter(for_text_file + Path.DirectorySeparatorChar + "beam_" + o.ToString("d2") + "_zone_" + p.ToString("d"
@@ -525,6 +526,7 @@ namespace bsaips
                     int z3 = (int)Math.Round((double)y_screen / z1);
                     for (int o = first_beam_number; o <= last_beam_number; o++)
                     {
+                        if (R_by_beams_and_zones[o - first_beam_number].Count == 0) continue;
                         int beam_width = R_by_beams_and_zones[o - first_beam_number][0].Length;
                         int quantity = R_by_beams_and_zones[o - first_beam_number].Count;
                         int zone_per_picture = x_screen / (z * beam_width);
