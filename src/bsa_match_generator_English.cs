@@ -168,6 +168,8 @@ namespace bsaips
 
 
             precess_alpha_out = precess_alpha_out - Math.Atan(z0);
+            if (precess_alpha_out < 0)
+                precess_alpha_out += 6.28318512;
 
               alpha_m = precess_alpha_out;
 
