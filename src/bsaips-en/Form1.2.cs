@@ -406,6 +406,7 @@ namespace bsaips {
 
                 }
                 if (found_string.Count == 0) {
+                    input_is_correct = false;
                     log.Add("В файле не найдено ни одной строки, которую можно прочитать как задание диапазона склонений.");
                     return null;
                 }
