@@ -69,13 +69,13 @@ namespace bsaips
                     try
                     {
                      name = str_m[0];
-                     a_h = Double.Parse(str_m[1]);
-                     a_m = Double.Parse(str_m[2]);
-                     a_s = Double.Parse(str_m[3]);
-                     d_degree = Double.Parse(str_m[4]);
-                     d_m = Double.Parse(str_m[5]);
-                     d_s = Double.Parse(str_m[6]);
-                     if (d_degree < -0.000000001 || d_m < -0.000000001 || d_s < -0.000000001)
+                     a_h = Parse_coordinate(str_m[1]);
+                     a_m = Parse_coordinate(str_m[2]);
+                     a_s = Parse_coordinate(str_m[3]);
+                     d_degree = Parse_coordinate(str_m[4]);
+                     d_m = Parse_coordinate(str_m[5]);
+                     d_s = Parse_coordinate(str_m[6]);
+                     if (str_m[4].StartsWith("-") || d_degree < -0.000000001 || d_m < -0.000000001 || d_s < -0.000000001)
                      {
                          d_degree = 0 - Math.Abs(d_degree);
                          d_m = 0 - Math.Abs(d_m);
@@ -111,6 +111,11 @@ namespace bsaips
                 }
 
 
+
+                private static Double Parse_coordinate(String str)
+                {
+                    return Double.Parse(str.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
+                }
 
                 internal Source_workpiece(String s, Double flux_in):this(s)
                 { flux = flux_in; }
