@@ -312,6 +312,7 @@ namespace bsaips
 
                             if (!current_hour_where_we_find_rectangle.input_is_correct)
                             {
+                                there_are_problems = true;
                                 log.Add("При попытке считать данные наблюдений из файла " + Second_rectangle_workpiece.way_to_file + " произошла ошибка:");
                                 String[] logs_information = current_hour_where_we_find_rectangle.Log_clone();
                                 foreach (String condition in logs_information)
@@ -339,6 +340,7 @@ namespace bsaips
 
                             if (!file_reading_lag)
                             {
+                                there_are_problems = true;
                                 log.Add("При попытке найти в фале " + current_hour_where_we_find_rectangle.name + "ступеньку с центром в точке " + Second_rectangle_workpiece.center_point_in_file + " произошла ошибка:");
                                 log.Add(stab_error_information);
                                 return;
@@ -347,6 +349,7 @@ namespace bsaips
                             {
                                 if (result_of_search.Count == 0)
                                 {
+                                    there_are_problems = true;
                                     log.Add("При попытке найти в фале " + current_hour_where_we_find_rectangle.name + "ступеньку с центром в точке " + Second_rectangle_workpiece.center_point_in_file + " произошла неизвестная ошибка.");
                                     return;
                                 }
@@ -354,6 +357,7 @@ namespace bsaips
                                 {
                                     if (result_of_search.Count > 1)
                                     {
+                                        there_are_problems = true;
                                         log.Add("При попытке найти в фале " + current_hour_where_we_find_rectangle.name + "ступеньку с центром в точке " + Second_rectangle_workpiece.center_point_in_file + " произошла ошибка:");
                                         log.Add("Вырезано больше одной ступеньки. Похоже, метод работает неправильно.");
                                         return;
@@ -370,6 +374,7 @@ namespace bsaips
                         second_rectangle_scintillating_source.Count_rectangle_height_ADC(out file_reading_lag, out transferred_logs);
                         if (!file_reading_lag)
                         {
+                            there_are_problems = true;
                             stab_error_information = "При попытке определить высоту в АЦП ступеньки с центром в точке " + Second_rectangle_workpiece.center_point_in_file + ", вырезанной из файла " + Second_rectangle_workpiece.file_name + ", произошла ошибка:";
                             log.Add(stab_error_information);
                             log.AddRange(transferred_logs);
