@@ -33,7 +33,7 @@ namespace bsaips
 					double distance = 0;
 					
 					//возможные варианты строчек; а также коллекции для хранения того, что найдено в файле
-					Regex nearest_re = new Regex(@"nearest\s*:\s*\d+");
+					Regex nearest_re = new Regex(@"\bnearest\s*:\s*\d+");
 					List<string> nearest = new List<string>();
 					Regex distance_re = new Regex(@"distance\s*:\s*\d+");
 					List<string> distance_ = new List<string>();
@@ -337,6 +337,7 @@ namespace bsaips
 						
 						if (n1 != n2)
 						{
+							input_is_correct = false;
 							string_general = "Ближайшие регистраторы для склонений "+ Astrometry.Coordinate_for_print(delta_begin_sec);
 							string_general += " и "+Astrometry.Coordinate_for_print(delta_end_sec)+" имеют разные номера.";
 							log.Add(string_general);
@@ -347,7 +348,8 @@ namespace bsaips
 						
 						
 						str = "";
-						for (int i = start_index; i <= end_index; i++) str += " "+input_string_collection[i];
+						for (int i = start_index; i <= end_index; i++)
+							if (input_string_collection[i] != null && !input_string_collection[i].TrimStart().StartsWith("!")) str += " "+input_string_collection[i];
 						char[] delimiters = new char[]{':', ' '};
 						string[] substring = str.Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
 						foreach (string s in substring)
