@@ -217,6 +217,12 @@ namespace bsaips
                         } //foreach (FileInfo directoryFile in directoryFiles)
 
                         // minimum error file analysis:
+                        if (min_error_fullName == "")
+                        {
+                            input_is_correct = false;
+                            log.Add("В директории " + way_to_theoretical_spectra + " не найдено ни одного подходящего теоретического спектра.");
+                            return;
+                        }
                         String[] min_error_parameters = min_error_size_std.Split('=');
                         size = Double.Parse(min_error_parameters[1], provider);
 
@@ -430,6 +436,7 @@ namespace bsaips
                         source_is_sucesfully_formed = false;
                         there_are_problems_with_source = true;
                         log.Add("Попытка обратиться к зоне номер " + zone_number + ". Зоны нумеруются от 1.");
+                        return;
                     }
                     Double file_lenght_in_sec = current_day.Real_point_quantity_in_file * Hz_for_spectrum_moving_averaging;
                     Double file_lenght_in_sec_div_zone_lenght = file_lenght_in_sec / lenght_of_zone_which_use_same_sigma_noise_value_sec;
@@ -457,7 +464,7 @@ namespace bsaips
                     }
 
                     Double declinaion_in_degrees = current_day.real_beam_declinations[beam_number];
-                    Double declinaion_radian = declinaion_in_degrees * 3600 * Math.PI / 180;
+                    Double declinaion_radian = declinaion_in_degrees * Math.PI / 648000;
                     int point_quantity_in_Zone_by_VS_SA = (int)Math.Round(1500 * Math.Cos(declinaion_radian) / coefficient_of_final_averaging_by_VS_SA_sec);
                     if (culmination_point_in_R > point_quantity_in_Zone_by_VS_SA)
                     {
