@@ -304,7 +304,7 @@ out a_from_observation_sec, out d_from_observation_sec, out source_is_cutted_fro
                 }
 
                 this.a_from_observation_sec = scintillating_source_for_catalogue.A_from_observation_sec;
-                this.d_from_catalogues_sec = scintillating_source_for_catalogue.D_from_observation_sec;
+                this.d_from_observation_sec = scintillating_source_for_catalogue.D_from_observation_sec;
 
                 this.general_beam_number_BSA2 = scintillating_source_for_catalogue.Beam_number;
                 this.culmination_moment_number_in_full_record = scintillating_source_for_catalogue.Culmination_point_in_initial_record;
