@@ -120,7 +120,7 @@ namespace bsaips
 					}
 
 					if (zero_right_number != null)
-						if (zero_right_number >= input_array.Length + 30 / (2 * sec_in_one_point))
+						if (zero_right_number >= input_array.Length - 30 / (2 * sec_in_one_point))
 						{
 							there_are_problems_in_general_band_set = true;
 							log.Add("Констуктору передан номер правого нуля, равный " + zero_right_number + ",");
@@ -190,7 +190,7 @@ namespace bsaips
 							return;
 						}
 
-						if (purely_source_lenght_point + 30 > input_array.Length)
+						if (purely_source_lenght_point + 30 / sec_in_one_point > input_array.Length)
 						{
 							there_are_problems_in_general_band_set = true;
 							log.Add(temp_string);
@@ -222,7 +222,7 @@ namespace bsaips
 							return;
 						}
 
-						if (zero_right_number >= input_array.Length + 30 / (2 * sec_in_one_point))
+						if (zero_right_number >= input_array.Length - 30 / (2 * sec_in_one_point))
 						{
 							there_are_problems_in_general_band_set = true;
 							log.Add("По номеру левого нуля " + zero_left_number + " и длине источника в " + purely_source_lenght_point + " точек вычислен номер правого нуля, равный " + zero_right_number + ",");
@@ -230,6 +230,7 @@ namespace bsaips
 								" по " + 30 + "c. при заданном количестве секунд в точке, равном " + sec_in_one_point + ").");
 
 							zero_right_number = input_array.Length - (int)(30 / (2 * sec_in_one_point)) - 1;
+							purely_source_lenght_point = (int)(zero_right_number - zero_left_number);
 
 							log.Add("Номер правого нуля исправлен на " + zero_right_number + ", что является минимальным допустимым значением.");
 						}
@@ -375,7 +376,7 @@ namespace bsaips
 								}
 
 								averaged_length = (int)(2 * Math.Round(30d));
-								purely_source_lenght_point_for_s = (int)Math.Round(purely_source_lenght_point * 1d);
+								purely_source_lenght_point_for_s = (int)Math.Round(purely_source_lenght_point * sec_in_one_point);
 							}
 
 							if (svertka_regime == Svertka_regime.scintillations)
@@ -449,7 +450,7 @@ namespace bsaips
 								log.Add("Номер левого нуля исправлен на " + zero_left_number + ", что является минимальным допустимым значением.");
 							}
 
-							if (zero_right_number >= input_array.Length + 30 / (2 * sec_in_one_point))
+							if (zero_right_number >= input_array.Length - 30 / (2 * sec_in_one_point))
 							{
 								there_are_problems_in_general_band_set = true;
 								log.Add("После уточнения сверткой момент кульминации оказался равен " + culmination_moment_number_in_full_record);
@@ -458,6 +459,7 @@ namespace bsaips
 									" по " + 30 + "c. при заданном количестве секунд в точке, равном " + sec_in_one_point + ").");
 
 								zero_right_number = input_array.Length - (int)(30 / (2 * sec_in_one_point)) - 1;
+								purely_source_lenght_point = (int)(zero_right_number - zero_left_number);
 
 								log.Add("Номер правого нуля исправлен на " + zero_right_number + ", что является минимальным допустимым значением.");
 							}
