@@ -530,7 +530,7 @@ namespace Big_and_useful_program_Windows_6
                 else
                 {
                     flux_ADC = (double)flux_ADC_in_add_band_set;
-                    sigma_ADC = (double)sigma_ADC_in_left_zero_in_add_band_set;
+                    sigma_ADC = (double)Sigma_ADC_in_culmination_point_in_add_band_set;
                 }
 
                 scint_index = sigma_ADC / flux_ADC;
