@@ -462,6 +462,8 @@ namespace bsaips
 				{
 					input_is_correct = false;
 					mistake_information = "Уже первая точка спектра оказалась равна " + ft_4[0];
+					if (general_or_add_band_set == General_or_add_band_set.general_band_set) power_spectrum_in_general_band_set_is_sucessfully_counted = false;
+					else power_spectrum_in_add_band_set_is_sucessfully_counted = false;
 					return;
 				}
 				for (int i = 1; i < ft_4.Length; i++) if (ft_4[i] < 0.000001) ft_4[i] = ft_4[i - 1];
