@@ -256,6 +256,11 @@ namespace bsaips
 					{
 						culmination_moment_number_from_a = (int)culmination_number_for_a_in;
 						temp_string = "Конструктору источника передан номер точки кульминации, равный " + culmination_number_for_a_in;
+						if (zero_left_number == null)
+						{
+							zero_left_number = culmination_moment_number_from_a - purely_source_lenght_point / 2;
+							zero_right_number = culmination_moment_number_from_a + purely_source_lenght_point / 2;
+						}
 					}
 					else if (zero_left_number != null)
 					{
