@@ -606,7 +606,7 @@ namespace bsaips
                 else
                 {
                     double[] copy = new double[real_point_quantity_in_file];
-                    Array.Copy(initial_signal[beam_number - 1], copy, real_point_quantity_in_file);
+                    Array.Copy(initial_signal[beam_number - 1], 1, copy, 0, real_point_quantity_in_file);
                     return copy; 
                 }
             }
