@@ -453,6 +453,7 @@ namespace bsaips
                 }
             }
             List<DateTime>[] dates_correspondent_to_hours = new List<DateTime>[warning_string.Length];
+            List<DateTime> checked_dates = new List<DateTime>(initial_datetime_sample);
             for (int datetime_i = 0; datetime_i < warning_string.Length; datetime_i++)
             {
                 if (initial_datetime_sample[datetime_i].Year < 2000)
@@ -520,7 +521,7 @@ namespace bsaips
             writer.WriteLine("! Проверенные даты и часы:");
             for (int d = 0; d < initial_datetime_sample.Count; d++)
             {
-                string print_2 = "! " + initial_datetime_sample[d].ToLongDateString() + " : ";
+                string print_2 = "! " + checked_dates[d].ToLongDateString() + " : ";
                 int[] loaded_rectangle_hours = initial_hours_sample[d].ToArray();
                 print_2 += Servis.Diapason_print(loaded_rectangle_hours);
                 writer.WriteLine(print_2);
