@@ -265,7 +265,7 @@ namespace Big_and_useful_program_Windows_6
                     
                     for (int j = i + 1; j < rect_lists.Length; j++)
                     {
-                        if (rect_lists[i].Count == rect_lists[j].Count)
+                        if (rect_lists[i].Count == rect_lists[j].Count && there_are_not_standart_rects_message[i] == there_are_not_standart_rects_message[j])
                         {
                             bool there_is_different_record = false;
                             foreach (string record in rect_lists[i])
