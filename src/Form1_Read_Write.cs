@@ -918,12 +918,13 @@ namespace bsaips
 
             if(!None_rectangle_search_radioButton.Checked)
             {
-                Rectangle_Search(dates,Only_not_standart_rectangle_radioButton.Checked,out There_are_problems,out List_of_log_messages);
+                Rectangle_Search(dates,Only_not_standart_rectangle_radioButton.Checked,out There_are_problems,out Arg);
                 if(There_are_problems)
                 {
-                    List_of_log_messages.Insert(0,"При поиске ступенек и заполнении файла Rectangles.txt возникли проблемы:");
-                    List_of_log_messages.Add("");
+                    Arg.Insert(0,"При поиске ступенек и заполнении файла Rectangles.txt возникли проблемы:");
+                    Arg.Add("");
                 }
+                List_of_log_messages.AddRange(Arg);
             }
 
             #region группа режимов обработки и вырезания
@@ -941,7 +942,8 @@ namespace bsaips
             if (Band_number_listBox.SelectedIndex == 1)
             {
                 Settings.band_choice_regime = Settings.Band_choice_regime.by_file;
-                BSA_parameters.declination_diapason_and_bands_array = BSA_parameters.Declination_and_bands_file_reading(out success, out List_of_log_messages);
+                BSA_parameters.declination_diapason_and_bands_array = BSA_parameters.Declination_and_bands_file_reading(out success, out Arg);
+                List_of_log_messages.AddRange(Arg);
                 if (!success)
                 {
                     Servis.Log_print(List_of_log_messages);
@@ -1183,9 +1185,10 @@ namespace bsaips
                         }
 
                         if (Calibration_list_reading_checkBox.Checked)
-                            Band_calibration_by_sources.Calibration_list_by_bands_create(Settings.first_observation_date.Year, out success, out List_of_log_messages);
+                            Band_calibration_by_sources.Calibration_list_by_bands_create(Settings.first_observation_date.Year, out success, out Arg);
                         else
-                            Band_calibration_by_sources.Calibration_list_by_bands_reading(out success, out List_of_log_messages);
+                            Band_calibration_by_sources.Calibration_list_by_bands_reading(out success, out Arg);
+                        List_of_log_messages.AddRange(Arg);
 
                         if (!success)
                         {
@@ -2133,7 +2136,10 @@ namespace bsaips
             if(CME_tracing_radioButton.Checked)
             {
                 if (Paraneter_count_checkBox.Checked)
-                    Scint_indexes_for_ejection_tracing_3(SS, out success, out List_of_log_messages);
+                {
+                    Scint_indexes_for_ejection_tracing_3(SS, out success, out Arg);
+                    List_of_log_messages.AddRange(Arg);
+                }
                 if (IsDisposed)
                     return;
                 if (Map_drawing_checkBox.Checked)
