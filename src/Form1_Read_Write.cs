@@ -373,7 +373,7 @@ namespace bsaips
                 num_form.NumberDecimalSeparator =".";
                 try
                 {
-                    double leight = double.Parse(Averaging_in_picture_textBox.Text,num_form);
+                    double leight = double.Parse(Averaging_in_picture_textBox.Text, NumberStyles.Float, num_form);
                     Setting[58, 1] = Averaging_in_picture_textBox.Text;
                     Settings.interval_for_averaging_in_picture_sec = leight;
                 }
@@ -383,7 +383,7 @@ namespace bsaips
                     {
                         num_form.NumberDecimalSeparator = ",";
                          
-                        double leight = double.Parse(Averaging_in_picture_textBox.Text, num_form);
+                        double leight = double.Parse(Averaging_in_picture_textBox.Text, NumberStyles.Float, num_form);
                         Setting[58, 1] = Averaging_in_picture_textBox.Text;
                         Settings.interval_for_averaging_in_picture_sec = leight;
                     }
@@ -544,14 +544,14 @@ namespace bsaips
                     num_form.NumberDecimalSeparator = ".";
                     try
                     {
-                        Settings.min_distanse_to_add_beam_sec = double.Parse(Add_beam_distance_textBox.Text,num_form)*60;
+                        Settings.min_distanse_to_add_beam_sec = double.Parse(Add_beam_distance_textBox.Text, NumberStyles.Float, num_form)*60;
                     }
                     catch
                     {   
                         num_form.NumberDecimalSeparator = ",";
                         try
                         {
-                            Settings.min_distanse_to_add_beam_sec = double.Parse(Add_beam_distance_textBox.Text, num_form) * 60;
+                            Settings.min_distanse_to_add_beam_sec = double.Parse(Add_beam_distance_textBox.Text, NumberStyles.Float, num_form) * 60;
                         }
                         catch
                         {
