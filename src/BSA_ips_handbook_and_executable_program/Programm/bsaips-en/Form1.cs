@@ -544,7 +544,7 @@ namespace Big_and_useful_program_Windows_6
             {
                 System.Globalization.NumberFormatInfo provider = new System.Globalization.CultureInfo("en-US").NumberFormat;
                 provider.NumberDecimalSeparator = ".";
-                double interval = double.Parse(Averaging_in_picture_textBox.Text, provider);
+                double interval = double.Parse(Averaging_in_picture_textBox.Text, System.Globalization.NumberStyles.Float, provider);
                 strings[58, 1] = Averaging_in_picture_textBox.Text;
                 Settings.interval_for_averaging_in_picture_sec = interval;
             }
@@ -554,7 +554,7 @@ namespace Big_and_useful_program_Windows_6
                 {
                     System.Globalization.NumberFormatInfo provider = new System.Globalization.CultureInfo("en-US").NumberFormat;
                     provider.NumberDecimalSeparator = ",";
-                    double interval = double.Parse(Averaging_in_picture_textBox.Text, provider);
+                    double interval = double.Parse(Averaging_in_picture_textBox.Text, System.Globalization.NumberStyles.Float, provider);
                     strings[58, 1] = Averaging_in_picture_textBox.Text;
                     Settings.interval_for_averaging_in_picture_sec = interval;
                 }
@@ -672,14 +672,14 @@ namespace Big_and_useful_program_Windows_6
                 double? Hz = null;
                 try
                 {
-                    Hz = double.Parse(Hz_textBox.Text, provider);
+                    Hz = double.Parse(Hz_textBox.Text, System.Globalization.NumberStyles.Float, provider);
                 }
                 catch
                 {
                     provider.NumberDecimalSeparator = ",";
                     try
                     {
-                        Hz = double.Parse(Hz_textBox.Text, provider);
+                        Hz = double.Parse(Hz_textBox.Text, System.Globalization.NumberStyles.Float, provider);
                     }
                     catch
                     {
@@ -752,14 +752,14 @@ namespace Big_and_useful_program_Windows_6
                 provider.NumberDecimalSeparator = ".";
                 try
                 {
-                    Settings.min_distanse_to_add_beam_sec = double.Parse(Add_beam_distance_textBox.Text, provider) * 60.0;
+                    Settings.min_distanse_to_add_beam_sec = double.Parse(Add_beam_distance_textBox.Text, System.Globalization.NumberStyles.Float, provider) * 60.0;
                 }
                 catch
                 {
                     provider.NumberDecimalSeparator = ",";
                     try
                     {
-                        Settings.min_distanse_to_add_beam_sec = double.Parse(Add_beam_distance_textBox.Text, provider) * 60.0;
+                        Settings.min_distanse_to_add_beam_sec = double.Parse(Add_beam_distance_textBox.Text, System.Globalization.NumberStyles.Float, provider) * 60.0;
                     }
                     catch
                     {
