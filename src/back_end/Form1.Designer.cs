@@ -301,7 +301,7 @@ namespace bsaips
                         mA_m = double.Parse(subStr[3 + shift], provider);
                         mA_s = double.Parse(subStr[4 + shift], provider);
                         mD_degrees = double.Parse(subStr[5 + shift], provider);
-                        if (mA_m < -0.000000001 || mD_degrees < -0.000000001 || mA_s < -0.000000001)
+                        if (subStr[3 + shift].StartsWith("-") || mA_m < -0.000000001 || mD_degrees < -0.000000001 || mA_s < -0.000000001)
                         {
                             mA_m = 0 - Math.Abs(mA_m);
                             mA_s = 0 - Math.Abs(mA_s);
