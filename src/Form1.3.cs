@@ -426,8 +426,8 @@ namespace bsaips
                     return;
                 }
 
-                List<int> numerator_factors = Factorization(numerator_in, false);
-                List<int> denominator_factors = Factorization(denominator_in, false);
+                List<int> numerator_factors = Factorization(numerator_in, true);
+                List<int> denominator_factors = Factorization(denominator_in, true);
 
                 for (int i = 0; i < numerator_factors.Count; i++)
                     for (int j = 0; j < denominator_factors.Count; j++)
@@ -516,7 +516,7 @@ namespace bsaips
                         }
                         if (new_number * new_number > number)
                             return true;
-                        n = 2;
+                        n = 0;
                     }
                 }
                 return false;
@@ -549,7 +549,7 @@ namespace bsaips
                     l = l / num;
                     result = Number_is_simple(l, simple_number_collection,
                         out first_prime_factor, out first_prime_factor_index);
-                    if (result)
+                    num = result ? l : (int)first_prime_factor;
                     {
                         if (repetition)
                         {
@@ -564,7 +564,7 @@ namespace bsaips
                                 factors.Add(num);
                         }
                     }
-                    if (l == 1)
+                    if (result)
                         return factors;
                 }
                 return factors;
