@@ -311,7 +311,7 @@ namespace bsaips
 
                         //Начало вычислений в рамках веерно-ребристого преобразования
                         //Определяем угол (в радианах, в секундах дуги), под которым луч виден для объекта с нулевым склонением
-                        double beam_angle = BSA_parameters.Ideal_beam_declinations_BSA2[j]*3600* Math.PI / 180;
+                        double beam_angle = BSA_parameters.Ideal_beam_declinations_BSA2[j] * Math.PI / 648000;
                         for (int k = 1; k <= sigmas_of_final_zones.Length; k++)
                         {
                             double current_sigma = sigmas_of_final_zones[k - 1];
