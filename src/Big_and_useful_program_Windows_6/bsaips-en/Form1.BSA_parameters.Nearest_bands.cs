@@ -598,6 +598,7 @@ namespace Big_and_useful_program_Windows_6
 
                 if (diapason_info.Count == 0)
                 {
+                    input_is_correct = false;
                     log.Add("В файле не найдено ни одной строки, которую можно прочитать как задание диапазона склонений.");
                     return null;
                 }
