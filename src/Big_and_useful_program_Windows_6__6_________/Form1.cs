@@ -317,8 +317,8 @@ namespace Big_and_useful_program_Windows_6
                                     continue;
                                 }
                                 after_diff_filter_signal1 = null;
-                                double b0 = BSA_parameters.Ideal_beam_declinations_BSA2[number_of_beam] * 3600 * Math.PI / 180;
-                                for (int i = 1; i <= length_of_moving_averaging_spectrum;
+                                double b0 = BSA_parameters.Ideal_beam_declinations_BSA2[number_of_beam] * Math.PI / 648000;
+                                for (int i = 1; i <= sigma_mediane_vs_SA_by_zones.Length;
                                     i++)
                                 {
                                     double sigma = sigma_mediane_vs_SA_by_zones[i - 1];
