@@ -41,7 +41,7 @@ namespace Big_and_useful_program_Windows_6
                     if (culmination_point_in_R < 0) { source_is_sucesfully_formed = false; there_are_problems_with_source = true; log.Add(("Попытка обратиться к точке зоны номер " + culmination_point_in_R)); return; }
 
                     double Dec = current_day.real_beam_declinations[beam_number];
-                    double Dec_in_sec = Dec * 3600 * Math.PI / 180.0;
+                    double Dec_in_sec = Dec * Math.PI / 648000;
 
                     int danger_zone = (int)Math.Round(1500.0 * Math.Cos(Dec_in_sec) / coefficient_of_final_averaging_by_VS_SA_sec);
 
