@@ -105,11 +105,18 @@ namespace Big_and_useful_program_Windows_6
                                     {
                                         continue;
                                     }
-                                    velocities_scintillation_elongation.Add(double.Parse(splitted_string[4]));
-                                    elongations.Add(double.Parse(splitted_string[1]));
+                                    double velocity = double.Parse(splitted_string[4]);
+                                    double elongation = double.Parse(splitted_string[1]);
+                                    double[] powers = new double[velocities_scintillation_power.Length];
                                     for (int j = 0; j < velocities_scintillation_power.Length; j++)
                                     {
-                                        velocities_scintillation_power[j].Add(double.Parse(splitted_string[6 + j]));
+                                        powers[j] = double.Parse(splitted_string[6 + j]);
+                                    }
+                                    velocities_scintillation_elongation.Add(velocity);
+                                    elongations.Add(elongation);
+                                    for (int j = 0; j < velocities_scintillation_power.Length; j++)
+                                    {
+                                        velocities_scintillation_power[j].Add(powers[j]);
                                     }
                                 }
                                 catch
