@@ -42,7 +42,7 @@ namespace Big_and_useful_program_Windows_6
                     return;
                 }                
                 a_from_observation_sec = scintillating_source_for_catalogue.A_from_observation_sec;
-                d_from_catalogues_sec = scintillating_source_for_catalogue.D_from_observation_sec;
+                d_from_observation_sec = scintillating_source_for_catalogue.D_from_observation_sec;
                 general_beam_number_BSA2 = scintillating_source_for_catalogue.Beam_number;
                 culmination_moment_number_in_full_record = 
                     scintillating_source_for_catalogue.Culmination_point_in_initial_record;
