@@ -225,7 +225,7 @@ namespace Big_and_useful_program_Windows_6
 
                 double[] signal_for_power_spectra_counting = new double[lenght_of_signal_fragment_for_power_spectrum_count_point];
 
-                if (culmination_number < signal_for_power_spectra_counting.Length / 2 + 1)
+                if (culmination_number < signal_for_power_spectra_counting.Length / 2 + 1 || culmination_number - lenght_of_signal_fragment_for_power_spectrum_count_point / 2 - 1 + lenght_of_signal_fragment_for_power_spectrum_count_point_for_0_1s > initial_signal.Length)
                 {
                     input_is_correct = false;
                     mistake_information = "В качестве сигнала источника передан массив длиной " + initial_signal.Length +
