@@ -114,7 +114,7 @@ namespace Big_and_useful_program_Windows_6
                     left_zero_number = (int)(30 / (2 * sec_in_one_point)) + 1;
                     log.Add("Номер левого нуля исправлен на " + left_zero_number + ", что является минимальным допустимым значением.");
                 }
-                if (right_zero_number != null && right_zero_number >= input_array.Length + 30 / (2 * sec_in_one_point))
+                if (right_zero_number != null && right_zero_number >= input_array.Length - 30 / (2 * sec_in_one_point))
                 {
                     there_are_problems_in_general_band_set = true;
                     log.Add("Констуктору передан номер правого нуля, равный " + right_zero_number + ",");
@@ -173,7 +173,7 @@ namespace Big_and_useful_program_Windows_6
                         log.Add("Что при длине пассива в " + input_array.Length + " точек слишком много.");
                         return;
                     }
-                    if (purely_source_lenght_point + 30 > input_array.Length)
+                    if (purely_source_lenght_point + 30 / sec_in_one_point > input_array.Length)
                     {
                         there_are_problems_in_general_band_set = true;
                         log.Add(report);
@@ -196,12 +196,13 @@ namespace Big_and_useful_program_Windows_6
                         log.Add("Что при длине массива в " + input_array.Length + " точек слишком много");
                         return;
                     }
-                    if (right_zero_number >= input_array.Length + 30 / (2 * sec_in_one_point))
+                    if (right_zero_number >= input_array.Length - 30 / (2 * sec_in_one_point))
                     {
                         there_are_problems_in_general_band_set = true;
                         log.Add("По номеру левого нуля " + left_zero_number + " и длине источника в " + purely_source_lenght_point + " точек вычислен номер правого нуля, равный " + right_zero_number + ",");
                         log.Add("Что при длине массива в " + input_array.Length + " точек слишком много (точка правого нуля должна умещаться в массиве и еще проходить усреднение сигнала  по " + 30.0 + "c. при заданном количестве секунд в точке, равном " + sec_in_one_point + ").");
                         right_zero_number = input_array.Length - (int)(30 / (2 * sec_in_one_point)) - 1;
+                        purely_source_lenght_point = (int)(right_zero_number - left_zero_number);
                         log.Add("Номер правого нуля исправлен на " + right_zero_number + ", что является минимальным допустимым значением.");
                     }
                 }
@@ -377,13 +378,14 @@ namespace Big_and_useful_program_Windows_6
                         left_zero_number = (int)(30 / (2 * sec_in_one_point)) + 1;
                         log.Add("Номер левого нуля исправлен на " + left_zero_number + ", что является минимальным допустимым значением.");
                     }
-                    if (right_zero_number >= input_array.Length + 30 / (2 * sec_in_one_point))
+                    if (right_zero_number >= input_array.Length - 30 / (2 * sec_in_one_point))
                     {
                         there_are_problems_in_general_band_set = true;
                         log.Add("После уточнения сверткой момент кульминации оказался равен " + culmination_moment_number_in_full_record);
                         log.Add("С учетом длины источника в " + purely_source_lenght_point + " точек номер правого нуля оказался равен " + right_zero_number + ",");
                         log.Add("Что при длине массива в " + input_array.Length + " точек слишком много (точка правого нуля должна умещаться в массиве и еще проходить усреднение сигнала  по " + 30.0 + "c. при заданном количестве секунд в точке, равном " + sec_in_one_point + ").");
                         right_zero_number = input_array.Length - (int)(30 / (2 * sec_in_one_point)) - 1;
+                        purely_source_lenght_point = (int)(right_zero_number - left_zero_number);
                         log.Add("Номер правого нуля исправлен на " + right_zero_number + ", что является минимальным допустимым значением.");
                     }
                 }
