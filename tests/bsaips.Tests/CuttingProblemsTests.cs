@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
@@ -72,6 +73,37 @@ namespace bsaips.Tests
             string[] rows = File.ReadAllLines(Path.Combine(folder, "results", "out_file.txt"));
             Assert.Contains(rows, r => r.StartsWith("September_20_2016") && r.Contains(" SRC "));
             Assert.Contains(rows, r => r.StartsWith("September_21_2016") && r.Contains(" SRC "));
+        }
+
+        // Стандартный путь без частей со '*' (поставляемый observations) и "Искать источник во всех файлах": файлы ищутся
+        // в самой папке пути, источник вырезается из лежащего в ней файла
+        [Fact]
+        public void Source_is_cut_from_folder_of_standard_way_without_templates()
+        {
+            string folder = Start_settings(1, "Way_selector\tStandart_way\nData_selector\tSearch_of_source_in_all_files\nstandart_way\tobservations\n");
+            Form1 form = Loaded_form();
+
+            Press_start(form);
+            Assert.Contains(File.ReadAllLines(Path.Combine(folder, "results", "out_file.txt")), r => r.StartsWith("September_20_2016") && r.Contains(" SRC "));
+        }
+
+        // Полосы "по файлу" declination_and_bands: файл без строки диапазона склонений (только комментарий) - сообщение об ошибке
+        // чтения файла, Старт заканчивается без сбоя; основной набор distance: 1 со строкой dist_nearest: 1 (это не команда nearest)
+        // принимается - источник вырезается
+        [Theory]
+        [InlineData("! только комментарий\n", false)]
+        [InlineData("from -9 02 14 to 43 16 07\ngeneral_band_set\ndistance: 1\ndist_nearest: 1\n", true)]
+        public void Band_file_without_range_is_reported_and_distance_with_dist_nearest_is_cut(string band_file, bool cut)
+        {
+            string folder = Start_settings(1, "Band_number_ListBox_SelectedIndex\t1\nAdd_beam_groupBox\tnever\n");
+            File.WriteAllText("declination_and_bands", band_file);
+            Form1 form = Loaded_form();
+            Form1.Settings.way_to_initial_file_mass = new[] { Path.Combine("observations", file_name) };
+
+            List<string> messages = Press_start(form);
+            Assert.Equal(!cut, messages.Contains("An error occurred while reading the file declination_current_yer_sec and general_band_set_sum_as_set. See the log."));
+            string out_file = Path.Combine(folder, "results", "out_file.txt");
+            Assert.Equal(cut, File.Exists(out_file) && File.ReadAllLines(out_file).Any(r => r.StartsWith("September_20_2016") && r.Contains(" SRC ")));
         }
 
         // «Отмена» в окне готового массива: Старт заканчивается без обработки - и когда файлы не выбирались,
