@@ -102,6 +102,85 @@ namespace bsaips.Tests
                 File.Delete(file);
         }
 
+        // Калибровочный источник FAR, который не удается вырезать (нет файла его часа), добавлен к полосе 01 - не последней
+        // в луче источника: "Старт" сообщает о проблемах, а log.txt называет FAR (следующие полосы не стирают сообщение)
+        [Fact]
+        public void Calibration_source_that_cannot_be_cut_is_reported_in_any_band()
+        {
+            string folder = Work_folder();
+            File.Copy(Path.Combine(Path.GetDirectoryName(typeof(Form1).Assembly.Location), "corrections_short_data"), "corrections_short_data");
+            string observations = Directory.CreateDirectory("observations").FullName;
+            DateTime first = new DateTime(2016, 9, 20, 22, 0, 0);
+            Hour_file(Path.Combine(observations, "200916_23_N1_00.pnt"), first, 33000, 1, false,
+                (point, values) => Fill(values, 1000 + Bump(point - 1, 11500, 500) + Bump(point - 1, 19500, 500)));
+            File.WriteAllText("Calibration_list.txt", "CAL " + Coordinates(Alpha(first, 11500)) + " BSA: 10\n");
+            File.WriteAllText("sources.txt", "T10 " + Coordinates(Alpha(first, 19500)) + "\n");
+            File.WriteAllText("settings", "way_to_result_directory\t" + Path.Combine(folder, "results") + "\nstandart_way\t" + observations + "\nData_type_groupBox\tshort_data"
+                + "\nsource_list_containts_names\tyes\ncoordinate_year\t2016\nBand_number_ListBox_SelectedIndex\t0\nSvertka_regime\t2\nAdd_beam_groupBox\tnever\nfirst_observation_date\t20\t9\t2016"
+                + "\nlast_observation_date\t20\t9\t2016\nCount_flux\tyes\nCalibration_groupBox\tyes\nCalibration_by_sources_checkBox\tyes\nCalibration_list_reading_checkBox\tyes\n");
+            Form1 form = Loaded_form();
+            Press_start(form);
+
+            var list = File.ReadAllLines("Calibration_list_by_bands.txt").ToList();
+            list.Insert(list.FindIndex(l => l.StartsWith("CAL")), "FAR 3 0 0 40 0 0 20"); // первая полоса с CAL - полоса 01
+            File.WriteAllLines("Calibration_list_by_bands.txt", list);
+            Control<CheckBox>(form, "Calibration_list_reading_checkBox").Checked = false;
+            Assert.Contains("The program is executed, but with some data there were problems. For more information, see the log.", Press_start(form));
+            Assert.Contains("Калибровочный источник FAR не удалось вырезать", File.ReadAllText("log.txt"));
+            foreach (string hour_file in Directory.GetFiles(observations))
+                File.Delete(hour_file);
+        }
+
+        // Калибровка по ступенькам из Rectangles.txt, где вторая ступенька названа в часе 22, а файл этого часа без ступенек:
+        // в log.txt для каждой из 6 полос указано, почему она не откалибрована
+        [Fact]
+        public void Missing_second_step_is_reported_for_each_band()
+        {
+            string folder = Work_folder();
+            string observations = Directory.CreateDirectory("observations").FullName;
+            string file = Hour_file(Path.Combine(observations, "200916_21_N1_00.pnt"), begin, 30000, 1, false,
+                (point, values) => Fill(values, 1000 + (point > step_center - 25 && point <= step_center + 25 ? 1000 : 0)));
+            Hour_file(Path.Combine(observations, "200916_22_N1_00.pnt"), begin.AddHours(1), 10000, 1, false, (point, values) => Fill(values, 1000));
+            File.WriteAllText("sources.txt", "SRC 20000 1 1 1 1 6\n");
+            File.WriteAllText("Rectangles.txt", "21, 22: " + step_center + "\n");
+            File.WriteAllText("settings", "way_to_result_directory\t" + Path.Combine(folder, "results") + "\nData_type_groupBox\tshort_data"
+                + "\nsource_cutting_mode_selector\tcutting_from_culmination_point_and_beam_number\nsource_list_containts_names\tyes\ncoordinate_year\t2016\nSvertka_regime\t0"
+                + "\nAdd_beam_groupBox\tnever\nfirst_observation_date\t20\t9\t2016\nlast_observation_date\t20\t9\t2016\nCount_flux\tyes"
+                + "\nCalibration_groupBox\tyes\nCalibration_by_rectancle_checkBox\tyes\nCalibration_rectangles_groupBox\tby_file\nRectangle_search_groupBox\tnone\n");
+            Form1 form = Loaded_form();
+            Form1.Settings.way_to_initial_file_mass = new[] { file };
+            Press_start(form);
+            Assert.Equal(6, File.ReadAllLines("log.txt").Count(l => l.Contains("200916_22") && l.Contains("ступеньку с центром в точке " + step_center)));
+            foreach (string hour_file in Directory.GetFiles(observations))
+                File.Delete(hour_file);
+        }
+
+        // Поиск нестандартных ступенек: 20 и 21 сентября - только час 21, 22 сентября - часы 17 и 21, все ступеньки стандартные.
+        // Первые две даты объединяются, и в списке проверенных дат вторая остается со своей датой (не 01.01.0001);
+        // третья, с теми же ступеньками, но с другими часами без стандартной ступеньки, не объединяется, и ее предупреждение не теряется
+        [Fact]
+        public void Step_search_merges_dates_with_the_same_steps_and_warnings()
+        {
+            string folder = Work_folder();
+            string observations = Directory.CreateDirectory("observations").FullName;
+            string[] files = new[] { begin, begin.AddDays(1), begin.AddDays(2).AddHours(-4), begin.AddDays(2) }.Select(hour_begin =>
+                Hour_file(Path.Combine(observations, hour_begin.AddHours(1).ToString("ddMMyy_HH") + "_N1_00.pnt"), hour_begin, 6000, 1, false,
+                    (point, values) => Fill(values, 1000 + (point > step_center - 25 && point <= step_center + 25 ? 1000 : 0)))).ToArray();
+            File.WriteAllText("settings", "way_to_result_directory\t" + Path.Combine(folder, "results") + "\nData_type_groupBox\tshort_data"
+                + "\nsource_cutting_mode_selector\tcutting_from_culmination_point_and_beam_number\nsource_list_containts_names\tyes\ncoordinate_year\t2016\nSvertka_regime\t0"
+                + "\nAdd_beam_groupBox\tnever\nfirst_observation_date\t20\t9\t2016\nlast_observation_date\t22\t9\t2016\nRectangle_search_groupBox\tonly_not_standart\n");
+            Form1 form = Loaded_form();
+            Form1.Settings.way_to_initial_file_mass = files;
+            Press_start(form);
+            Assert.Equal(new[] { "! Проверенные даты и часы:", "! " + begin.ToLongDateString() + " : 21", "! " + begin.AddDays(1).ToLongDateString() + " : 21",
+                "! " + begin.AddDays(2).ToLongDateString() + " : 17, 21", "",
+                "! по датам: 20.09.2016-21.09.2016", "! Не найдены стандартно расположенные ступеньки в часах: 01 05 09 13 17 ",
+                "! по датам: 22.09.2016", "! Не найдены стандартно расположенные ступеньки в часах: 01 05 09 13 " },
+                File.ReadAllLines("Rectangles.txt").SkipWhile(l => l != "! Проверенные даты и часы:"));
+            foreach (string hour_file in Directory.GetFiles(observations))
+                File.Delete(hour_file);
+        }
+
         static void Check_source_calibration(string folder, string name, string date, double flux)
         {
             string[] results = Directory.GetFiles(Path.Combine(folder, "results", "Calibration_by_sources"), "Source_calibration_" + name + "_" + date + "*.txt", SearchOption.AllDirectories);
