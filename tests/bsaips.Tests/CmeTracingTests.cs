@@ -126,5 +126,42 @@ namespace bsaips.Tests
             }
             Assert.Contains("Источник SRC2 не удалось вырезать", File.ReadAllText("log.txt"));
         }
+
+        // Списка источников за первый месяц нет: переход к следующему месяцу приходит на его 1-е число, список сентября
+        // читается, и даты сентября получают строки источника
+        [Fact]
+        public void List_of_the_next_month_is_read_when_the_first_month_has_none()
+        {
+            string folder = Work_folder();
+            Directory.CreateDirectory("sources_for_CME_tracing");
+            File.WriteAllText(Path.Combine("sources_for_CME_tracing", "sources_09_2016.txt"), "SRC1 10 00 00 40 0 0\n");
+            Form1.Settings.standart_way = "observations";
+            Form1 form = Tracing_regime_form("30 08 2016", "03 09 2016");
+            Control<CheckBox>(form, "Paraneter_count_checkBox").Checked = true;
+
+            Press_start(form);
+
+            foreach (string day in new[] { "02 09 16.txt", "03 09 16.txt" })
+                Assert.Contains(File.ReadAllLines(Path.Combine(folder, "results", "September 2016", day)), l => l.StartsWith("SRC1\t10 00 00  40 00 00"));
+        }
+
+        // Нечитаемый файл в папке Sun при подсчете индексов: сообщение о файлах Солнца остается в log.txt вместе с сообщениями подсчета
+        [Fact]
+        public void Sun_file_problems_stay_in_the_log_of_index_counting()
+        {
+            Work_folder();
+            File.WriteAllText(Path.Combine("Sun", "bad.txt"), "x\n");
+            Directory.CreateDirectory("sources_for_CME_tracing");
+            File.WriteAllText(Path.Combine("sources_for_CME_tracing", "sources_09_2016.txt"), "SRC1 10 00 00 40 0 0\n");
+            Form1.Settings.standart_way = "observations";
+            Form1 form = Tracing_regime_form("16 09 2016", "16 09 2016");
+            Control<CheckBox>(form, "Paraneter_count_checkBox").Checked = true;
+
+            Press_start(form);
+
+            string log = File.ReadAllText("log.txt");
+            Assert.Contains("There were problems when reading Sun files", log);
+            Assert.Contains("Источник SRC1 не удалось вырезать", log);
+        }
     }
 }
