@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -127,6 +128,38 @@ namespace bsaips.Tests
             Control<RadioButton>(form, "Short_data_radiobutton").Checked = true;
             Assert.Equal(Form1.BSA_parameters.Date_type.short_data, Form1.BSA_parameters.choosed_data_type);
             Assert.True(Control<ListBox>(form, "Band_number_listBox").Enabled);
+        }
+
+        // Поля "Обрезать спектр на" и "Усреднять на рисунке по" при любой культуре: запятая в них - десятичный разделитель,
+        // а не разделитель тысяч; строка, которая не число, оставляет частоту обрезки спектра незаданной
+        [Fact]
+        public void Spectrum_cutoff_and_averaging_fields_read_a_comma_in_any_culture()
+        {
+            Work_folder();
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                foreach (string name in new[] { "en-US", "ru-RU" })
+                {
+                    CultureInfo.CurrentCulture = new CultureInfo(name);
+                    Form1 form = Loaded_form();
+                    Control<CheckBox>(form, "Spectrum_cut_checkBox").Checked = true;
+                    Control<TextBox>(form, "Hz_textBox").Text = "7,5";
+                    Control<TextBox>(form, "Averaging_in_picture_textBox").Text = "0,5";
+                    Press_start(form);
+                    Assert.Equal(7.5, Form1.Settings.Hz_in_power_spectrum);
+                    Assert.Equal(0.5, Form1.Settings.interval_for_averaging_in_picture_sec);
+
+                    Form1.Settings.Hz_in_power_spectrum = null;
+                    Control<TextBox>(form, "Hz_textBox").Text = "abc";
+                    Assert.Contains(Press_start(form), m => m.Contains("can not be interpreted as a number. The spectrum will not be cutted"));
+                    Assert.Null(Form1.Settings.Hz_in_power_spectrum);
+                }
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Xunit;
 using static bsaips.Form1;
 
@@ -72,6 +73,32 @@ namespace bsaips.Tests
 
             Assert.False(source.Source_is_cutted_from_general_band_set);
             Assert.Contains(source.Log_clone, line => line.Contains("Первая строка файла наблюдений"));
+        }
+
+        // Данные РК16, "поиск во всех файлах", два источника в списке: у каждого источника своя строка результата
+        // (дата и имя), строка не накапливает имена прежних источников файла
+        [Fact]
+        public void RK16_search_in_all_files_gives_one_row_per_source()
+        {
+            string folder = Program_runner.Work_folder();
+            string file = Path.Combine(folder, "surve2009.16");
+            File.WriteAllText(file, "survey\n\n\n\n\n20 09 16\n20 00 00\n\n\n\n\n\n\n\n1" + string.Concat(Enumerable.Repeat(" 1000.0", 16)) + "\n");
+            File.WriteAllText("sources.txt", "AAA 1 0 0 40 0 0\nBBB 2 0 0 40 0 0\n");
+            Form1 form = Program_runner.Loaded_form();
+            Program_runner.Control<RadioButton>(form, "RK16_radioButton").Checked = true;
+            Program_runner.Control<RadioButton>(form, "Cutting_and_processing_sourse_radioButton").Checked = true;
+            Program_runner.Control<RadioButton>(form, "cutting_from_alpha_and_delta_radioButton").Checked = true;
+            Program_runner.Control<CheckBox>(form, "source_name_checkBox").Checked = true;
+            Program_runner.Control<RadioButton>(form, "Manual_file_selector_radioButton").Checked = true;
+            Program_runner.Control<RadioButton>(form, "Search_of_source_in_all_files_radioButton").Checked = true;
+            Program_runner.Control<TextBox>(form, "coordinate_year_textBox").Text = "2016";
+            Settings.way_to_initial_file_mass = new[] { file };
+            Settings.way_to_result_directory = "results";
+
+            Program_runner.Press_start(form);
+
+            Assert.Equal(new[] { "September_20_2016__00_00 AAA error", "September_20_2016__00_00 BBB error" },
+                File.ReadAllLines(Path.Combine("results", "error_file.txt")).Where(l => l.Contains("error")));
         }
 
         static void Check_cut_on_bump(Scintillating_source source, double expected_flux, int allowed_shift_point)
