@@ -63,6 +63,22 @@ namespace bsaips.Tests
             Assert.Contains("кульминации источника 3C147", File.ReadAllText(Path.Combine(folder, "log.txt")));
         }
 
+        // Источник у 0h: видимое α после прецессии и наклона антенны меньше нуля и приводится к 0-24h, кульминация считается;
+        // склонение -00 30 00 отрицательно (минус стоит только при нуле градусов)
+        [Fact]
+        public void Source_near_zero_hours_culminates_and_minus_zero_degrees_is_negative()
+        {
+            string folder = Work_folder();
+            Form1 form = Others_regime_form(folder, "Z0 00 00 10 20 00 00", "N0 01 00 00 -00 30 00");
+            Control<CheckBox>(form, "Others_precess_count_checkBox").Checked = true;
+            Control<CheckBox>(form, "Count_culmination_and_beam_checkBox").Checked = true;
+            Control<RadioButton>(form, "Others_by_dates_radioButton").Checked = true;
+            Press_start(form);
+
+            Assert.Contains("Z0" + System.Environment.NewLine + "Кульминация мск: 01:31", File.ReadAllText(Path.Combine(folder, "results", "September_20_2016__00_00.txt")));
+            Assert.Contains("N0     01 00 49  00 -24 -51", File.ReadAllLines(Path.Combine(folder, "results", "precession.txt")));
+        }
+
         // Сообщение о неустранимой ошибке и Close(): «Старт» на этом заканчивается, окно закрыто, больше ничего не делается
         [Theory]
         [InlineData("result_directory", "Could not create directory")]
