@@ -713,8 +713,8 @@ namespace bsaips
 
                     if (choosed_outrunning_sources_string.Count != 0)
                     {
-                        string[] opa = outrunning_sources.ToArray();
-                        Array.Sort(opa);
+                        string[] sorted_outrunning_sources = outrunning_sources.ToArray();
+                        Array.Sort(sorted_outrunning_sources);
                         //----------- определение средней скорости мерцаний --------------------//
                         Directory.CreateDirectory(velosity_address + Path.DirectorySeparatorChar + "Кульминировавшие до падения Dst");
                         sw3 = new StreamWriter(velosity_address + Path.DirectorySeparatorChar + "Кульминировавшие до падения Dst" + Path.DirectorySeparatorChar + "Кульминировавшие до падения Dst.txt");
@@ -724,63 +724,63 @@ namespace bsaips
                             sw3.WriteLine(item);
                         }
 
-                        string dhj = "Все источники кульминировали до достижения минимума Dst-индексом";
+                        string line = "Все источники кульминировали до достижения минимума Dst-индексом";
                         if (lagging_sources.Count != 0)
-                            dhj = "Здесь приведены только источники, кульминировавшие до достижения минимума Dst-индексом";
-                        sw3.WriteLine(dhj);
+                            line = "Здесь приведены только источники, кульминировавшие до достижения минимума Dst-индексом";
+                        sw3.WriteLine(line);
                         sw3.WriteLine();
                         sw3.WriteLine(header_of_outrunning_file);
-                        foreach (string item in opa)
+                        foreach (string item in sorted_outrunning_sources)
                         {
                             sw3.WriteLine(item);
                         }
-                        string tabb = "";
+                        string tabs = "";
                         int i = 0;
                         while (i < 4)
                         {
-                            tabb += "\t";
+                            tabs += "\t";
                             i++;
                         }
                         double[] arr = all_velosity_of_outrunning_sources.ToArray();
                         double v_mid = arr.Average();
-                        dhj = "Среднее (при e<80 гр.):" + tabb + Math.Round(v_mid);
+                        line = "Среднее (при e<80 гр.):" + tabs + Math.Round(v_mid);
 
-                        tabb = "";
+                        tabs = "";
                         int j = 0;
                         while (j < 2)
                         {
-                            tabb += "\t";
+                            tabs += "\t";
                             j++;
                         }
-                        dhj += tabb;
+                        line += tabs;
 
-                        string dhj2 = "";
-                        string dhj3 = "";
-                        string dhj4 = "";
-                        string dhj5 = "";
-                        string dhj6 = "";
-                        string dhj7 = "";
-                        string dhj8 = "";
-                        string dhj9 = "";
-                        string dhj10 = "";
+                        string percentage_deviation = "";
+                        string percentage_difference_to_maximum = "";
+                        string maximum = "";
+                        string maximum_word = "";
+                        string average_for_these_fluers = "";
+                        string average_for_these_fluers_word = "";
+                        string percentage_deviation_word = "";
+                        string standart_deviation_word = "";
+                        string standart_deviation = "";
 
-                        string dhj11 = "";
-                        string dhj12 = "";
-                        string dhj13 = "";
+                        string fluer_classes = "";
+                        string velocities_in_points = "";
+                        string percentage_difference_to_maximum_word = "";
 
                         for (i = 0; i < fluers.Length; i++)
                         {
-                            dhj11 += fluers[i].fluer_class;
-                            dhj12 += 10 * Math.Round(fluers[i].average_velosity / 10);
+                            fluer_classes += fluers[i].fluer_class;
+                            velocities_in_points += 10 * Math.Round(fluers[i].average_velosity / 10);
                             if (i == fluers.Length - 2)
                             {
-                                dhj11 += " и ";
-                                dhj12 += " и ";
+                                fluer_classes += " и ";
+                                velocities_in_points += " и ";
                             }
                             else if (i != fluers.Length - 1)
                             {
-                                dhj11 += ", ";
-                                dhj12 += ", ";
+                                fluer_classes += ", ";
+                                velocities_in_points += ", ";
                             }
 
                             double[] arr2 = fluers[i].velocities_outrunning_less_80_degrees.ToArray();
@@ -798,90 +798,90 @@ namespace bsaips
 
                             double max = arr2.DefaultIfEmpty(double.NaN).Max();
                             double raz2 = 100 * (fluers[i].average_velosity - max) / fluers[i].average_velosity;
-                            string bab = ", ";
+                            string separator = ", ";
                             if (i == fluers.Length - 2)
-                                bab = " и ";
+                                separator = " и ";
                             else if (i == fluers.Length - 1)
                             {
-                                bab = "";
+                                separator = "";
                             }
 
-                            dhj10 += 10 * Math.Round(us / 10) + " км/с (" + Math.Round(100 * us / v_mid2) + "%)\t";
-                            dhj9 += 10 * Math.Round(us / 10) + " км/с (" + Math.Round(100 * us / v_mid2) + "%)" + bab;
+                            standart_deviation += 10 * Math.Round(us / 10) + " км/с (" + Math.Round(100 * us / v_mid2) + "%)\t";
+                            standart_deviation_word += 10 * Math.Round(us / 10) + " км/с (" + Math.Round(100 * us / v_mid2) + "%)" + separator;
 
-                            dhj6 += 10 * Math.Round(v_mid2 / 10) + "\t";
-                            dhj7 += 10 * Math.Round(v_mid2 / 10) + bab;
+                            average_for_these_fluers += 10 * Math.Round(v_mid2 / 10) + "\t";
+                            average_for_these_fluers_word += 10 * Math.Round(v_mid2 / 10) + separator;
 
-                            dhj2 += Math.Round(raz) + "%\t";
-                            dhj8 += Math.Round(raz) + "%" + bab;
+                            percentage_deviation += Math.Round(raz) + "%\t";
+                            percentage_deviation_word += Math.Round(raz) + "%" + separator;
 
-                            dhj4 += 10 * Math.Round(max / 10) + "\t";
-                            dhj5 += 10 * Math.Round(max / 10) + bab;
-                            dhj3 += Math.Round(raz2) + "%\t";
-                            dhj13 += Math.Round(raz2) + "%" + bab;
+                            maximum += 10 * Math.Round(max / 10) + "\t";
+                            maximum_word += 10 * Math.Round(max / 10) + separator;
+                            percentage_difference_to_maximum += Math.Round(raz2) + "%\t";
+                            percentage_difference_to_maximum_word += Math.Round(raz2) + "%" + separator;
 
                         }
-                        dhj += dhj6 + "\t";
-                        sw3.WriteLine(dhj);
+                        line += average_for_these_fluers + "\t";
+                        sw3.WriteLine(line);
 
-                        tabb = "";
+                        tabs = "";
                         int j7 = 0;
                         while (j7 < 6)
                         {
-                            tabb += "\t";
+                            tabs += "\t";
                             j7++;
                         }
-                        dhj = "Стандартное отклонение" + tabb + dhj10;
-                        sw3.WriteLine(dhj);
-                        dhj = "Разница со скоростю 'рентген-Dst' в процентах от последней:";
-                        dhj += tabb + dhj2;
-                        sw3.WriteLine(dhj);
+                        line = "Стандартное отклонение" + tabs + standart_deviation;
+                        sw3.WriteLine(line);
+                        line = "Разница со скоростю 'рентген-Dst' в процентах от последней:";
+                        line += tabs + percentage_deviation;
+                        sw3.WriteLine(line);
 
-                        dhj = "Максимум:" + tabb + dhj4;
-                        sw3.WriteLine(dhj);
-                        dhj = "Разница со скоростю 'рентген-Dst' в процентах от последней:" + tabb + dhj3;
-                        sw3.WriteLine(dhj);
+                        line = "Максимум:" + tabs + maximum;
+                        sw3.WriteLine(line);
+                        line = "Разница со скоростю 'рентген-Dst' в процентах от последней:" + tabs + percentage_difference_to_maximum;
+                        sw3.WriteLine(line);
 
                         sw3.Close();
 
                         //------------- формирование шапки папки -----------//
-                        dhj = begin_date.ToLongDateString() + " найдено " + choosed_outrunning_sources_string.Count + " явно замерцавших источников";
+                        line = begin_date.ToLongDateString() + " найдено " + choosed_outrunning_sources_string.Count + " явно замерцавших источников";
                         if (lagging_sources.Count == 0)
-                            dhj += ". Все источники кульминировали до достижения минимума Dst-индексом.";
-                        else dhj += ", кульминировавших до достижения минимума Dst-индексом.";
-                        choosed_sources_names.Add(dhj);
+                            line += ". Все источники кульминировали до достижения минимума Dst-индексом.";
+                        else line += ", кульминировавших до достижения минимума Dst-индексом.";
+                        choosed_sources_names.Add(line);
                         TimeSpan[] ts1 = all_outrunning_time.ToArray();
                         TimeSpan t1 = ts1.Max();
                         string month_minus_time_max = t1.Days + " сут. " + t1.Hours + " ч. " + t1.Minutes + " м";
                         t1 = ts1.Min();
                         string month_minus_time_min = t1.Days + " сут. " + t1.Hours + " ч. " + t1.Minutes + " м.";
                         choosed_sources_names.Add("Упреждения составляют от " + month_minus_time_max + " до " + month_minus_time_min);
-                        choosed_sources_names.Add("Средние ('рентген-Dst') скорости по вспышкам " + dhj11 + " составляют " + dhj12 + " км/с, соответственно.");
-                        choosed_sources_names.Add("Скорости 'Рентген-мерцания' составляют в среднем " + dhj7 + " км/с, соответственно.");
-                        choosed_sources_names.Add("Стандартные отклонения " + dhj9 + ", соответственно.");
-                        choosed_sources_names.Add("Разница с соответствующими скоростями 'рентген-Dst' в процентах от последних составляет " + dhj8 + ", соответственно.");
-                        choosed_sources_names.Add("Максимальные (для элонгаций <80 градусов) скорости 'Рентген-мерцания' " + dhj5 + " км/с, соответственно.");
-                        choosed_sources_names.Add("Разница с соответствующими скоростями 'рентген-Dst' в процентах от последних " + dhj13 + ", соответственно.");
+                        choosed_sources_names.Add("Средние ('рентген-Dst') скорости по вспышкам " + fluer_classes + " составляют " + velocities_in_points + " км/с, соответственно.");
+                        choosed_sources_names.Add("Скорости 'Рентген-мерцания' составляют в среднем " + average_for_these_fluers_word + " км/с, соответственно.");
+                        choosed_sources_names.Add("Стандартные отклонения " + standart_deviation_word + ", соответственно.");
+                        choosed_sources_names.Add("Разница с соответствующими скоростями 'рентген-Dst' в процентах от последних составляет " + percentage_deviation_word + ", соответственно.");
+                        choosed_sources_names.Add("Максимальные (для элонгаций <80 градусов) скорости 'Рентген-мерцания' " + maximum_word + " км/с, соответственно.");
+                        choosed_sources_names.Add("Разница с соответствующими скоростями 'рентген-Dst' в процентах от последних " + percentage_difference_to_maximum_word + ", соответственно.");
                         choosed_sources_names.Add("Скорость 'мерцания-Dst' (для элонгаций <80 градусов) в среднем " + 10 * Math.Round(v_mid / 10) + " км/с.");
                     }
                     //---------------- формирование отчетов для источников, опоздавших -----------//
                     if (lagging_sources.Count != 0)
                     {
-                        string[] zzz = lagging_sources.ToArray();
+                        string[] sorted_lagging_sources = lagging_sources.ToArray();
                         Directory.CreateDirectory(velosity_address + Path.DirectorySeparatorChar + "Кульминировавшие после падения Dst");
                         sw3 = new StreamWriter(velosity_address + Path.DirectorySeparatorChar + "Кульминировавшие после падения Dst" + Path.DirectorySeparatorChar + "Кульминировавшие после падения Dst.txt");
                         foreach (string item in info_for_all_folder)
                         {
                             sw3.WriteLine(item);
                         }
-                        string dhj = "Все источники кульминировали после достижения минимума Dst-индексом";
+                        string line = "Все источники кульминировали после достижения минимума Dst-индексом";
                         if (choosed_outrunning_sources_string.Count != 0)
-                            dhj = "Здесь приведены только источники, кульминировавшие после достижения минимума Dst-индексом";
+                            line = "Здесь приведены только источники, кульминировавшие после достижения минимума Dst-индексом";
 
-                        sw3.WriteLine(dhj);
+                        sw3.WriteLine(line);
                         sw3.WriteLine();
                         sw3.WriteLine(header_of_outrunning_file);
-                        foreach (string item in zzz)
+                        foreach (string item in sorted_lagging_sources)
                         {
                             sw3.WriteLine(item);
                         }
@@ -899,21 +899,21 @@ namespace bsaips
                     sw3.Close();
 
                     sw3 = new StreamWriter(velosity_address + Path.DirectorySeparatorChar + "choosed_sources.txt");
-                    string[] ggg = choosed_sources_string.ToArray();
-                    Array.Sort(ggg);
+                    string[] sorted_sources = choosed_sources_string.ToArray();
+                    Array.Sort(sorted_sources);
 
-                    foreach (string item in ggg)
+                    foreach (string item in sorted_sources)
                     {
                         sw3.WriteLine(item);
                     }
                     sw3.Close();
 
                     sw3 = new StreamWriter(velosity_address + Path.DirectorySeparatorChar + "csint_indexes_ration.txt");
-                    string axaxax = "Имя                     координаты 2011г. элонг_гр.      m/m_вч_спектр       m/m_вч_3с       m/m_вч_класс         m-m_вч_спектр             m-m_вч_3с             m-m_вч_класс";
-                    sw3.WriteLine(axaxax);
-                    string[] hhh = choosed_csint_string.ToArray();
-                    Array.Sort(hhh);
-                    foreach (string item in hhh)
+                    string csint_header = "Имя                     координаты 2011г. элонг_гр.      m/m_вч_спектр       m/m_вч_3с       m/m_вч_класс         m-m_вч_спектр             m-m_вч_3с             m-m_вч_класс";
+                    sw3.WriteLine(csint_header);
+                    string[] sorted_csint_strings = choosed_csint_string.ToArray();
+                    Array.Sort(sorted_csint_strings);
+                    foreach (string item in sorted_csint_strings)
                     {
                         sw3.WriteLine(item);
                     }
@@ -922,10 +922,10 @@ namespace bsaips
                     if (choosed_outrunning_sources_string.Count != 0)
                     {
                         sw3 = new StreamWriter(velosity_address + Path.DirectorySeparatorChar + "Кульминировавшие до падения Dst" + Path.DirectorySeparatorChar + "csint_indexes_ration_for_outrunning.txt");
-                        sw3.WriteLine(axaxax);
-                        string[] fhf = choosed_outrunning_sources_string.ToArray();
-                        Array.Sort(fhf);
-                        foreach (string item in fhf)
+                        sw3.WriteLine(csint_header);
+                        string[] sorted_outrunning_csint_strings = choosed_outrunning_sources_string.ToArray();
+                        Array.Sort(sorted_outrunning_csint_strings);
+                        foreach (string item in sorted_outrunning_csint_strings)
                         {
                             sw3.WriteLine(item);
                         }
@@ -934,20 +934,20 @@ namespace bsaips
                     if (lagging_sources.Count != 0)
                     {
                         sw3 = new StreamWriter(velosity_address + Path.DirectorySeparatorChar + "Кульминировавшие после падения Dst" + Path.DirectorySeparatorChar + "csint_indexes_ration_for_lagging.txt");
-                        sw3.WriteLine(axaxax);
-                        string[] fhf2 = choosed_lagging_sources_string.ToArray();
-                        Array.Sort(fhf2);
-                        foreach (string item in fhf2)
+                        sw3.WriteLine(csint_header);
+                        string[] sorted_lagging_csint_strings = choosed_lagging_sources_string.ToArray();
+                        Array.Sort(sorted_lagging_csint_strings);
+                        foreach (string item in sorted_lagging_csint_strings)
                         {
                             sw3.WriteLine(item);
 
                         }
                         sw3.Close();
 
-                        string[] vgg = for_proove_lagging.ToArray();
-                        Array.Sort(vgg);
+                        string[] sorted_lagging_explanations = for_proove_lagging.ToArray();
+                        Array.Sort(sorted_lagging_explanations);
                         sw3 = new StreamWriter(velosity_address + Path.DirectorySeparatorChar + "Кульминировавшие после падения Dst" + Path.DirectorySeparatorChar + "Объяснительные от опоздавших.txt");
-                        foreach (string item in vgg)
+                        foreach (string item in sorted_lagging_explanations)
                         {
                             sw3.WriteLine(item);
                         }
@@ -964,8 +964,8 @@ namespace bsaips
                         //-------------------------------------------------------------//
                         for (int i = 0; i < 10; i++)
                         {
-                            int ssss = random.Next(sources_for_prove.Count);
-                            sw3.WriteLine(sources_for_prove[ssss]);
+                            int random_index = random.Next(sources_for_prove.Count);
+                            sw3.WriteLine(sources_for_prove[random_index]);
                         }
                         sw3.Close();
 
