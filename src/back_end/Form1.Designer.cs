@@ -277,12 +277,12 @@ namespace bsaips
             List < Source.Source_workpiece > workCollection = new List<Source.Source_workpiece>();
             int shift=0;
             if (source_name_checkBox.Checked) shift = 1;
-            for (int halfMetrNumber=0; halfMetrNumber < arr.Length; halfMetrNumber++)
+            for (int i=0; i < arr.Length; i++)
             {
                 string sname = "";
-                string baseString = arr[halfMetrNumber];
-                double alpha = 0, delta = 0;
-                double mA_h = 0, mA_m = 0, mA_s = 0, mD_degrees = 0;
+                string baseString = arr[i];
+                double A_h = 0, A_m = 0;
+                double A_s = 0, D_degrees = 0, D_min = 0, D_s = 0;
                 int Hdate = 0, Mdate = 0, Ydate = 0, Moscow_time = 0;
                 int Sut = 0, Eut = 0;
                 int? mSut = null;
@@ -295,20 +295,20 @@ namespace bsaips
                     try
                     {
                         if (source_name_checkBox.Checked) sname = subStr[0];
-                        alpha = double.Parse(subStr[0 + shift], provider);
-                        delta = double.Parse(subStr[1 + shift], provider);
-                        mA_h = double.Parse(subStr[2 + shift], provider);
-                        mA_m = double.Parse(subStr[3 + shift], provider);
-                        mA_s = double.Parse(subStr[4 + shift], provider);
-                        mD_degrees = double.Parse(subStr[5 + shift], provider);
-                        if (subStr[3 + shift].StartsWith("-") || mA_m < -0.000000001 || mD_degrees < -0.000000001 || mA_s < -0.000000001)
+                        A_h = double.Parse(subStr[0 + shift], provider);
+                        A_m = double.Parse(subStr[1 + shift], provider);
+                        A_s = double.Parse(subStr[2 + shift], provider);
+                        D_degrees = double.Parse(subStr[3 + shift], provider);
+                        D_min = double.Parse(subStr[4 + shift], provider);
+                        D_s = double.Parse(subStr[5 + shift], provider);
+                        if (subStr[3 + shift].StartsWith("-") || D_degrees < -0.000000001 || D_s < -0.000000001 || D_min < -0.000000001)
                         {
-                            mA_m = 0 - Math.Abs(mA_m);
-                            mA_s = 0 - Math.Abs(mA_s);
-                            mD_degrees = 0 - Math.Abs(mD_degrees);
+                            D_degrees = 0 - Math.Abs(D_degrees);
+                            D_min = 0 - Math.Abs(D_min);
+                            D_s = 0 - Math.Abs(D_s);
                         }
                         workCollection.Add(new Source.Source_workpiece(
-                            sname, alpha, delta, mA_h, mA_m, mA_s, mD_degrees));
+                            sname, A_h, A_m, A_s, D_degrees, D_min, D_s));
                     }
                     catch
                     {
