@@ -504,18 +504,18 @@ namespace bsaips
         decimal T00 = Full_Julian_Date(sidereal_date_Greenwich);
 
         // number of Julian centuries from 2000 January 1 (12 noon) to Greenwich midnight
-        decimal tgrtrf100 = (T00 - 2451545) / 36525;
+        decimal centuries_to_midnight = (T00 - 2451545) / 36525;
         // number of Julian centuries from 2000 January 1 (12 noon) to the Greenwich moment
-        decimal tgr100 = (toffset - 2451545) / 36525;
+        decimal centuries_to_moment = (toffset - 2451545) / 36525;
 
         // star time at Greenwich midnight in seconds
         decimal hourAngle = 24110.54841m;
 
-        decimal hourangleA = 8640184.812866m * tgrtrf100;
+        decimal hourangleA = 8640184.812866m * centuries_to_midnight;
  
         // star seconds passed in Greenwich since midnight
         decimal tm = 1.0027379093m * (Greenwich_time.Hour * 3600 + Greenwich_time.Minute * 60 + Greenwich_time.Second);
-        decimal ggw = 0.093104m * tgr100 * tgr100 - 0.0000062m * tgr100 * tgr100 * tgr100;
+        decimal ggw = 0.093104m * centuries_to_moment * centuries_to_moment - 0.0000062m * centuries_to_moment * centuries_to_moment * centuries_to_moment;
         // total star time in Greenwich in seconds
 
         decimal full_star_time = hourAngle + hourangleA + tm + ggw;
