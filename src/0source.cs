@@ -334,7 +334,7 @@ namespace bsaips
 						}
 						mind /= 2 * half_rectangle;
 						triple_mind /= 2 * half_rectangle;
-						double asymmetry_coefficient = triple_mind / (Math.Pow(mind, interval_for_rectancle_average_sec));
+						double asymmetry_coefficient = triple_mind / (Math.Pow(mind, asymmetry_exponent));
 						if (general_or_add_band_set == General_or_add_band_set.general_band_set) asymmetry_coefficient_in_general_band_set = asymmetry_coefficient;
 						else asymmetry_coefficient_in_add_band_set = asymmetry_coefficient;
 					}

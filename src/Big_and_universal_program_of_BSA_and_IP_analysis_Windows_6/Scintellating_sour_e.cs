@@ -112,7 +112,7 @@ namespace Big_and_useful_program_Windows_6
                 sum_2 = sum_2 / (2 * (half_interval));
                 sum = sum / (2 * (half_interval));
 
-                double result = sum / Math.Pow(sum_2, interval_for_rectancle_average_sec);
+                double result = sum / Math.Pow(sum_2, asymmetry_exponent);
 
                 if (general_or_add_band_set == General_or_add_band_set.general_band_set)
                 {

@@ -22,7 +22,7 @@ namespace bsaips
             internal const double allowable_deficit_of_reserve_sec = 10; // допустимая нехватка запаса у края записи, с
             internal const double multiplier_allowable_differ_within_sec_in_one_point_for_current_and_additional_hour_sec = 0.01; // допустимое различие секунд в точке соседних часов (1%)
             internal const double max_distance_source_to_rectangle_to_calibration_sec = 18000; // ступенька для калибровки не дальше 5 часов от источника
-            protected const double interval_for_rectancle_average_sec = 1.5; // показатель степени в коэффициенте асимметрии (m3 / m2^1.5)
+            protected const double asymmetry_exponent = 1.5; // показатель степени в коэффициенте асимметрии (m3 / m2^1.5)
             //расстояние, на котором игнорируются результаты склеивания (3600 сек),
             // определяется как превышение при одной из кульминаций склеенного источника над ее средним положением на одну полуширину диаграммы
 
