@@ -41,16 +41,16 @@ namespace Big_and_useful_program_Windows_6
                     if (culmination_point_in_R < 0) { source_is_sucesfully_formed = false; there_are_problems_with_source = true; log.Add(("Попытка обратиться к точке зоны номер " + culmination_point_in_R)); return; }
 
                     double Dec = current_day.real_beam_declinations[beam_number];
-                    double Dec_in_sec = Dec * Math.PI / 648000;
+                    double Dec_in_rad = Dec * Math.PI / 648000;
 
-                    int danger_zone = (int)Math.Round(1500.0 * Math.Cos(Dec_in_sec) / coefficient_of_final_averaging_by_VS_SA_sec);
+                    int danger_zone = (int)Math.Round(1500.0 * Math.Cos(Dec_in_rad) / coefficient_of_final_averaging_by_VS_SA_sec);
 
                     if (culmination_point_in_R > danger_zone) { source_is_sucesfully_formed = false; there_are_problems_with_source = true; log.Add(("Попытка обратиться к точке зоны номер " + culmination_point_in_R + " при длине зоны в " + danger_zone + " точек")); return; }
                     if (R_norm_on_noise_sigma <= 0) { source_is_sucesfully_formed = false; there_are_problems_with_source = true; log.Add(("Заявленный уровень R источника в нормировании на сигма составляет " + R_norm_on_noise_sigma)); log.Add("Значение должно быть положительным"); return; }
 
                     double culmination_point_in_zone = ((zone_number - 1) * danger_zone + culmination_point_in_R) * coefficient_of_final_averaging_by_VS_SA_sec + (zone_number - 1) * coefficient_of_final_averaging_by_VS_SA_sec / 2; // это в sec
 
-                    culmination_point_in_initial_record = (int)(culmination_point_in_zone / (Hz_for_spectrum_moving_averaging * Math.Cos(Dec_in_sec)));
+                    culmination_point_in_initial_record = (int)(culmination_point_in_zone / (Hz_for_spectrum_moving_averaging * Math.Cos(Dec_in_rad)));
 
                     Astrometry.Coordinates_from_apparent_culmination_moment(culmination_point_in_initial_record, Hz_for_spectrum_moving_averaging, current_day.Year, Settings.coordinate_year, Dec, current_day.Begin_in_star_time_sec, out a_from_observation_sec, out d_from_observation_sec, out source_is_sucesfully_formed, out string not_use);
 

@@ -463,8 +463,8 @@ namespace bsaips
                         return;
                     }
 
-                    Double declinaion_in_degrees = current_day.real_beam_declinations[beam_number];
-                    Double declinaion_radian = declinaion_in_degrees * Math.PI / 648000;
+                    Double declinaion_sec = current_day.real_beam_declinations[beam_number];
+                    Double declinaion_radian = declinaion_sec * Math.PI / 648000;
                     int point_quantity_in_Zone_by_VS_SA = (int)Math.Round(1500 * Math.Cos(declinaion_radian) / coefficient_of_final_averaging_by_VS_SA_sec);
                     if (culmination_point_in_R > point_quantity_in_Zone_by_VS_SA)
                     {
@@ -507,7 +507,7 @@ namespace bsaips
 
 
                     Astrometry.Coordinates_from_apparent_culmination_moment(culmination_point_in_initial_record, Hz_for_spectrum_moving_averaging, current_day.Year,
-                        Settings.coordinate_year, declinaion_in_degrees,
+                        Settings.coordinate_year, declinaion_sec,
                         current_day.Begin_in_star_time_sec,
                         out a_from_observation_sec, out d_from_observation_sec, out source_is_sucesfully_formed, out string mistake_information);
 
