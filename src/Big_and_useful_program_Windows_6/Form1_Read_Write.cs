@@ -2065,7 +2065,12 @@ namespace Big_and_useful_program_Windows_6
                                             conditionses.Add("");
                                             continue;
                                         }
-                                        current_scintillating_source = new Scintillating_source(new System.IO.FileInfo(Settings.way_to_initial_file_mass[0]), input_current_hours, one_source.culmination_point, general_beam_bands, add_beam_bands, current_svertka_regime, current_median_filter);
+                                        //точка кульминации задана в часовом файле этой даты - первом из выбранных файлов с датой в имени
+                                        System.IO.FileInfo culmination_file = null;
+                                        foreach (string one in Settings.way_to_initial_file_mass)
+                                            if (culmination_file == null && System.IO.Path.GetFileName(one).StartsWith(date.ToString("ddMMyy")))
+                                                culmination_file = new System.IO.FileInfo(one);
+                                        current_scintillating_source = new Scintillating_source(culmination_file, input_current_hours, one_source.culmination_point, general_beam_bands, add_beam_bands, current_svertka_regime, current_median_filter);
                                     }
                                 }
                                 if (one_source.Name != "")

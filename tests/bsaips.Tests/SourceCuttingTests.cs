@@ -101,6 +101,35 @@ namespace bsaips.Tests
                 File.ReadAllLines(Path.Combine("results", "error_file.txt")).Where(l => l.Contains("error")));
         }
 
+        // Вырезание по точке кульминации за две даты: каждая дата - из выбранного файла этой даты
+        // (вершина 20 сентября - 500, 21 сентября - 1000 в каждой полосе), а не из первого выбранного файла
+        [Fact]
+        public void Culmination_point_cutting_by_dates_takes_the_file_of_each_date()
+        {
+            string folder = Program_runner.Work_folder();
+            var files = new List<string>();
+            for (int day = 0; day < 2; day++)
+                files.Add(Program_runner.Hour_file(Path.Combine(directory, begin.AddDays(day).AddHours(1).ToString("ddMMyy_HH") + "_N1_00.pnt"), begin.AddDays(day), 30000, 1, false,
+                    (point, values) => Program_runner.Fill(values, 1000 + 500 * (1 + day) * Math.Exp(-Math.Pow((point - 20000) * 0.0999424, 2) / (2 * 60 * 60)))));
+            File.WriteAllText("sources.txt", "CULM 20000 1 1 1 1 6\n");
+            File.WriteAllText("settings", "way_to_result_directory\t" + Path.Combine(folder, "results") + "\nData_type_groupBox\tshort_data"
+                + "\nsource_cutting_mode_selector\tcutting_from_culmination_point_and_beam_number\nsource_list_containts_names\tyes\ncoordinate_year\t2016"
+                + "\nSvertka_regime\t0\nAdd_beam_groupBox\tnever\nfirst_observation_date\t20\t9\t2016\nlast_observation_date\t21\t9\t2016\nCount_flux\tyes\n");
+            Form1 form = Program_runner.Loaded_form();
+            Settings.way_to_initial_file_mass = files.ToArray();
+
+            Program_runner.Press_start(form);
+
+            string[] rows = File.ReadAllLines(Path.Combine(folder, "results", "out_file.txt")).Where(l => l.Contains(" CULM ")).ToArray();
+            Assert.Equal(2, rows.Length);
+            for (int day = 0; day < 2; day++)
+            {
+                Assert.StartsWith("September_2" + day + "_2016", rows[day]);
+                double flux = double.Parse(rows[day].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[3], System.Globalization.CultureInfo.InvariantCulture);
+                Assert.InRange(flux, 0.9 * 6 * 500 * (1 + day), 1.01 * 6 * 500 * (1 + day));
+            }
+        }
+
         static void Check_cut_on_bump(Scintillating_source source, double expected_flux, int allowed_shift_point)
         {
             string log = string.Join("\n", source.Log_clone);
