@@ -87,6 +87,22 @@ namespace bsaips
                 int degree_quantity_e = degree_quantity - min_degree_quantity;
                 int needed_index = 0;
 
+                // В этом градусе строк нет: берем ближайший по склонению из соседних градусов, где они есть
+                if (All_corrections[degree_quantity_e].Length == 0)
+                {
+                    int lower = degree_quantity_e, upper = degree_quantity_e;
+                    while (lower > 0 && All_corrections[lower].Length == 0)
+                        lower--;
+                    while (upper < All_corrections.Length - 1 && All_corrections[upper].Length == 0)
+                        upper++;
+                    if (All_corrections[upper].Length == 0 || (All_corrections[lower].Length != 0 &&
+                        d_current_year_sec - All_corrections[lower][All_corrections[lower].Length - 1].declination_current_yer_sec < All_corrections[upper][0].declination_current_yer_sec - d_current_year_sec))
+                        degree_quantity_e = lower;
+                    else
+                        degree_quantity_e = upper;
+                    degree_quantity = degree_quantity_e + min_degree_quantity;
+                }
+
                 // Центр
                 int mid = All_corrections[degree_quantity_e].Length / 2;
                 int left = 0;

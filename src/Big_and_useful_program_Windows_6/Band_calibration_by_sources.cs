@@ -145,6 +145,29 @@ namespace Big_and_useful_program_Windows_6
 				int degrees = (int)(d_current_year_sec / 3600);
 				int index = degrees - min_degree_quantity;
 				int internalIndex = 0;
+				//Если в блоке этих градусов строк нет, берется ближайший по склонению из соседних блоков, где они есть.
+				if (All_corrections[index].Length == 0)
+				{
+					int lower = index, upper = index;
+					while (lower > 0 && All_corrections[lower].Length == 0)
+					{
+						lower--;
+					}
+					while (upper < All_corrections.Length - 1 && All_corrections[upper].Length == 0)
+					{
+						upper++;
+					}
+					if (All_corrections[upper].Length == 0 || (All_corrections[lower].Length != 0 &&
+						d_current_year_sec - All_corrections[lower][All_corrections[lower].Length - 1].declination_current_yer_sec < All_corrections[upper][0].declination_current_yer_sec - d_current_year_sec))
+					{
+						index = lower;
+					}
+					else
+					{
+						index = upper;
+					}
+					degrees = index + min_degree_quantity;
+				}
 				int middle = All_corrections[index].Length / 2;
 				int nearest_left = 0;
 				int nearest_right = All_corrections[index].Length - 1;

@@ -102,6 +102,21 @@ namespace bsaips.Tests
                 File.Delete(file);
         }
 
+        // Поправки калибровки по источникам: в градусе склонения источника (40) строк нет - берется ближайшая строка соседних градусов
+        [Fact]
+        public void Correction_of_a_degree_without_rows_is_taken_from_the_nearest_row()
+        {
+            Work_folder();
+            File.WriteAllText("corrections_short_data", "39.5 2 2 2 2 2 2\n41 3 3 3 3 3 3\n");
+            Form1.BSA_parameters.choosed_data_type = Form1.BSA_parameters.Date_type.short_data;
+            Form1.BSA_parameters.Reading_of_beam_declinations_BSA3(out bool success, out string note);
+            Form1.Band_calibration_by_sources.Correction_reading(out success, out note);
+            Assert.True(success, note);
+
+            Assert.Equal(2, Form1.Band_calibration_by_sources.Correction_for_this_source(40 * 3600, 1));
+            Assert.Equal(3, Form1.Band_calibration_by_sources.Correction_for_this_source(40.9 * 3600, 1));
+        }
+
         // Калибровочный источник FAR, который не удается вырезать (нет файла его часа), добавлен к полосе 01 - не последней
         // в луче источника: "Старт" сообщает о проблемах, а log.txt называет FAR (следующие полосы не стирают сообщение)
         [Fact]
