@@ -405,7 +405,8 @@ namespace bsaips
 
                 if (numerator_in < 0 || denominator_in < 0)
                 {
-                    sign = Sign.Minus;
+                    if ((numerator_in < 0) != (denominator_in < 0))
+                        sign = Sign.Minus;
                     numerator_in = Math.Abs(numerator_in);
                     denominator_in = Math.Abs(denominator_in);
                 }
