@@ -248,15 +248,21 @@ namespace Big_and_useful_program_Windows_6
 						}
 					}
 
+					double? flux_ADC = current_source.Flux_ADC_in_general_band_set, zero_level = current_source.Zero_level_value_in_source_max_ADC_in_general_band_set;
+					if (general_or_add_beam == Source.General_or_add_band_set.add_band_set)
+					{
+						flux_ADC = current_source.Flux_ADC_in_add_band_set;
+						zero_level = current_source.Zero_level_value_in_source_max_ADC_in_add_band_set;
+					}
 					if (picture_height_regime == Picture_height_regime.from_source)
 					{
-						flux_source = ((double)(current_source.Flux_ADC_in_general_band_set + current_source.Zero_level_value_in_source_max_ADC_in_general_band_set) + ((double)source_part_in_total_picture_height - 1) * flux_min) / (double)source_part_in_total_picture_height;
+						flux_source = ((double)(flux_ADC + zero_level) + ((double)source_part_in_total_picture_height - 1) * flux_min) / (double)source_part_in_total_picture_height;
 						if (flux_source <= flux_min)
 						{
 							there_are_problems = true;
-							log.Add("Согласно расчетам, источник в точке кульминации возвышается над нулевым уровнем на " + ((double)current_source.Flux_ADC_in_general_band_set).ToString("f1") + " ед. АЦП");
-							log.Add("В сумме с нулевым уровнем это составляет " + ((double)current_source.Flux_ADC_in_general_band_set + (double)current_source.Zero_level_value_in_source_max_ADC_in_general_band_set).ToString("f1") + "  ед. АЦП,");
-							log.Add("что меньше минимального значения переданного для рисования сигнала на " + ((double)current_source.Flux_ADC_in_general_band_set + (double)current_source.Zero_level_value_in_source_max_ADC_in_general_band_set - (double)flux_min).ToString("f1") + "  ед. АЦП,");
+							log.Add("Согласно расчетам, источник в точке кульминации возвышается над нулевым уровнем на " + ((double)flux_ADC).ToString("f1") + " ед. АЦП");
+							log.Add("В сумме с нулевым уровнем это составляет " + ((double)flux_ADC + (double)zero_level).ToString("f1") + "  ед. АЦП,");
+							log.Add("что меньше минимального значения переданного для рисования сигнала на " + ((double)flux_ADC + (double)zero_level - (double)flux_min).ToString("f1") + "  ед. АЦП,");
 							log.Add("Построить картинку так, чтобы источник занимал " + source_part_in_total_picture_height.ToString("f2") + " ее высоты, не представляется ни возможным, ни осмысленным");
 							log.Add("Картинка будет нормирована не на высоту, а на максимальное значение сигнала");
 							log.Add("");
@@ -306,7 +312,7 @@ namespace Big_and_useful_program_Windows_6
 							//вычисление x координаты на центр источника
 							var x_center = culmin * (X_Screen / 2) / signal.Length + 25;
 							var penCenter = new Pen(Brushes.Blue, 2);
-							var flux_center = (double)current_source.Flux_ADC_in_general_band_set + (double)current_source.Zero_level_value_in_source_max_ADC_in_general_band_set;
+							var flux_center = (double)flux_ADC + (double)zero_level;
 							var y_center = Y_Screen + 25 - (int)Math.Round((flux_center - flux_min) * Y_Screen / (flux_source - flux_min));
 							g.FillEllipse(Brushes.Blue, x_center - 5, y_center - 5, min_point_quantity_for_average_signal_power_density, min_point_quantity_for_average_signal_power_density);
 
@@ -364,7 +370,7 @@ namespace Big_and_useful_program_Windows_6
 							g.DrawLine(penCenter, x_zerol, y_zerol, x_zeror, y_zeror);
 
 							//установка центральной линии
-							var flux_zero_common = (double)current_source.Zero_level_value_in_source_max_ADC_in_general_band_set;
+							var flux_zero_common = (double)zero_level;
 							var y_zero_common = Y_Screen + 25 - (int)Math.Round((flux_zero_common - flux_min) * Y_Screen / (flux_source - flux_min));
 							g.DrawLine(penCenter, x_center, y_zero_common, x_center, y_center);
 						}
@@ -379,6 +385,8 @@ namespace Big_and_useful_program_Windows_6
 					if (real_spectr_curving)
 					{
 						var forSpec = current_source.Power_spectrum_in_general_band_set_clone;
+						if (general_or_add_beam == Source.General_or_add_band_set.add_band_set)
+							forSpec = current_source.Power_spectrum_in_add_band_set_clone;
 						double spec_max = forSpec.Max();
 						double spec_min = forSpec.Min();
 						double power_max = 0;
