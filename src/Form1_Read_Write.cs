@@ -1868,11 +1868,12 @@ namespace bsaips
                                             List_of_log_messages.Add("");
                                             continue;
                                         }
-                                        // точка кульминации задана в часовом файле этой даты - первом из выбранных файлов с датой d в имени
+                                        // точка кульминации задана в часовом файле этой даты - первом из выбранных файлов с датой d в имени; без выбранных файлов источник не вырезается
                                         FileInfo culmination_file = null;
-                                        foreach (string ss in Settings.way_to_initial_file_mass)
-                                            if (culmination_file == null && Path.GetFileName(ss).StartsWith(d.ToString("ddMMyy")))
-                                                culmination_file = new FileInfo(ss);
+                                        if (Settings.way_to_initial_file_mass != null)
+                                            foreach (string ss in Settings.way_to_initial_file_mass)
+                                                if (culmination_file == null && Path.GetFileName(ss).StartsWith(d.ToString("ddMMyy")))
+                                                    culmination_file = new FileInfo(ss);
                                         source = new Scintillating_source(culmination_file, hh, s2.culmination_point, bsa3_bands, bsa3_bands_add, Regime, median_filter_is_needed);
                                     }
                                 }

@@ -2065,11 +2065,12 @@ namespace Big_and_useful_program_Windows_6
                                             conditionses.Add("");
                                             continue;
                                         }
-                                        //точка кульминации задана в часовом файле этой даты - первом из выбранных файлов с датой в имени
+                                        //точка кульминации задана в часовом файле этой даты - первом из выбранных файлов с датой в имени; без выбранных файлов источник не вырезается
                                         System.IO.FileInfo culmination_file = null;
-                                        foreach (string one in Settings.way_to_initial_file_mass)
-                                            if (culmination_file == null && System.IO.Path.GetFileName(one).StartsWith(date.ToString("ddMMyy")))
-                                                culmination_file = new System.IO.FileInfo(one);
+                                        if (Settings.way_to_initial_file_mass != null)
+                                            foreach (string one in Settings.way_to_initial_file_mass)
+                                                if (culmination_file == null && System.IO.Path.GetFileName(one).StartsWith(date.ToString("ddMMyy")))
+                                                    culmination_file = new System.IO.FileInfo(one);
                                         current_scintillating_source = new Scintillating_source(culmination_file, input_current_hours, one_source.culmination_point, general_beam_bands, add_beam_bands, current_svertka_regime, current_median_filter);
                                     }
                                 }

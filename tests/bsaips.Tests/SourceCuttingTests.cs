@@ -128,6 +128,13 @@ namespace bsaips.Tests
                 double flux = double.Parse(rows[day].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[3], System.Globalization.CultureInfo.InvariantCulture);
                 Assert.InRange(flux, 0.9 * 6 * 500 * (1 + day), 1.01 * 6 * 500 * (1 + day));
             }
+
+            // стандартный путь (только из файла настроек) без выбранных файлов: источник не вырезан, «Старт» доходит до конца
+            Program_runner.Control<RadioButton>(form, "Standart_way_radioButton").Checked = true;
+            Settings.way_to_initial_file_mass = null;
+            Settings.standart_way = directory;
+            Assert.Contains("The program is executed, but with some data there were problems. For more information, see the log.", Program_runner.Press_start(form));
+            Assert.Contains("Не задан файл наблюдений, из которого следует вырезать источник.", File.ReadAllLines("log.txt"));
         }
 
         static void Check_cut_on_bump(Scintillating_source source, double expected_flux, int allowed_shift_point)
