@@ -1872,7 +1872,7 @@ namespace bsaips
                                         FileInfo culmination_file = null;
                                         if (Settings.way_to_initial_file_mass != null)
                                             foreach (string ss in Settings.way_to_initial_file_mass)
-                                                if (culmination_file == null && Path.GetFileName(ss).StartsWith(d.ToString("ddMMyy")))
+                                                if (culmination_file == null && Path.GetFileName(ss).StartsWith(d.Day.ToString("d2") + d.Month.ToString("d2") + (d.Year - 2000).ToString("d2")))
                                                     culmination_file = new FileInfo(ss);
                                         source = new Scintillating_source(culmination_file, hh, s2.culmination_point, bsa3_bands, bsa3_bands_add, Regime, median_filter_is_needed);
                                     }

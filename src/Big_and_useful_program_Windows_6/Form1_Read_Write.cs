@@ -2069,7 +2069,7 @@ namespace Big_and_useful_program_Windows_6
                                         System.IO.FileInfo culmination_file = null;
                                         if (Settings.way_to_initial_file_mass != null)
                                             foreach (string one in Settings.way_to_initial_file_mass)
-                                                if (culmination_file == null && System.IO.Path.GetFileName(one).StartsWith(date.ToString("ddMMyy")))
+                                                if (culmination_file == null && System.IO.Path.GetFileName(one).StartsWith(date.Day.ToString("d2") + date.Month.ToString("d2") + (date.Year - 2000).ToString("d2")))
                                                     culmination_file = new System.IO.FileInfo(one);
                                         current_scintillating_source = new Scintillating_source(culmination_file, input_current_hours, one_source.culmination_point, general_beam_bands, add_beam_bands, current_svertka_regime, current_median_filter);
                                     }
